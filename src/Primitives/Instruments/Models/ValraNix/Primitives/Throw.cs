@@ -1,0 +1,27 @@
+using System;
+using Agilent.B1500.DataModels;
+
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
+{
+  internal class Throw
+  {
+    public static void ForNull(object obj)
+    {
+      if (obj == null) throw new ArgumentNullException();
+    }
+    public static void ForNullArgs(params object [] objs)
+    {
+      if (objs == null) return;
+
+      foreach (object obj in objs) 
+      {
+        ForNull(obj);
+      }
+    }
+    public static void ForNullItem(Array array)
+    {
+      ForNull(array);
+      foreach (object item in array) if (item == null) throw new ArgumentException();
+    }
+  }
+}

@@ -1,0 +1,26 @@
+using Agilent.B1500.DataModels;
+using Agilent.B1500.Instrumentation.Bus;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
+{
+  public class VirtualSmuVmDataDecoder: SmuMonitorDataDecoder
+  {
+    public VirtualSmuVmDataDecoder() {}
+
+    public VirtualSmuVmDataDecoder(DatumDescriptor datumDscr): base(datumDscr) {}
+
+    protected override double GetRangeFullScale(DataFmtXBin6B data)
+    {
+      switch ((DataFmtXBin6B.VRangeCodes)data.C)
+      {
+        case DataFmtXBin6B.VRangeCodes.V2VmaxI100mV2: return 2.0;
+        case DataFmtXBin6B.VRangeCodes.V20V: return 20.0;
+        case DataFmtXBin6B.VRangeCodes.V40VmaxI100mV2: return 40.0;
+        case DataFmtXBin6B.VRangeCodes.V100VmaxI10mV2: return 100.0;
+        case DataFmtXBin6B.VRangeCodes.V200V: return 200.0;
+        default: throw new System.ArgumentException();
+      }
+    }
+  }
+}

@@ -1,0 +1,60 @@
+using System;
+
+using Agilent.B1500.DataModels;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+
+
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
+{
+
+
+public class MpSmuVmDataDecoder : SmuMonitorDataDecoder
+{
+
+
+    ////////////////////////////////////////////////////////////////
+    //
+    // INSTANCE INITIALIZATION
+    //
+
+
+    public MpSmuVmDataDecoder()
+        :
+        base()
+    {
+    }
+
+    public MpSmuVmDataDecoder(DatumDescriptor datumDscr)
+        :
+        base(datumDscr)
+    {
+    }
+
+
+    ////////////////////////////////////////////////////////////////
+    //
+    // PRIVATE OPERATIONS
+    //
+
+
+    protected override double GetRangeFullScale(DataFmtXBin6B data)
+    {
+        switch ((DataFmtXBin6B.VRangeCodes) data.C) {
+        case DataFmtXBin6B.VRangeCodes.V_5V:
+            return 2.0;
+        case DataFmtXBin6B.VRangeCodes.V_50V:
+            return 20.0;
+        case DataFmtXBin6B.VRangeCodes.V_100V:
+            return 40.0;
+        case DataFmtXBin6B.VRangeCodes.V_200V:
+            return 100.0;
+        default:
+            throw new ArgumentException();
+        }
+    }
+
+
+}
+
+
+}

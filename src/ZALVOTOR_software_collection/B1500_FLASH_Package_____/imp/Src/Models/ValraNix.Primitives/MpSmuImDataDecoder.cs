@@ -1,0 +1,50 @@
+using Agilent.B1500.DataModels;
+
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+using VALRANIX = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+
+using System;
+
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
+{
+  public class MpSmuImDataDecoder :
+    SmuMonitorDataDecoder
+  {
+    public MpSmuImDataDecoder()
+      : base()
+    {
+    }
+
+    public MpSmuImDataDecoder(DatumDescriptor datumDscr)
+      : base(datumDscr)
+    {
+    }
+
+    protected override double GetRangeFullScale(DataFmtXBin6B data)
+    {
+      switch ((VALRANIX.DataFmtXBin6B.IRangeCodes)data.C)
+      {
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._1nA:
+          return 1.0E-09;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._10nA:
+          return 1.0E-08;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._100nA:
+          return 1.0E-07;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._1uA:
+          return 1.0E-06;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._10uA:
+          return 1.0E-05;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._100uA:
+          return 0.0001;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._1mA:
+          return 0.001;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._10mA:
+          return 0.01;
+        case VALRANIX.DataFmtXBin6B.IRangeCodes._100mA:
+          return 0.1;
+        default:
+          throw new ArgumentException();
+      }
+    }
+  }
+}

@@ -1,0 +1,5 @@
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
+	public interface ICapable {
+		bool TimeStampCapable { get; }
+	}
+}
