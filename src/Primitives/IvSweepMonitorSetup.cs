@@ -229,7 +229,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                         break;
                             
                     default: 
-                        if (setup.Effective == SmuIvMonitorSetup.ModeSwitch.Voltage)
+                        if (setup.Effective == SmuIvMonitorSetup.SetupSwitch.IMonitor)
                         {
                             setup.IMonitor.FixUpImRanging(table);
                         }

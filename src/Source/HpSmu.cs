@@ -1,11 +1,9 @@
 using System;
 
-using Agilent.B1500.Nls;
 using ag = Agilent.B1500;
 using Agilent.B1500.Instrumentation.Bus;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.AgB220xA.Primitives;
 using Agilent.B1500.DataModels;
 
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;

@@ -4,7 +4,6 @@ using Spps = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterfac
 using Spps2 = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using ValraNixpps = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using ValraNixitt = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Nls = Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {

@@ -2,7 +2,6 @@ using System;
 using Oopl = Agilent.B1500.ObjectModels;
 using Spps = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Glps = Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Nls = Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {

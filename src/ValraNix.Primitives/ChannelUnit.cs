@@ -8,7 +8,6 @@ using Spitt = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Spits = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface;
 using ValraNixpps = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using ValraNixitt = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Nls = Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {

@@ -6,7 +6,6 @@ using Spps = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterfac
 using Spitt = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using ValraNixpps = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Dm = Agilent.B1500.DataModels;
-using Nls = Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {

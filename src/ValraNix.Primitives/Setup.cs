@@ -1,6 +1,5 @@
 using System;
 using Oopl = Agilent.B1500.ObjectModels;
-using Nls = Agilent.B1500.Nls;
 using Glps = Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Gitt = Agilent.B1500.Instrumentation.Models.Generic.Intrinsics;
 using Bsi = Agilent.B1500.Instrumentation.Bus.ServiceInterface;

@@ -3,7 +3,6 @@ using System;
 using Agilent.B1500.InterOpModels;
 using Agilent.B1500.Instrumentation.Bus;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.AgB220xA.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
@@ -29,7 +28,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         public SetupContext (UnitConfiguration config, IControlUnitIO cuio, IMatrixSetupContext matrix) {
             configuration = (UnitConfiguration)Verify.NotNull(config).Clone();
             this.cuio = Verify.NotNull(cuio);
-            this.matrix = AgB220xA.Primitives.Verify.NotNull(matrix);
+            this.matrix = (IMatrixSetupContext)Verify.NotNull(matrix);
             retention = new ChannelUnitPortCollection();
             selectorSetting = false;
         }

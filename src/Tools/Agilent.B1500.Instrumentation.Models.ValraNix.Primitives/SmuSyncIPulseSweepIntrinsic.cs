@@ -1,11 +1,11 @@
 using Inf = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Spa = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using DM  = Agilent.B1500.DataModels;
 using System;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
+    using Spa = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
     
     public class SmuSyncIPulseSweepIntrinsic : SmuISweepIntrinsic, ISmuIPulseIntrinsic
     {

@@ -95,7 +95,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         public SystLfr.Frequencies LineFrequency
         {
-            get { return this.systLfrQR != null ? this.systLfrQR.Frequency : SystLfr.Frequencies.F50; }
+            get { return this.systLfrQR != null ? this.systLfrQR.Frequency : SystLfr.Frequencies.F50Hz; }
         }
         
         public void Close()
@@ -858,7 +858,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 }
                 
                 SrqNotice srqNotice = new SrqNotice( NotifySrq );
-                srqNotice.BeginInvoke( stb, new AsyncCallback( EndSrqNotice ), srqNotice );
+                System.Threading.Tasks.Task.Factory.StartNew( state => ((SrqNotice)state)( stb ), srqNotice ).ContinueWith( task => EndSrqNotice( task ) );
             }
             catch
             {
@@ -888,7 +888,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             try
             {
-                srqNotice.EndInvoke( result );
+                ((System.Threading.Tasks.Task)result).Wait();
             }
             catch
             {

@@ -35,7 +35,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			this.reader   = Verify.NotNull(reader);
 			this.writer   = Verify.NotNull(writer);
-			this.decoders = Verify.ContainsNoNull(decoders);
+			this.decoders = (ChannelDataDecoder[])Verify.ContainsNoNull(decoders);
 			this.datumDscrs = new DatumDescriptorSet();
 			for (int i = 0; i < this.decoders.Length; i++)
 			{

@@ -7,7 +7,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 	/// The collection class for VMU.
 	/// </summary>
 	public class VmuSmuCollection : ChannelUnitCollection,
-		ServiceInterface.IVmuSmuCollection {
+		ServiceInterface.IVmuSmuCollection, IChannelUnitCollectable {
 
 		/// <summary>
 		/// The default constructor.

@@ -10,7 +10,7 @@ using Si = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.SetupIntrins
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-  public class SmuPrimVPulseSweepIntrinsic : SmuVSweepIntrinsic, ValraNix.Intrinsics.ISmuVPulseIntrinsic
+  public class SmuPrimVPulseSweepIntrinsic : SmuVSweepIntrinsic, App.ISmuVPulseIntrinsic
   {
     /// <summary />
     public class Default : SmuVSweepIntrinsic.Default
@@ -57,7 +57,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       this.pwv.Step = x.Step;
 
-      Gse.ISmuPrimVSweepIntrinsic pv = x;
+      App.ISmuPrimVSweepIntrinsic pv = x;
 
       try
       {
@@ -95,7 +95,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         this.pwv.Compliance = 0.1;
       }
 
-      Gse.ISmuSyncVSweepIntrinsic sv = x;
+      App.ISmuSyncVSweepIntrinsic sv = x;
 
       try
       {

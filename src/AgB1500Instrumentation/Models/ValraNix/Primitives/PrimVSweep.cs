@@ -2,7 +2,6 @@ using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.Nls;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives

@@ -13,7 +13,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 		/// <summary>ValraNix シミュレーション用疎通を初期化します。</summary>
 		public NullControlUnitIO() {
-			this.lineFrequency	= Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SystLfr.Frequencies.Frequency50Hz;
+			this.lineFrequency	= Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SystLfr.Frequencies.F50Hz;
 		}
 
 		/// <summary>システム周波数係数のプロパティです。NullDevice(DUT 無し) シミュレーション用疎通に利用します。</summary>

@@ -60,7 +60,7 @@ public class PrimaryIvSweepSetup :
         ISetupContext context, Agpi.SmuDescriptor smuDscr)
         : base(context)
     {
-        Ag.Throw.ForNull(smuDscr);
+        Throw.ForNull(smuDscr);
 
         iSweep   = new SmuPrimaryISweepSetup(context, smuDscr);
         vSweep   = new SmuPrimaryVSweepSetup(context, smuDscr);
@@ -75,7 +75,7 @@ public class PrimaryIvSweepSetup :
         Agpi.SmuDescriptor smuDscr, SmuPrimaryISweepSetup iSweep, SmuPrimaryVSweepSetup vSweep)
         : base(context)
     {
-        Ag.Throw.ForNullArgs(smuDscr, iSweep, vSweep);
+        Throw.ForNullArgs(smuDscr, iSweep, vSweep);
 
         (this.iSweep = iSweep).Preset(context);
         this.iSweep.SmuDscr = smuDscr;

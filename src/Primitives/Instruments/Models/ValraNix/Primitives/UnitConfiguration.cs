@@ -302,7 +302,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
     private ResourceMap CreateMasklessMap()
     {
-      return new ResourceMap(hpSmus, mpSmus, hrSmus, vsus, vmus, gndus, hvSpgus);
+      return new ResourceMap(hpSmus, mpSmus, hrSmus, vsus, vmus, gndus, hvSpgus, new Slot[0]);
     }
 
     #endregion

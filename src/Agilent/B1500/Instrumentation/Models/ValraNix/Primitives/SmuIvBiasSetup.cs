@@ -1,7 +1,6 @@
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.Log;
 using System;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives

@@ -5,10 +5,7 @@ using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using SmuCategory = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface.SmuCategory;
 using SmuDescriptor = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface.SmuDescriptor;
-using VoltageMeterDescriptor = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface.VoltageMeterDescriptor;
-using CurrentMeterDescriptor = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface.CurrentMeterDescriptor;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {

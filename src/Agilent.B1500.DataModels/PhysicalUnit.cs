@@ -1,0 +1,9 @@
+namespace Agilent.B1500.DataModels
+{
+	public enum PhysicalUnit
+	{
+		Voltage,
+		Current,
+		Time
+	}
+}

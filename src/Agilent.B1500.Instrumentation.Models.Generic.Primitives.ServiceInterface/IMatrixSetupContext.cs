@@ -1,0 +1,6 @@
+namespace Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface
+{
+	public interface IMatrixSetupContext
+	{
+	}
+}

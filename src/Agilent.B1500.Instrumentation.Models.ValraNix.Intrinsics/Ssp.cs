@@ -1,0 +1,25 @@
+using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
+
+namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
+{
+	// 16440A selector: "SSP p,s" (p = selector channel 1-4; s = 0 open, 1 SMU, 2 PGU, 3 PGU open).
+	public class Ssp : Command
+	{
+		private readonly SelectorChannel channel;
+		private readonly SelectorStatus status;
+
+		public Ssp(SelectorChannel channel, SelectorStatus status)
+		{
+			this.channel = channel;
+			this.status = status;
+		}
+
+		public override string ToCommandString()
+		{
+			int state = this.status == SelectorStatus.SmuConnected ? 1
+				: this.status == SelectorStatus.AuxConnected ? 2
+				: this.status == SelectorStatus.AuxDisconnected ? 3 : 0;
+			return Compose("SSP", this.channel.Number, state);
+		}
+	}
+}

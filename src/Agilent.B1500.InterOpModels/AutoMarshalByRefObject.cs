@@ -1,0 +1,11 @@
+using System;
+
+namespace Agilent.B1500.InterOpModels
+{
+	public abstract class AutoMarshalByRefObject : MarshalByRefObject
+	{
+		protected AutoMarshalByRefObject()
+		{
+		}
+	}
+}

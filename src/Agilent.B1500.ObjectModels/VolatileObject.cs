@@ -1,0 +1,16 @@
+using System;
+
+namespace Agilent.B1500.ObjectModels
+{
+	public abstract class VolatileObject : ICloneable
+	{
+		protected VolatileObject()
+		{
+		}
+
+		public virtual object Clone()
+		{
+			return this.MemberwiseClone();
+		}
+	}
+}
