@@ -72,8 +72,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 	{
 		public enum Modes
 		{
-			Normal = 0,
-			Interlock = 1
+			Normal = 1,
+			Interlock = 2
 		}
 
 		public Cmm()

@@ -399,7 +399,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 				break;
 			case "CMM":
 				Args(p, 2, 2);
-				Smu(p[0]).Cmm = Code(p[1], 0, 1);
+				Smu(p[0]).Cmm = Code(p[1], 0, 3);
 				break;
 			case "RI":
 				Args(p, 2, 2);
@@ -847,10 +847,10 @@ namespace Agilent.B1500.Instrumentation.Bus
 					: new double[] { other, value, complied ? 1 : 0, 0 };
 			}
 
-			// CMM 0 reads the current, 1 the voltage; without CMM the compliance side. A VMU reads its voltage.
+			// CMM 0 (the default) reads the compliance side, 1 the current, 2 the voltage, 3 the force side. A VMU reads its voltage.
 			public ulong Record(int channel, double[] reading, bool anyComplied)
 			{
-				bool volts = this.Unit == "VMU" || this.Cmm == 1 || (this.Cmm == -1 && reading[3] == 0);
+				bool volts = this.Unit == "VMU" || this.Cmm == 2 || (this.Cmm == 3) == (reading[3] == 1) && this.Cmm != 1;
 				double value = volts ? reading[0] : reading[1];
 				int setting = volts ? this.Rv : this.Ri;
 				int high = volts ? this.VHigh : this.IHigh;
