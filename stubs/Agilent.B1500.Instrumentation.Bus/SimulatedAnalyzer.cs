@@ -17,6 +17,8 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private const int BadChannel = 130;
 		private const int ChannelOff = 140;
 		private const int NotSetUp = 150;
+		private const int HighVoltageRefused = 524;
+		private const int InterlockOpened = 597;
 
 		// Data record: origin "measured", status bits (see DataFmtXBin6B).
 		private const ulong Measured = 2;
@@ -60,6 +62,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private double longTime;
 		private bool timeStamp;
 		private bool abortOnCompliance;
+		private bool interlockOpen;
 
 		// model: "4155B", "4155C", "4156B" or "4156C"; slots: the UNT? reply, one "MODEL,REV" per slot in the order
 		// GNDU, SMU1..SMU6, VSU/VMU module, PGU module ("0,0" for an empty slot).
@@ -125,6 +128,30 @@ namespace Agilent.B1500.Instrumentation.Bus
 		{
 			get { return this.listSeparator; }
 			set { this.listSeparator = value; }
+		}
+
+		// The interlock terminal (the test fixture's lid). While it is open no unit outputs more than 40 V;
+		// opening it under such an output sets every output to 0 V.
+		public bool InterlockOpen
+		{
+			get { return this.interlockOpen; }
+			set
+			{
+				this.interlockOpen = value;
+				bool high = false;
+				foreach (Port port in this.ports.Values)
+				{
+					high |= port.On && Volts(port.Dc) > 40;
+				}
+				if (value && high)
+				{
+					foreach (Port port in this.ports.Values)
+					{
+						port.Clear();
+					}
+					Queue(new Refusal(InterlockOpened, "Interlock opened over 40 V: outputs set to 0 V."));
+				}
+			}
 		}
 
 		public void Write(string message)
@@ -284,11 +311,16 @@ namespace Agilent.B1500.Instrumentation.Bus
 			}
 			catch (Refusal refusal)
 			{
-				this.errors.Enqueue(refusal.Code + ",\"" + refusal.Message + "\"");
-				if (this.errors.Count == 1 && (this.serviceRequestEnable & 32) != 0 && this.SrqAsserted != null)
-				{
-					this.SrqAsserted(this, new SrqEventArgs(ReadStatusByte()));
-				}
+				Queue(refusal);
+			}
+		}
+
+		private void Queue(Refusal refusal)
+		{
+			this.errors.Enqueue(refusal.Code + ",\"" + refusal.Message + "\"");
+			if (this.errors.Count == 1 && (this.serviceRequestEnable & 32) != 0 && this.SrqAsserted != null)
+			{
+				this.SrqAsserted(this, new SrqEventArgs(ReadStatusByte()));
 			}
 		}
 
@@ -696,8 +728,9 @@ namespace Agilent.B1500.Instrumentation.Bus
 		}
 
 		// Source ranging 0 (auto) or a limited-auto range code of the unit; values and compliance within its limits.
-		private static Source Checked(Port port, double range, Source source)
+		private Source Checked(Port port, double range, Source source)
 		{
+			Require(!this.interlockOpen || Volts(source) <= 40, HighVoltageRefused, "Interlock open: no output over 40 V.");
 			if (range != 0)
 			{
 				Code(range, source.Voltage ? port.VLow : port.ILow, source.Voltage ? port.VHigh : port.IHigh);
@@ -706,6 +739,13 @@ namespace Agilent.B1500.Instrumentation.Bus
 			Require(Math.Abs(source.Base) <= max && Math.Abs(source.Value) <= max && Math.Abs(source.Stop) <= max, BadParameter, "Output beyond the unit's range.");
 			Require(!(Math.Abs(source.Compliance) > (source.Voltage ? port.IMax : port.VMax)), BadParameter, "Compliance beyond the unit's range.");
 			return source;
+		}
+
+		// The highest voltage a source may put out: its values, or the voltage compliance of a current source.
+		private static double Volts(Source source)
+		{
+			return source.Voltage ? Math.Max(Math.Abs(source.Base), Math.Max(Math.Abs(source.Value), Math.Abs(source.Stop)))
+				: double.IsNaN(source.Compliance) ? 0 : Math.Abs(source.Compliance);
 		}
 
 		private static int Ranged(double value, int low, int high)
