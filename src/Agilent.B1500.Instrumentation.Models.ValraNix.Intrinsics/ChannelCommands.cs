@@ -67,7 +67,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		}
 	}
 
-	// Measurement mode of an SMU: "CMM c,m" (Normal 0, Interlock 1).
+	// Measurement mode of an SMU: "CMM c,m" (Normal 1: current, Interlock 2: voltage).
 	public class Cmm : Command
 	{
 		public enum Modes

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 {
-	// Current measurement ranging (RI): FLEX code 0 auto, +range code limited auto, -range code fixed.
-	public class SmuImRanging : MbrDescriptor, ISmuImRanging
+	// Current measurement ranging (RI).
+	public class SmuImRanging : SmuMeasurementRanging, ISmuImRanging
 	{
 		// Declared first: the instances below register themselves here.
 		private static readonly List<SmuImRanging> all = new List<SmuImRanging>();
@@ -39,63 +38,25 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		public static readonly SmuImRanging Im100mAFixed = new SmuImFixedRanging("100mA", 19);
 		public static readonly SmuImRanging Im1AFixed = new SmuImFixedRanging("1A", 20);
 
-		private readonly IDescriptor mode;
-		private readonly IDescriptor boundary;
-		private readonly int code;
-
 		internal SmuImRanging(string boundary, IDescriptor mode, int code)
-			: base(boundary.Length == 0 ? mode.Name : boundary + " " + mode.Name)
+			: base(boundary.Length == 0 ? SmuRanging.IBoundary.None : SmuRanging.IBoundary.FindInSet(boundary), mode, code)
 		{
-			this.mode = mode;
-			this.boundary = boundary.Length == 0 ? SmuRanging.IBoundary.None : SmuRanging.IBoundary.FindInSet(boundary);
-			this.code = code;
 			all.Add(this);
-		}
-
-		public IDescriptor Mode
-		{
-			get { return this.mode; }
-		}
-
-		public IDescriptor Boundary
-		{
-			get { return this.boundary; }
-		}
-
-		internal int Code
-		{
-			get { return this.code; }
 		}
 
 		public static SmuImRanging Resolve(IDescriptor mode, IDescriptor boundary)
 		{
-			if (SmuRanging.Mode.Auto.Equals(mode))
-			{
-				return ImAuto;
-			}
-			// Leaving auto, which has no boundary: take the lowest range all units have.
-			if (SmuRanging.IBoundary.None.Equals(boundary))
-			{
-				boundary = Im1nAFixed.Boundary;
-			}
-			foreach (SmuImRanging ranging in all)
-			{
-				if (ranging.mode.Equals(mode) && ranging.boundary.Equals(boundary))
-				{
-					return ranging;
-				}
-			}
-			throw new ArgumentException();
+			return Find(all, Im1nAFixed, mode, boundary);
 		}
 
 		// The member of rangings of the same kind as r whose range is r's, lowered to the compliance range if
 		// that is smaller; r itself when rangings has no such member.
-		protected static SmuImRanging ClipTo(SmuImRanging r, SmuIsRange iCmpRange, SmuImRangingSet rangings)
+		public static SmuImRanging Clip(SmuImRanging r, SmuIsRange iCmpRange, SmuImRangingSet rangings)
 		{
-			int code = Math.Min(Math.Abs(r.code), iCmpRange.Code);
+			int code = Math.Min(Math.Abs(r.Code), iCmpRange.Code);
 			for (int i = 0; i < rangings.Count; i++)
 			{
-				if (rangings[i].GetType() == r.GetType() && Math.Abs(rangings[i].code) == code)
+				if (rangings[i].GetType() == r.GetType() && Math.Abs(rangings[i].Code) == code)
 				{
 					return rangings[i];
 				}
@@ -110,11 +71,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 			: base(boundary, SmuRanging.Mode.LimitedAuto, code)
 		{
 		}
-
-		public static SmuImRanging Clip(SmuImLimitedAutoRanging r, SmuIsRange iCmpRange, SmuImRangingSet rangings)
-		{
-			return ClipTo(r, iCmpRange, rangings);
-		}
 	}
 
 	public class SmuImFixedRanging : SmuImRanging
@@ -122,11 +78,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		internal SmuImFixedRanging(string boundary, int code)
 			: base(boundary, SmuRanging.Mode.Fixed, -code)
 		{
-		}
-
-		public static SmuImRanging Clip(SmuImFixedRanging r, SmuIsRange iCmpRange, SmuImRangingSet rangings)
-		{
-			return ClipTo(r, iCmpRange, rangings);
 		}
 	}
 }

@@ -16,10 +16,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 
 		public override string ToCommandString()
 		{
-			int state = this.status == SelectorStatus.SmuConnected ? 1
-				: this.status == SelectorStatus.AuxConnected ? 2
-				: this.status == SelectorStatus.AuxDisconnected ? 3 : 0;
-			return Compose("SSP", this.channel.Number, state);
+			// SelectorStatus is declared in the order of these codes.
+			return Compose("SSP", this.channel.Number, (int)this.status);
 		}
 	}
 }

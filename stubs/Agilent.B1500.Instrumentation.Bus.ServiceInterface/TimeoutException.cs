@@ -5,11 +5,6 @@ namespace Agilent.B1500.Instrumentation.Bus.ServiceInterface
 {
 	public class TimeoutException : Exception
 	{
-		public TimeoutException()
-			: base("The bus operation timed out.")
-		{
-		}
-
 		public TimeoutException(string message)
 			: base(message)
 		{

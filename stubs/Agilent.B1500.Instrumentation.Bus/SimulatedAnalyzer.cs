@@ -9,7 +9,8 @@ namespace Agilent.B1500.Instrumentation.Bus
 {
 	public class SimulatedAnalyzer : IDeviceIO
 	{
-		public const double DefaultLoad = 1000.0;
+		// Every channel drives this load to ground.
+		private const double Load = 1000.0;
 
 		// Error codes of this stand-in (positive: the library reads negative codes as time-outs).
 		private const int UndefinedCommand = 100;
@@ -18,7 +19,6 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private const int ChannelOff = 140;
 		private const int NotSetUp = 150;
 		private const int HighVoltageRefused = 524;
-		private const int InterlockOpened = 597;
 
 		// Data record: origin "measured", status bits (see DataFmtXBin6B).
 		private const ulong Measured = 2;
@@ -37,7 +37,6 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private readonly List<byte> output = new List<byte>();
 		private readonly Queue<string> errors = new Queue<string>();
 		private readonly List<ulong> data = new List<ulong>();
-		private readonly Dictionary<string, double[]> kept = new Dictionary<string, double[]>();
 		private int timeout;
 		private string listSeparator = ",";
 		private bool flex;
@@ -67,50 +66,42 @@ namespace Agilent.B1500.Instrumentation.Bus
 		// model: "4155B", "4155C", "4156B" or "4156C"; slots: the UNT? reply, one "MODEL,REV" per slot in the order
 		// GNDU, SMU1..SMU6, VSU/VMU module, PGU module ("0,0" for an empty slot).
 		public SimulatedAnalyzer(string model, int lineFrequency, params string[] slots)
-			: this(model, lineFrequency, slots, null)
 		{
-		}
-
-		// loads: ohms to ground by channel number; a channel not listed drives DefaultLoad.
-		public SimulatedAnalyzer(string model, int lineFrequency, string[] slots, IDictionary<int, double> loads)
-		{
-			if (Array.IndexOf(new string[] { "4155B", "4155C", "4156B", "4156C" }, model) < 0 || (lineFrequency != 50 && lineFrequency != 60) || slots.Length != 9)
-			{
-				throw new ArgumentException("A 4155B/C or 4156B/C at 50 or 60 Hz with nine slots.");
-			}
 			this.model = model;
 			this.lineFrequency = lineFrequency;
-			this.slots = (string[])slots.Clone();
+			this.slots = slots;
 			for (int i = 0; i < slots.Length; i++)
 			{
-				string unit = slots[i].Split(',')[0].Trim();
-				if (unit == "0")
+				switch (slots[i].Split(',')[0])
 				{
-					continue;
-				}
-				if (i == 0 && unit == "GNDU")
-				{
-					Install(26, unit, loads);
-				}
-				else if (i >= 1 && i <= 6 && (unit == "HPSMU" || unit == "MPSMU" || unit == "HRSMU"))
-				{
-					Install(i, unit, loads);
-				}
-				else if (i == 7 && (unit == "VSUVMU" || unit == "VSUVMUHR"))
-				{
-					Install(21, "VSU", loads);
-					Install(22, "VSU", loads);
-					Install(23, "VMU", loads);
-					Install(24, "VMU", loads);
-				}
-				else if (i == 8 && unit == "PGU")
-				{
-					Install(27, unit, loads);
-					Install(28, unit, loads);
-				}
-				else
-				{
-					throw new ArgumentException("Slot " + i + " cannot hold " + slots[i] + ".");
+				case "0":
+					break;
+				case "GNDU":
+					this.ports[26] = new Port("GNDU", 0, 0, 0, -1, 0, -1);
+					break;
+				case "HPSMU":
+					this.ports[i] = new Port("HPSMU", 200, 1, 11, 15, 11, 20);
+					break;
+				case "MPSMU":
+					this.ports[i] = new Port("MPSMU", 100, 0.1, 11, 14, 11, 19);
+					break;
+				case "HRSMU":
+					this.ports[i] = new Port("HRSMU", 100, 0.1, 11, 14, 9, 19);
+					break;
+				case "VSUVMU":
+				case "VSUVMUHR":
+					for (int channel = 21; channel <= 22; channel++)
+					{
+						this.ports[channel] = new Port("VSU", 20, 0.1, 12, 12, 0, -1);
+						this.ports[channel + 2] = new Port("VMU", 0, 0, 11, 12, 0, -1);
+					}
+					break;
+				case "PGU":
+					this.ports[27] = new Port("PGU", 40, 0.2, 0, -1, 0, -1);
+					this.ports[28] = new Port("PGU", 40, 0.2, 0, -1, 0, -1);
+					break;
+				default:
+					throw new ArgumentException("No such unit: " + slots[i]);
 				}
 			}
 			Preset();
@@ -130,28 +121,11 @@ namespace Agilent.B1500.Instrumentation.Bus
 			set { this.listSeparator = value; }
 		}
 
-		// The interlock terminal (the test fixture's lid). While it is open no unit outputs more than 40 V;
-		// opening it under such an output sets every output to 0 V.
+		// The interlock terminal (the test fixture's lid): while it is open no unit outputs more than 40 V.
 		public bool InterlockOpen
 		{
 			get { return this.interlockOpen; }
-			set
-			{
-				this.interlockOpen = value;
-				bool high = false;
-				foreach (Port port in this.ports.Values)
-				{
-					high |= port.On && Volts(port.Dc) > 40;
-				}
-				if (value && high)
-				{
-					foreach (Port port in this.ports.Values)
-					{
-						port.Clear();
-					}
-					Queue(new Refusal(InterlockOpened, "Interlock opened over 40 V: outputs set to 0 V."));
-				}
-			}
+			set { this.interlockOpen = value; }
 		}
 
 		public void Write(string message)
@@ -218,39 +192,6 @@ namespace Agilent.B1500.Instrumentation.Bus
 			throw new ServiceInterface.TimeoutException("No reply from the " + this.model + " within " + this.timeout + " ms.");
 		}
 
-		private void Install(int channel, string unit, IDictionary<int, double> loads)
-		{
-			double load;
-			if (loads == null || !loads.TryGetValue(channel, out load))
-			{
-				load = DefaultLoad;
-			}
-			switch (unit)
-			{
-			case "HPSMU":
-				this.ports[channel] = new Port(unit, load, 200, 1, 11, 15, 11, 20);
-				break;
-			case "MPSMU":
-				this.ports[channel] = new Port(unit, load, 100, 0.1, 11, 14, 11, 19);
-				break;
-			case "HRSMU":
-				this.ports[channel] = new Port(unit, load, 100, 0.1, 11, 14, 9, 19);
-				break;
-			case "VSU":
-				this.ports[channel] = new Port(unit, load, 20, 0.1, 12, 12, 0, -1);
-				break;
-			case "VMU":
-				this.ports[channel] = new Port(unit, load, 0, 0, 11, 12, 0, -1);
-				break;
-			case "PGU":
-				this.ports[channel] = new Port(unit, load, 40, 0.2, 0, -1, 0, -1);
-				break;
-			default:
-				this.ports[channel] = new Port(unit, load, 0, 0, 0, -1, 0, -1);
-				break;
-			}
-		}
-
 		// Power-on and *RST settings.
 		private void Preset()
 		{
@@ -258,11 +199,10 @@ namespace Agilent.B1500.Instrumentation.Bus
 			{
 				port.On = false;
 				port.Clear();
-				port.Cmm = -1;
+				port.Cmm = 0;
 				port.Ri = 0;
 				port.Rv = 0;
 			}
-			this.kept.Clear();
 			this.data.Clear();
 			this.handedOut = 0;
 			this.clock = 0;
@@ -327,7 +267,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private void Run(string key, double[] p)
 		{
 			Port port;
-			if (Array.IndexOf(new string[] { "CMD?", "US", ":PAGE", ":SYST:LFR?", "*IDN?", "UNT?", "*OPC?", ":SYST:ERR?", "*CLS", "*RST", "AB", "BC", "XE", "SRP", "SPP" }, key) >= 0)
+			if (Array.IndexOf(new string[] { "CMD?", "US", ":PAGE", ":SYST:LFR?", "*IDN?", "UNT?", "*OPC?", ":SYST:ERR?", "*CLS", "*RST", "AB", "BC", "XE", "TSR", "SRP", "SPP" }, key) >= 0)
 			{
 				Args(p, 0, 0);
 			}
@@ -370,18 +310,17 @@ namespace Agilent.B1500.Instrumentation.Bus
 			case "AZ":
 				Args(p, 1, 1);
 				Code(p[0], 0, key == "*ESE" ? 255 : 1);
-				this.kept[key] = p;
 				break;
 			case "FMT":
-			case "MSC":
-				// FMT 3 (6-byte records), mode 0 sweep or 1 sampling; MSC abort 1 off or 2 on[,post 1 or 2].
+				// 3 (6-byte records)[, mode 0 sweep or 1 sampling].
 				Args(p, 1, 2);
-				Code(p[0], key == "FMT" ? 3 : 1, key == "FMT" ? 3 : 2);
-				Code(Optional(p, 1, key == "FMT" ? 0 : 1), key == "FMT" ? 0 : 1, key == "FMT" ? 1 : 2);
-				this.kept[key] = p;
+				Code(p[0], 3, 3);
+				Code(Optional(p, 1, 0), 0, 1);
 				break;
 			case "AB":
-				// XE completes before it returns: there is no measurement left to abort.
+			case "SRP":
+			case "SPP":
+				// XE completes before it returns: there is no measurement left to abort. The PGU pulses are not modelled.
 				break;
 			case "BC":
 				this.data.Clear();
@@ -397,9 +336,9 @@ namespace Agilent.B1500.Instrumentation.Bus
 			case "TSC":
 			case "TSR":
 				Require(this.model.EndsWith("C"), UndefinedCommand, "No time stamp on the " + this.model + ": " + key);
-				Args(p, key == "TSC" ? 1 : 0, key == "TSC" ? 1 : 0);
 				if (key == "TSC")
 				{
+					Args(p, 1, 1);
 					this.timeStamp = Code(p[0], 0, 1) == 1;
 				}
 				else
@@ -410,7 +349,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 			case "CN":
 			case "CL":
 			case "IN":
-				foreach (Port each in Select(p, 0))
+				foreach (Port each in Select(p))
 				{
 					// CN leaves a channel that is already on as it is; IN zeroes it.
 					if (key != "CN" || !each.On)
@@ -427,7 +366,6 @@ namespace Agilent.B1500.Instrumentation.Bus
 				{
 					Smu(p[i]);
 				}
-				this.kept[key] = p;
 				break;
 			case "CMM":
 				Args(p, 2, 2);
@@ -441,14 +379,13 @@ namespace Agilent.B1500.Instrumentation.Bus
 			case "RV":
 				Args(p, 2, 2);
 				port = Meter(p[0]);
-				port.Rv = Ranged(p[1], 11, port.VHigh);
+				port.Rv = Ranged(p[1], port.VLow, port.VHigh);
 				break;
 			case "RM":
 				Args(p, 2, 3);
 				Smu(p[0]);
 				Code(p[1], 1, 3);
 				Code(Optional(p, 2, 50), 1, 100);
-				this.kept[key + " " + p[0]] = p;
 				break;
 			case "DV":
 			case "DI":
@@ -492,10 +429,15 @@ namespace Agilent.B1500.Instrumentation.Bus
 				this.delayTime = p[1];
 				break;
 			case "WM":
+			case "MSC":
+				// Abort 1 off or 2 on[, post output 1 or 2]; a sampling (MSC) here never stops at a compliance.
 				Args(p, 1, 2);
-				this.abortOnCompliance = Code(p[0], 1, 2) == 2;
+				bool abort = Code(p[0], 1, 2) == 2;
 				Code(Optional(p, 1, 1), 1, 2);
-				this.kept[key] = p;
+				if (key == "WM")
+				{
+					this.abortOnCompliance = abort;
+				}
 				break;
 			case "PT":
 				Args(p, 2, 3);
@@ -512,7 +454,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 				this.samplingCount = Code(p[2], 1, 10001);
 				break;
 			case "MCC":
-				foreach (Port each in Select(p, 0))
+				foreach (Port each in Select(p))
 				{
 					each.Sampling = null;
 				}
@@ -542,17 +484,11 @@ namespace Agilent.B1500.Instrumentation.Bus
 				Args(p, 2, 10);
 				Require(Find(p[0]).Unit == "PGU", BadChannel, "No PGU at channel " + p[0] + ".");
 				Require(p.Length == (Code(p[1], 0, 1) == 1 && key != "POR" ? 10 : 2), BadParameter, "Wrong number of parameters.");
-				this.kept[key + " " + p[0]] = p;
-				break;
-			case "SRP":
-			case "SPP":
-				this.kept["SRP"] = new double[] { key == "SRP" ? 1 : 0 };
 				break;
 			case "SSP":
 				Args(p, 2, 2);
 				Code(p[0], 1, 4);
 				Code(p[1], 0, 3);
-				this.kept[key + " " + p[0]] = p;
 				break;
 			default:
 				throw new Refusal(UndefinedCommand, "Undefined command: " + key);
@@ -689,14 +625,15 @@ namespace Agilent.B1500.Instrumentation.Bus
 			this.output.AddRange(Encoding.ASCII.GetBytes(text + "\n"));
 		}
 
-		private IEnumerable<Port> Select(double[] p, int first)
+		// The channels listed, or every channel.
+		private IEnumerable<Port> Select(double[] p)
 		{
 			List<Port> selected = new List<Port>();
-			for (int i = first; i < p.Length; i++)
+			foreach (double channel in p)
 			{
-				selected.Add(Find(p[i]));
+				selected.Add(Find(channel));
 			}
-			return p.Length > first ? selected : new List<Port>(this.ports.Values);
+			return p.Length != 0 ? selected : new List<Port>(this.ports.Values);
 		}
 
 		private Port Find(double channel)
@@ -832,7 +769,6 @@ namespace Agilent.B1500.Instrumentation.Bus
 		private sealed class Port
 		{
 			public readonly string Unit;
-			public readonly double Load;
 			public readonly double VMax;
 			public readonly double IMax;
 			public readonly int VLow;
@@ -847,10 +783,9 @@ namespace Agilent.B1500.Instrumentation.Bus
 			public Source Pulse;
 			public Source Sampling;
 
-			public Port(string unit, double load, double vMax, double iMax, int vLow, int vHigh, int iLow, int iHigh)
+			public Port(string unit, double vMax, double iMax, int vLow, int vHigh, int iLow, int iHigh)
 			{
 				this.Unit = unit;
-				this.Load = load;
 				this.VMax = vMax;
 				this.IMax = iMax;
 				this.VLow = vLow;
@@ -875,12 +810,12 @@ namespace Agilent.B1500.Instrumentation.Bus
 				{
 					limit = Math.Min(limit, source.Power / Math.Abs(value));
 				}
-				double other = source.Voltage ? value / this.Load : value * this.Load;
+				double other = source.Voltage ? value / Load : value * Load;
 				bool complied = Math.Abs(other) > limit;
 				if (complied)
 				{
 					other = Math.Sign(other) * limit;
-					value = source.Voltage ? other * this.Load : other / this.Load;
+					value = source.Voltage ? other * Load : other / Load;
 				}
 				return source.Voltage
 					? new double[] { value, other, complied ? 1 : 0, 1 }
@@ -894,7 +829,7 @@ namespace Agilent.B1500.Instrumentation.Bus
 				double value = volts ? reading[0] : reading[1];
 				int setting = volts ? this.Rv : this.Ri;
 				int high = volts ? this.VHigh : this.IHigh;
-				int code = setting < 0 ? -setting : Math.Max(setting, volts ? 11 : this.ILow);
+				int code = setting < 0 ? -setting : Math.Max(setting, volts ? this.VLow : this.ILow);
 				while (setting >= 0 && code < high && Math.Abs(value) > Scale(volts, code))
 				{
 					code++;

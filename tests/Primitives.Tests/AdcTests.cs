@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
@@ -21,11 +20,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = on4155C ? Bench.Open4155C() : Bench.Open4156C())
 			{
-				MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-				port.Add(bench.Smu(0));
-				port.SetUp();
-				IvSweepSourceSetup source = new IvSweepSourceSetup(bench.Context, bench.Smu(0), bench.Smu(1));
-				source.Secondary.Disable();
+				IvSweepSourceSetup source = bench.SweepSource();
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				source.Primary.VSweep.Start = new QualifiedDouble(0);
 				source.Primary.VSweep.Stop = new QualifiedDouble(2);
@@ -40,22 +35,9 @@ namespace Primitives.Tests
 				adc.SetUp();
 				Assert.Equal(commands.Split('|'), bench.Sent.ToArray());
 
-				IvSweepMonitorSetup monitor = new IvSweepMonitorSetup(bench.Context);
+				IvSweepMonitorSetup monitor = bench.Monitor("I1");
 				monitor.TimeStampName = "Time";
-				SmuIvMonitorSetup m = (SmuIvMonitorSetup)monitor.Sequence.Add(bench.Smu(0));
-				DatumDescriptorSet selection = new DatumDescriptorSet();
-				monitor.CollectTimeStampData(selection);
-				selection.Add(new DatumDescriptor(m.IMonitor.DatumName));
-				IChannelDataReader reader = monitor.SelectData(selection);
-				monitor.SetUp();
-				monitor.ThrowOnError();
-				new InternalTrigger(bench.Context).Trigger();
-				List<double> times = new List<double>();
-				IQualifiedDouble[] buffer = new IQualifiedDouble[2];
-				while (reader.Read(10000, buffer, 0) == 2)
-				{
-					times.Add(buffer[0].Value);
-				}
+				List<double> times = bench.Measure(monitor).ConvertAll(row => row[0].Value);
 				monitor.ThrowOnError();
 
 				Assert.Equal(3, times.Count);

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Bus;
 using Agilent.B1500.Instrumentation.Models.DalroVik.Primitives;
+using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Xunit;
@@ -13,7 +16,8 @@ namespace Primitives.Tests
 {
 	/// <summary>
 	/// What a caller builds before any setup: the simulated instrument (behind a recorder of what is written to it),
-	/// ControlUnitIO, the mainframe, the unit configuration and the setup context.
+	/// ControlUnitIO, the mainframe, the unit configuration and the setup context; and the caller's steps that several
+	/// tests share.
 	/// </summary>
 	internal sealed class Bench : IDisposable
 	{
@@ -55,6 +59,94 @@ namespace Primitives.Tests
 		public SpguDescriptor Spgu(int index)
 		{
 			return this.Context.Configuration.Map.GetSpguDescriptor(index);
+		}
+
+		// SMU5: the slot is empty on the bench's instruments.
+		public static Channel EmptyChannel()
+		{
+			return Channel.FromSlot(ModuleSlot.Enumerate()[5])[0];
+		}
+
+		/// <summary>Connects the given SMUs (by index) and disconnects every other unit.</summary>
+		public MultiChannelPortSetup Connect(params int[] smus)
+		{
+			MultiChannelPortSetup port = new MultiChannelPortSetup(this.Context);
+			foreach (int i in smus)
+			{
+				port.Add(Smu(i));
+			}
+			port.SetUp();
+			return port;
+		}
+
+		/// <summary>Connects SMU1..SMU3 and builds a sweep source: SMU1 primary, SMU3 secondary (disabled).</summary>
+		public IvSweepSourceSetup SweepSource()
+		{
+			Connect(0, 1, 2);
+			IvSweepSourceSetup source = new IvSweepSourceSetup(this.Context, Smu(0), Smu(2));
+			source.Secondary.Disable();
+			this.Sent.Clear();
+			return source;
+		}
+
+		/// <summary>Connects SMU1 and SMU2 and biases them, not set up yet: SMU1 forces 1 V and SMU2 2 mA, each within the given compliance.</summary>
+		public MultiChannelBiasSetup Bias(double iCompliance, double vCompliance)
+		{
+			Connect(0, 1);
+			MultiChannelBiasSetup bias = new MultiChannelBiasSetup(this.Context);
+			SmuIvBiasSetup v = (SmuIvBiasSetup)bias.Sequence.Add(Smu(0));
+			v.Effective = SmuIvBiasSetup.SetupSwitch.VBias;
+			v.VBias.Source = new QualifiedDouble(1);
+			v.VBias.Compliance = new QualifiedDouble(iCompliance);
+			SmuIvBiasSetup i = (SmuIvBiasSetup)bias.Sequence.Add(Smu(1));
+			i.IBias.Source = new QualifiedDouble(2e-3);
+			i.IBias.Compliance = new QualifiedDouble(vCompliance);
+			return bias;
+		}
+
+		/// <summary>A monitor per datum name: "I3" monitors the current of SMU3, "V2" the voltage of SMU2.</summary>
+		public IvSweepMonitorSetup Monitor(params string[] names)
+		{
+			IvSweepMonitorSetup monitor = new IvSweepMonitorSetup(this.Context);
+			foreach (string name in names)
+			{
+				SmuIvMonitorSetup setup = (SmuIvMonitorSetup)monitor.Sequence.Add(Smu(name[1] - '1'));
+				setup.Effective = name[0] == 'V' ? SmuIvMonitorSetup.SetupSwitch.VMonitor : SmuIvMonitorSetup.SetupSwitch.IMonitor;
+			}
+			return monitor;
+		}
+
+		/// <summary>The caller's read: select the data (time stamp first), set up, trigger, read every row.</summary>
+		public List<IQualifiedDouble[]> Measure(IvSweepMonitorSetup monitor, Action afterSetUp = null)
+		{
+			DatumDescriptorSet selection = new DatumDescriptorSet();
+			monitor.CollectTimeStampData(selection);
+			for (int i = 0; i < monitor.Sequence.Count; i++)
+			{
+				selection.Add(new DatumDescriptor(((SmuIvMonitorSetup)monitor.Sequence[i]).Monitor.DatumName));
+			}
+			IChannelDataReader reader = monitor.SelectData(selection);
+			monitor.SetUp();
+			if (afterSetUp != null)
+			{
+				afterSetUp();
+			}
+			monitor.ThrowOnError();
+			new InternalTrigger(this.Context).Trigger();
+			List<IQualifiedDouble[]> rows = new List<IQualifiedDouble[]>();
+			IQualifiedDouble[] row = new IQualifiedDouble[reader.DatumDscrs.Count];
+			while (reader.Read(10000, row, 0) != -1)
+			{
+				rows.Add(row);
+				row = new IQualifiedDouble[row.Length];
+			}
+			return rows;
+		}
+
+		/// <summary>One reading, e.g. Spot("I1").</summary>
+		public IQualifiedDouble Spot(string name)
+		{
+			return Measure(Monitor(name))[0][0];
 		}
 
 		/// <summary>The commands written since the bench was opened or last cleared.</summary>

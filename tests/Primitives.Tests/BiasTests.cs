@@ -14,7 +14,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				PortTests.SetUp(bench, 0, 1);
+				bench.Connect(0, 1);
 				MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
 				SmuIvBiasSetup v = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(0));
 				v.Effective = SmuIvBiasSetup.SetupSwitch.VBias;
@@ -32,8 +32,8 @@ namespace Primitives.Tests
 
 				Assert.Equal(new[] { "DV 1,0,1.5,0.01", "DI 2,0,-0.0005,2", "TSR", "DV 27,0,-0.1" }, bench.Sent.FindAll(s => s[0] == 'D' || s == "TSR"));
 				// 1.5 V on 1 kOhm draws 1.5 mA; -0.5 mA into 1 kOhm gives -0.5 V.
-				Assert.Equal(1.5e-3, MonitorTests.Spot(bench, "I1").Value, 1e-12);
-				Assert.Equal(-0.5, MonitorTests.Spot(bench, "V2").Value, 1e-9);
+				Assert.Equal(1.5e-3, bench.Spot("I1").Value, 1e-12);
+				Assert.Equal(-0.5, bench.Spot("V2").Value, 1e-9);
 
 				DatumDescriptorSet selection = new DatumDescriptorSet();
 				bias.CollectData(selection);

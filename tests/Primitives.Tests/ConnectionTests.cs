@@ -59,7 +59,7 @@ namespace Primitives.Tests
 			using (Bench bench = Bench.Open4156C())
 			{
 				bench.Cuio.Write(new SystLfrQ());
-				bench.Cuio.Write(new Cn(EmptyChannel()));
+				bench.Cuio.Write(new Cn(Bench.EmptyChannel()));
 				bench.Sent.Clear();
 				bench.Cuio.ClearError();
 				Assert.Equal(new[] { ":SYST:ERR?", ":SYST:ERR?", ":SYST:ERR?", "*CLS" }, bench.Sent);
@@ -119,12 +119,6 @@ namespace Primitives.Tests
 				Assert.False(bench.Cuio.Enqueue(new In(smu1)));
 				Assert.Equal("IN 1", bench.Sent[3]);
 			}
-		}
-
-		// SMU5: the slot is empty on the bench's instruments.
-		internal static Channel EmptyChannel()
-		{
-			return Channel.FromSlot(ModuleSlot.Enumerate()[5])[0];
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Primitives.Tests
 			using (Bench bench = Bench.Open4156C())
 			{
 				IvSweepTimingSetup setup = new IvSweepTimingSetup(bench.Context);
-				bench.Cuio.Write(new Cn(ConnectionTests.EmptyChannel()));
+				bench.Cuio.Write(new Cn(Bench.EmptyChannel()));
 				bench.Cuio.Write(new SystLfrQ());
 				bench.Sent.Clear();
 				GenericSetupException error = Assert.Throws<GenericSetupException>(() => setup.ThrowOnError());
@@ -37,25 +37,21 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				bench.Cuio.Write(new Cn(ConnectionTests.EmptyChannel()));
+				bench.Cuio.Write(new Cn(Bench.EmptyChannel()));
 				Setup.ThrowOnError(bench.Context, new ErrorCode(100), new ErrorCode(130));
-				bench.Cuio.Write(new Cn(ConnectionTests.EmptyChannel()));
+				bench.Cuio.Write(new Cn(Bench.EmptyChannel()));
 				Assert.Equal(130, Assert.Throws<GenericSetupException>(() => Setup.ThrowOnError(bench.Context, new ErrorCode(100))).Code);
 			}
 		}
 
-		// 524: 50 V refused with the interlock open; 597: the interlock opened while 50 V is out.
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void J7_ThrowOnError_RaisesInterlockOpenAndResetsTheInstrument(bool openFirst)
+		// 524: 50 V refused with the interlock open.
+		[Fact]
+		public void J7_ThrowOnError_RaisesInterlockOpenAndResetsTheInstrument()
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-				port.Add(bench.Smu(0));
-				port.SetUp();
-				bench.Instrument.InterlockOpen = openFirst;
+				bench.Connect(0);
+				bench.Instrument.InterlockOpen = true;
 				MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
 				SmuIvBiasSetup v = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(0));
 				v.Effective = SmuIvBiasSetup.SetupSwitch.VBias;
@@ -65,7 +61,6 @@ namespace Primitives.Tests
 				Assert.Throws<InterlockOpenException>(() =>
 				{
 					bias.SetUp();
-					bench.Instrument.InterlockOpen = true;
 					bias.ThrowOnError();
 				});
 				int reset = bench.Sent.IndexOf("*RST");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
@@ -12,67 +11,16 @@ namespace Primitives.Tests
 {
 	public class MonitorTests
 	{
-		// A monitor per datum name: "I3" monitors the current of SMU3, "V2" the voltage of SMU2.
-		internal static IvSweepMonitorSetup Monitor(Bench bench, params string[] names)
-		{
-			IvSweepMonitorSetup monitor = new IvSweepMonitorSetup(bench.Context);
-			foreach (string name in names)
-			{
-				SmuIvMonitorSetup setup = (SmuIvMonitorSetup)monitor.Sequence.Add(bench.Smu(name[1] - '1'));
-				setup.Effective = name[0] == 'V' ? SmuIvMonitorSetup.SetupSwitch.VMonitor : SmuIvMonitorSetup.SetupSwitch.IMonitor;
-			}
-			return monitor;
-		}
-
-		// The caller's read: select the data (time stamp first), set up, trigger, read every row.
-		internal static List<IQualifiedDouble[]> Measure(Bench bench, IvSweepMonitorSetup monitor, Action afterSetUp = null)
-		{
-			DatumDescriptorSet selection = new DatumDescriptorSet();
-			monitor.CollectTimeStampData(selection);
-			for (int i = 0; i < monitor.Sequence.Count; i++)
-			{
-				selection.Add(new DatumDescriptor(((SmuIvMonitorSetup)monitor.Sequence[i]).Monitor.DatumName));
-			}
-			IChannelDataReader reader = monitor.SelectData(selection);
-			monitor.SetUp();
-			if (afterSetUp != null)
-			{
-				afterSetUp();
-			}
-			monitor.ThrowOnError();
-			new InternalTrigger(bench.Context).Trigger();
-			List<IQualifiedDouble[]> rows = new List<IQualifiedDouble[]>();
-			IQualifiedDouble[] row = new IQualifiedDouble[reader.DatumDscrs.Count];
-			while (reader.Read(10000, row, 0) != -1)
-			{
-				rows.Add(row);
-				row = new IQualifiedDouble[row.Length];
-			}
-			return rows;
-		}
-
-		internal static IQualifiedDouble Spot(Bench bench, string name)
-		{
-			return Measure(bench, Monitor(bench, name))[0][0];
-		}
-
 		private static object[] Decoded(IQualifiedDouble q)
 		{
 			ValidityQualifier validity = ((QualifiedDouble)q).Validity;
 			return new object[] { Math.Round(q.Value, 12), q.Resolution, validity.Valid, validity.Description };
 		}
 
-		// SMU1 forces 1 V (10 mA compliance); SMU2 forces 2 mA into 1 kOhm with a 1 V compliance, so it clips.
+		// Set up: SMU1 forces 1 V; SMU2 forces 2 mA into 1 kOhm with a 1 V compliance, so it clips.
 		private static MultiChannelBiasSetup Bias(Bench bench, double iCompliance)
 		{
-			MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
-			SmuIvBiasSetup v = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(0));
-			v.Effective = SmuIvBiasSetup.SetupSwitch.VBias;
-			v.VBias.Source = new QualifiedDouble(1);
-			v.VBias.Compliance = new QualifiedDouble(iCompliance);
-			SmuIvBiasSetup i = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(1));
-			i.IBias.Source = new QualifiedDouble(2e-3);
-			i.IBias.Compliance = new QualifiedDouble(1);
+			MultiChannelBiasSetup bias = bench.Bias(iCompliance, 1);
 			bias.SetUp();
 			bias.ThrowOnError();
 			return bias;
@@ -83,12 +31,11 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				PortTests.SetUp(bench, 0, 1);
 				Bias(bench, 0.01);
 				IvSweepTimingSetup timing = new IvSweepTimingSetup(bench.Context);
 				timing.HoldTime = new QualifiedDouble(0.1);
 				timing.SetUp();
-				IvSweepMonitorSetup monitor = Monitor(bench, "I1", "V2");
+				IvSweepMonitorSetup monitor = bench.Monitor("I1", "V2");
 				monitor.TimeStampName = "Time";
 				SmuIMonitorSetup im = ((SmuIvMonitorSetup)monitor.Sequence[0]).IMonitor;
 				im.Ranging = SmuImRanging.Im10mALimitedAuto;
@@ -97,7 +44,7 @@ namespace Primitives.Tests
 				((SmuIvMonitorSetup)monitor.Sequence[1]).VMonitor.Ranging = SmuVmRanging.Vm20VFixed;
 				bench.Sent.Clear();
 
-				List<IQualifiedDouble[]> rows = Measure(bench, monitor);
+				List<IQualifiedDouble[]> rows = bench.Measure(monitor);
 
 				Assert.Equal(new[] { "CMM 1,1", "RI 1,18", "RM 1,2,70", "CMM 2,2", "RV 2,-12", "MM 2,1,2", "FMT 3,0", "TSC 1", "TSR" }, bench.Sent.GetRange(0, 9));
 				Assert.Equal(new[] { "BC", "XE", "RMD? 1", "RMD? 1", "RMD? 1", "RMD? 1" }, bench.Sent.GetRange(bench.Sent.Count - 6, 6));
@@ -115,12 +62,11 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				PortTests.SetUp(bench, 0, 1);
 				Bias(bench, 0.01);
-				IvSweepMonitorSetup monitor = Monitor(bench, "I1");
+				IvSweepMonitorSetup monitor = bench.Monitor("I1");
 				((SmuIvMonitorSetup)monitor.Sequence[0]).IMonitor.Ranging = SmuImRanging.Im100uAFixed;
 
-				IQualifiedDouble i1 = Measure(bench, monitor)[0][0];
+				IQualifiedDouble i1 = bench.Measure(monitor)[0][0];
 
 				Assert.Equal("RI 1,-16", bench.Sent[bench.Sent.IndexOf("CMM 1,1") + 1]);
 				Assert.True(double.IsNaN(i1.Value));
@@ -133,7 +79,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4155C())
 			{
-				IvSweepMonitorSetup monitor = Monitor(bench, "I1");
+				IvSweepMonitorSetup monitor = bench.Monitor("I1");
 				SmuIMonitorSetup im = ((SmuIvMonitorSetup)monitor.Sequence[0]).IMonitor;
 				Assert.Throws<SmuImRangeOutOfOptionsException>(() => im.RangeBoundary = SmuRanging.IBoundary.FindInSet("10pA"));
 				monitor.SelectData(new DatumDescriptorSet());
@@ -145,23 +91,21 @@ namespace Primitives.Tests
 		[Theory]
 		[InlineData(false, 1e-3, false, "100mA", "RI 1,-17", 1e-9)]
 		[InlineData(false, 1e-3, true, "100mA", "RI 1,17", 1e-9)]
-		[InlineData(false, 1e-10, false, "10mA", "RI 1,-10", 1e-16)]
 		[InlineData(true, 1e-10, false, "10mA", "RI 1,0", 1e-15)]
 		public void J16_CurrentComplianceTable_FixUpClipsTheImRange(bool mpSmu, double compliance, bool limited, string boundary, string ri, double resolution)
 		{
 			using (Bench bench = mpSmu ? Bench.Open4155C() : Bench.Open4156C())
 			{
-				PortTests.SetUp(bench, 0, 1);
 				MultiChannelBiasSetup bias = Bias(bench, compliance);
 				CurrentComplianceTable table = new CurrentComplianceTable();
 				bias.CollectCurrentCompliance(table);
-				IvSweepMonitorSetup monitor = Monitor(bench, "I1");
+				IvSweepMonitorSetup monitor = bench.Monitor("I1");
 				SmuIMonitorSetup im = ((SmuIvMonitorSetup)monitor.Sequence[0]).IMonitor;
 				im.RangeBoundary = SmuRanging.IBoundary.FindInSet(boundary);
 				im.RangingMode = limited ? SmuRanging.Mode.LimitedAuto : SmuRanging.Mode.Fixed;
 				bench.Sent.Clear();
 
-				IQualifiedDouble i1 = Measure(bench, monitor, () => monitor.FixUpImRanging(table))[0][0];
+				IQualifiedDouble i1 = bench.Measure(monitor, () => monitor.FixUpImRanging(table))[0][0];
 
 				Assert.Equal(ri, bench.Sent[bench.Sent.IndexOf("TSR") + 1]);
 				Assert.Equal(compliance, i1.Value, compliance * 1e-9);

@@ -13,17 +13,6 @@ namespace Primitives.Tests
 {
 	public class PortTests
 	{
-		internal static MultiChannelPortSetup SetUp(Bench bench, params int[] smus)
-		{
-			MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-			foreach (int i in smus)
-			{
-				port.Add(bench.Smu(i));
-			}
-			port.SetUp();
-			return port;
-		}
-
 		private static void Bias(Bench bench, int smu, double volts)
 		{
 			MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
@@ -57,9 +46,9 @@ namespace Primitives.Tests
 				idle.Sort(StringComparer.Ordinal);
 				Assert.Equal(new[] { "CL 21", "CL 22", "CL 23", "CL 24", "CL 27", "CL 28", "CL 3", "CL 4" }, idle);
 				Assert.Equal(new[] { "CN 1", "CN 2", "FL 1,1", "FL 0,2" }, writes.GetRange(8, writes.Count - 8));
-				Assert.Equal(0.0, MonitorTests.Spot(bench, "I1").Value);
+				Assert.Equal(0.0, bench.Spot("I1").Value);
 				// A disconnected channel cannot be measured: the instrument refuses XE.
-				Assert.Empty(MonitorTests.Measure(bench, MonitorTests.Monitor(bench, "I3")));
+				Assert.Empty(bench.Measure(bench.Monitor("I3")));
 				Assert.Equal(140, Assert.Throws<GenericSetupException>(() => port.ThrowOnError()).Code);
 			}
 		}
@@ -71,9 +60,9 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				MultiChannelPortSetup port = SetUp(bench, 0, 1);
+				MultiChannelPortSetup port = bench.Connect(0, 1);
 				Bias(bench, 0, 1);
-				Assert.Equal(1e-3, MonitorTests.Spot(bench, "I1").Value, 1e-12);
+				Assert.Equal(1e-3, bench.Spot("I1").Value, 1e-12);
 				bench.Sent.Clear();
 
 				if (stabilize)
@@ -89,7 +78,7 @@ namespace Primitives.Tests
 				// Stabilize also zeroes every other port, then waits for completion.
 				Assert.Equal(stabilize, bench.Sent.Contains("IN 3"));
 				Assert.Equal(stabilize ? "*OPC?" : "IN 1", bench.Sent[bench.Sent.Count - 1]);
-				Assert.Equal(0.0, MonitorTests.Spot(bench, "I1").Value);
+				Assert.Equal(0.0, bench.Spot("I1").Value);
 			}
 		}
 
@@ -98,16 +87,16 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				MultiChannelPortSetup port = SetUp(bench, 0, 1);
+				MultiChannelPortSetup port = bench.Connect(0, 1);
 				Bias(bench, 1, 1);
 				port.Retain();
 				bench.Sent.Clear();
 
-				SetUp(bench, 1, 2);
+				bench.Connect(1, 2);
 
 				Assert.Equal(new[] { "CN 1", "IN 1", "CL 1", "CN 2", "CN 3", "FL 1,2", "FL 1,3" }, Writes(bench));
 				Assert.Equal(0, bench.Context.Retention.Count);
-				Assert.Equal(1e-3, MonitorTests.Spot(bench, "I2").Value, 1e-12);
+				Assert.Equal(1e-3, bench.Spot("I2").Value, 1e-12);
 			}
 		}
 
@@ -158,20 +147,20 @@ namespace Primitives.Tests
 				string monitor = current ? "V3" : "I3";
 
 				// Idle, a standby channel is not disconnected; set down, it goes back to its bias.
-				SetUp(bench, 0);
+				bench.Connect(0);
 				Assert.Contains("CL 4", bench.Sent);
 				Assert.DoesNotContain("CL 3", bench.Sent);
-				MultiChannelPortSetup port = SetUp(bench, 2);
+				MultiChannelPortSetup port = bench.Connect(2);
 				bench.Sent.Clear();
 				port.SetDown();
 				Assert.Equal(new[] { "CN 3", current ? "DI 3,0,0.0005,2" : "DV 3,0,0.5,0.01" }, bench.Sent);
-				Assert.Equal(current ? 0.5 : 5e-4, MonitorTests.Spot(bench, monitor).Value, 1e-12);
+				Assert.Equal(current ? 0.5 : 5e-4, bench.Spot(monitor).Value, 1e-12);
 
 				ports[smu.Channel] = set.CreateStandbyOff(smu, ports[smu.Channel]);
 				bench.Sent.Clear();
 				port.SetDown();
 				Assert.Equal(new[] { "CN 3", "IN 3" }, bench.Sent);
-				Assert.Equal(0.0, MonitorTests.Spot(bench, monitor).Value);
+				Assert.Equal(0.0, bench.Spot(monitor).Value);
 			}
 		}
 

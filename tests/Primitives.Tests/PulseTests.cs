@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Xunit;
 
 namespace Primitives.Tests
@@ -14,13 +12,7 @@ namespace Primitives.Tests
 		// Connects SMU1..SMU3; a sweep on SMU1, 0..2 V (or 0..2 mA) in 3 points.
 		private static IvSweepSourceSetup Source(Bench bench, bool current, bool pulsed)
 		{
-			MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-			port.Add(bench.Smu(0));
-			port.Add(bench.Smu(1));
-			port.Add(bench.Smu(2));
-			port.SetUp();
-			IvSweepSourceSetup source = new IvSweepSourceSetup(bench.Context, bench.Smu(0), bench.Smu(2));
-			source.Secondary.Disable();
+			IvSweepSourceSetup source = bench.SweepSource();
 			source.Primary.Effective = current ? PrimaryIvSweepSetup.SetupSwitch.ISweep : PrimaryIvSweepSetup.SetupSwitch.VSweep;
 			SmuPrimarySweepSetup sweep = source.Primary.Sweep;
 			sweep.PrimaryPulsed = pulsed;
@@ -32,27 +24,14 @@ namespace Primitives.Tests
 			return source;
 		}
 
-		// Monitors one SMU (its voltage or its current) in the given mode, triggers and reads every point.
-		private static double[] Measure(Bench bench, IvSweepMonitorSetup.Modes mode, SmuDescriptor smu, bool volts)
+		// Monitors one reading (e.g. "I2") in the given mode, triggers and reads every point.
+		private static double[] Measure(Bench bench, IvSweepMonitorSetup.Modes mode, string name)
 		{
-			IvSweepMonitorSetup monitor = new IvSweepMonitorSetup(bench.Context);
+			IvSweepMonitorSetup monitor = bench.Monitor(name);
 			monitor.Mode = mode;
-			SmuIvMonitorSetup m = (SmuIvMonitorSetup)monitor.Sequence.Add(smu);
-			m.Effective = volts ? SmuIvMonitorSetup.SetupSwitch.VMonitor : SmuIvMonitorSetup.SetupSwitch.IMonitor;
-			DatumDescriptorSet selection = new DatumDescriptorSet();
-			selection.Add(new DatumDescriptor(volts ? m.VMonitor.DatumName : m.IMonitor.DatumName));
-			IChannelDataReader reader = monitor.SelectData(selection);
-			monitor.SetUp();
+			List<IQualifiedDouble[]> rows = bench.Measure(monitor);
 			monitor.ThrowOnError();
-			new InternalTrigger(bench.Context).Trigger();
-			List<double> values = new List<double>();
-			IQualifiedDouble[] buffer = new IQualifiedDouble[1];
-			while (reader.Read(10000, buffer, 0) == 1)
-			{
-				values.Add(Math.Round(buffer[0].Value, 9));
-			}
-			monitor.ThrowOnError();
-			return values.ToArray();
+			return rows.ConvertAll(row => Math.Round(row[0].Value, 9)).ToArray();
 		}
 
 		[Theory]
@@ -89,7 +68,7 @@ namespace Primitives.Tests
 				timing.ApplyTo(pulse);
 				pulse.SetUp();
 
-				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.PulseBiased, bench.Smu(1), current);
+				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.PulseBiased, current ? "V2" : "I2");
 
 				string[] expected = (pulsedBias + "|FL 0,2").Split('|');
 				Assert.Equal(expected, bench.Sent.GetRange(bench.Sent.IndexOf(expected[0]), expected.Length).ToArray());
@@ -114,7 +93,7 @@ namespace Primitives.Tests
 				source.SetUp();
 				pulse.SetUp();
 
-				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.Pulsed, bench.Smu(0), current);
+				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.Pulsed, current ? "V1" : "I1");
 
 				Assert.Equal(new string[] { pulsedSweep, "FL 0,1" }, bench.Sent.GetRange(bench.Sent.IndexOf(pulsedSweep), 2).ToArray());
 				Assert.Contains("PT 0,0.001,0.01", bench.Sent);
@@ -146,7 +125,7 @@ namespace Primitives.Tests
 				source.SetUp();
 				pulse.SetUp();
 
-				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.Pulsed, bench.Smu(1), current);
+				double[] values = Measure(bench, IvSweepMonitorSetup.Modes.Pulsed, current ? "V2" : "I2");
 
 				Assert.Equal(new string[] { pulsedSweep, "FL 0,2", primarySweep }, bench.Sent.GetRange(bench.Sent.IndexOf(pulsedSweep), 3).ToArray());
 				Assert.Contains("PT 0,0.001,0.01", bench.Sent);

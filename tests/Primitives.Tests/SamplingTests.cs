@@ -10,24 +10,6 @@ namespace Primitives.Tests
 {
 	public class SamplingTests
 	{
-		// SMU1 forces 1 V, SMU2 forces 2 mA; both biases sampled.
-		private static MultiChannelBiasSetup Biases(Bench bench)
-		{
-			MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-			port.Add(bench.Smu(0));
-			port.Add(bench.Smu(1));
-			port.SetUp();
-			MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
-			SmuIvBiasSetup b1 = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(0));
-			b1.Effective = SmuIvBiasSetup.SetupSwitch.VBias;
-			b1.VBias.Source = new QualifiedDouble(1.0);
-			b1.VBias.Compliance = new QualifiedDouble(0.01);
-			SmuIvBiasSetup b2 = (SmuIvBiasSetup)bias.Sequence.Add(bench.Smu(1));
-			b2.IBias.Source = new QualifiedDouble(2e-3);
-			b2.IBias.Compliance = new QualifiedDouble(10);
-			return bias;
-		}
-
 		private static IvtSamplingMonitorSetup Monitor(Bench bench, SmuSamplingSetup sampling, DatumDescriptorSet selection)
 		{
 			IvtSamplingMonitorSetup monitor = new IvtSamplingMonitorSetup(bench.Context);
@@ -46,7 +28,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				MultiChannelBiasSetup bias = Biases(bench);
+				MultiChannelBiasSetup bias = bench.Bias(0.01, 10);
 				SmuSamplingSetup sampling = new SmuSamplingSetup(bench.Context);
 				sampling.Associate(bias);
 				sampling.Stepping = SamplingStepMode.Simultaneous;
@@ -109,7 +91,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				MultiChannelBiasSetup bias = Biases(bench);
+				MultiChannelBiasSetup bias = bench.Bias(0.01, 10);
 				SmuSamplingSetup sampling = new SmuSamplingSetup(bench.Context);
 				sampling.Associate(bias);
 				sampling.Stepping = SamplingStepMode.Simultaneous;

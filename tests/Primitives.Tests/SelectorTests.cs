@@ -11,11 +11,8 @@ namespace Primitives.Tests
 	{
 		private static void Connect(Bench bench, int smu)
 		{
-			MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-			port.Add(bench.Smu(smu));
 			bench.Sent.Clear();
-			port.SetUp();
-			port.ThrowOnError();
+			bench.Connect(smu).ThrowOnError();
 		}
 
 		[Fact]

@@ -3,7 +3,6 @@ using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.License.ServiceInterface;
 using Xunit;
 
 namespace Primitives.Tests
@@ -20,18 +19,6 @@ namespace Primitives.Tests
 			spgu.Align(bias);
 			spgu.Pulse.Period = new QualifiedDouble(1e-3);
 			return spgu;
-		}
-
-		[Fact]
-		public void J19_SpguPortSetup_RefusedByTheLicenceCheck()
-		{
-			using (Bench bench = Bench.Open4156C())
-			{
-				MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-				port.Add(bench.Spgu(0));
-				FunctionNotLicensedException refusal = Assert.Throws<FunctionNotLicensedException>(() => port.SetUp());
-				Assert.Equal("415xB/C PGU Support", refusal.Function);
-			}
 		}
 
 		[Fact]

@@ -21,7 +21,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				SmuPrimaryVSweepSetup sweep = source.Primary.VSweep;
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				sweep.Start = new QualifiedDouble(0);
@@ -46,7 +46,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				source.Primary.Effective = current ? PrimaryIvSweepSetup.SetupSwitch.ISweep : PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				SmuPrimarySweepSetup sweep = source.Primary.Sweep;
 				sweep.Scale = DescriptorFinder.Find(scale, SweepScale.Set);
@@ -79,7 +79,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				SmuPrimaryVSweepSetup sweep = source.Primary.VSweep;
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				sweep.Stop = new QualifiedDouble(5);
@@ -106,7 +106,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				PrimaryIvSweepSetup primary = Connect(bench).Primary;
+				PrimaryIvSweepSetup primary = bench.SweepSource().Primary;
 				Assert.Throws<SmuVSrcOutOfRangeException>(() => primary.VSweep.Stop = new QualifiedDouble(150));
 				Assert.Throws<SmuICmpOutOfRangeException>(() => primary.VSweep.Compliance = new QualifiedDouble(0.2));
 				Assert.Throws<SmuPwrCmpOutOfRangeException>(() => primary.VSweep.PowerCompliance = new QualifiedDouble(5));
@@ -122,7 +122,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				SmuPrimaryVSweepSetup sweep = source.Primary.VSweep;
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				sweep.Stop = new QualifiedDouble(100);
@@ -153,7 +153,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				source.Primary.Effective = current ? PrimaryIvSweepSetup.SetupSwitch.ISweep : PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				SmuPrimarySweepSetup sweep = source.Primary.Sweep;
 				sweep.Stop = new QualifiedDouble(current ? 0.003 : 2);
@@ -188,7 +188,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				SmuSynchronousSweepSetup sync = source.Primary.ISweep.Synchronous;
 				sync.SmuDscr = bench.Smu(1);
 				sync.Enabled = true;
@@ -208,7 +208,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				SmuPrimaryVSweepSetup sweep = source.Primary.VSweep;
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				sweep.Stop = new QualifiedDouble(1);
@@ -242,7 +242,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				SecondaryIvSweepSetup secondary = Connect(bench).Secondary;
+				SecondaryIvSweepSetup secondary = bench.SweepSource().Secondary;
 				Assert.Throws<SmuVSrcOutOfRangeException>(() => secondary.VSweep.Start = new QualifiedDouble(150));
 				Assert.Throws<SmuVSrcOutOfRangeException>(() => secondary.VSweep.StepWidth = new QualifiedDouble(30));
 				Assert.Throws<SmuICmpOutOfRangeException>(() => secondary.VSweep.Compliance = new QualifiedDouble(0.2));
@@ -257,7 +257,7 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
-				IvSweepSourceSetup source = Connect(bench);
+				IvSweepSourceSetup source = bench.SweepSource();
 				source.Primary.VSweep.StepWidth = new QualifiedDouble(0.25);
 				source.Primary.Effective = PrimaryIvSweepSetup.SetupSwitch.VSweep;
 				source.SetUp();
@@ -277,33 +277,16 @@ namespace Primitives.Tests
 			}
 		}
 
-		// Connects SMU1..3 and builds the sweep source: SMU1 primary, SMU3 secondary (disabled).
-		private static IvSweepSourceSetup Connect(Bench bench)
-		{
-			MultiChannelPortSetup port = new MultiChannelPortSetup(bench.Context);
-			for (int i = 0; i < 3; i++)
-			{
-				port.Add(bench.Smu(i));
-			}
-			port.SetUp();
-			IvSweepSourceSetup source = new IvSweepSourceSetup(bench.Context, bench.Smu(0), bench.Smu(2));
-			source.Secondary.Disable();
-			bench.Sent.Clear();
-			return source;
-		}
-
 		// The caller's part: monitors the named readings (e.g. "I1", "V2"), selects them with the source data and the time
 		// stamp, steps the secondary (if any) before each trigger, and reads the columns by datum name.
 		private static Dictionary<string, List<IQualifiedDouble>> Measure(Bench bench, IvSweepSourceSetup source, params string[] monitored)
 		{
-			IvSweepMonitorSetup monitor = new IvSweepMonitorSetup(bench.Context);
+			IvSweepMonitorSetup monitor = bench.Monitor(monitored);
 			monitor.TimeStampName = "Time";
 			DatumDescriptorSet selection = new DatumDescriptorSet();
 			monitor.CollectTimeStampData(selection);
 			foreach (string name in monitored)
 			{
-				SmuDescriptor smu = bench.Smu(name[1] - '1');
-				((SmuIvMonitorSetup)monitor.Sequence.Add(smu)).Effective = name[0] == 'V' ? SmuIvMonitorSetup.SetupSwitch.VMonitor : SmuIvMonitorSetup.SetupSwitch.IMonitor;
 				selection.Add(new DatumDescriptor(name));
 			}
 			selection.Add(new DatumDescriptor(source.Primary.Sweep.DatumName));
