@@ -4,7 +4,12 @@ namespace Agilent.B1500.DataModels
 {
 	public class DescriptorSet : IDescriptorSet
 	{
-		private readonly List<IDescriptor> items = new List<IDescriptor>();
+		private readonly List<IDescriptor> items;
+
+		public DescriptorSet(params IDescriptor[] items)
+		{
+			this.items = new List<IDescriptor>(items);
+		}
 
 		public void Add(IDescriptor item)
 		{

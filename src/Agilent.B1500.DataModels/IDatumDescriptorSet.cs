@@ -4,6 +4,5 @@ namespace Agilent.B1500.DataModels
 	{
 		int Count { get; }
 		DatumDescriptor this[int index] { get; }
-		int IndexOf(DatumDescriptor item);
 	}
 }

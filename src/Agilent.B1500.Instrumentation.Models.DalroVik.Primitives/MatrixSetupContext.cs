@@ -2,13 +2,11 @@ using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 
 namespace Agilent.B1500.Instrumentation.Models.DalroVik.Primitives
 {
+	// No job drives a switching matrix, so nothing reads its configuration.
 	public class MatrixSetupContext : IMatrixSetupContext
 	{
-		private readonly MatrixConfiguration configuration;
-
 		public MatrixSetupContext(MatrixConfiguration configuration)
 		{
-			this.configuration = configuration;
 		}
 	}
 }

@@ -1,31 +1,13 @@
-using System.Collections.Generic;
 using Agilent.B1500.DataModels;
 
 namespace Agilent.B1500.Instrumentation.Models.Generic.Intrinsics
 {
 	// An ordered set of the static members of an intrinsic descriptor class.
-	public class MbrDescriptorSet : IDescriptorSet
+	public class MbrDescriptorSet : DescriptorSet
 	{
-		private readonly List<IDescriptor> items;
-
 		public MbrDescriptorSet(params IDescriptor[] items)
+			: base(items)
 		{
-			this.items = new List<IDescriptor>(items);
-		}
-
-		public int Count
-		{
-			get { return this.items.Count; }
-		}
-
-		public IDescriptor this[int index]
-		{
-			get { return this.items[index]; }
-		}
-
-		public int IndexOf(IDescriptor item)
-		{
-			return this.items.IndexOf(item);
 		}
 	}
 }

@@ -7,20 +7,12 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
 	{
 		public static readonly IDescriptor Default = new Descriptor("DEFAULT");
 		public static readonly IDescriptor PGOpen = new Descriptor("PG OPEN");
-		public static readonly IDescriptorSet Set = CreateSet();
+		public static readonly IDescriptorSet Set = new DescriptorSet(Default, PGOpen);
 
 		// The member of Set of the same name, or null.
 		public static IDescriptor FindInSet(IDescriptor value)
 		{
 			return value == null ? null : DescriptorFinder.Find(value.Name, Set);
-		}
-
-		private static IDescriptorSet CreateSet()
-		{
-			DescriptorSet set = new DescriptorSet();
-			set.Add(Default);
-			set.Add(PGOpen);
-			return set;
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
 			public static readonly IDescriptor Auto = new Descriptor("AUTO");
 			public static readonly IDescriptor LimitedAuto = new Descriptor("LIMITED AUTO");
 			public static readonly IDescriptor Fixed = new Descriptor("FIXED");
-			public static readonly IDescriptorSet Set = Create(Auto, LimitedAuto, Fixed);
+			public static readonly IDescriptorSet Set = new DescriptorSet(Auto, LimitedAuto, Fixed);
 		}
 
 		public static class IRating
@@ -19,9 +19,9 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
 			public static readonly IDescriptor Net = new Descriptor("NET");
 			public static readonly IDescriptor Ceiling = new Descriptor("CEILING");
 			public static readonly IDescriptor Clipping = new Descriptor("CLIPPING");
-			public static readonly IDescriptorSet Set = Create(None, Net, Ceiling, Clipping);
+			public static readonly IDescriptorSet Set = new DescriptorSet(None, Net, Ceiling, Clipping);
 			// The ratings a caller may choose.
-			public static readonly IDescriptorSet Confines = Create(Net, Ceiling, Clipping);
+			public static readonly IDescriptorSet Confines = new DescriptorSet(Net, Ceiling, Clipping);
 		}
 
 		public static class IBoundary
@@ -44,16 +44,6 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
 			{
 				return DescriptorFinder.Find(value, set);
 			}
-		}
-
-		private static IDescriptorSet Create(params IDescriptor[] items)
-		{
-			DescriptorSet set = new DescriptorSet();
-			foreach (IDescriptor item in items)
-			{
-				set.Add(item);
-			}
-			return set;
 		}
 
 		private static IDescriptorSet Create(params string[] names)

@@ -30,25 +30,11 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives
 		{
 		}
 
-		public DatumDescriptorSet CloneDatumDscrs()
-		{
-			return this.datumDscrs.Clone();
-		}
-
 		public int Read(int timeout, IQualifiedDouble[] buffer, int offset)
 		{
 			for (int i = 0; i < this.generators.Count; i++)
 			{
 				buffer[offset + i] = this.generators[i].Generate();
-			}
-			return this.generators.Count;
-		}
-
-		public int Read(int timeout, IQualifiedDouble[][] buffer, int offset)
-		{
-			for (int i = 0; i < buffer.Length; i++)
-			{
-				this.Read(timeout, buffer[i], offset);
 			}
 			return this.generators.Count;
 		}

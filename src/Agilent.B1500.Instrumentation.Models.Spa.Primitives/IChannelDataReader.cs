@@ -11,11 +11,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives
 
 		void ClearDataEnded();
 
-		DatumDescriptorSet CloneDatumDscrs();
-
 		// Fills buffer from offset with one row; returns the number of data, or -1 when the data have ended.
 		int Read(int timeout, IQualifiedDouble[] buffer, int offset);
-
-		int Read(int timeout, IQualifiedDouble[][] buffer, int offset);
 	}
 }

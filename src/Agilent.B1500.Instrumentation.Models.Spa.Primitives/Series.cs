@@ -60,11 +60,8 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives
 	public class SeriesSet : DescriptorSet
 	{
 		internal SeriesSet(params Series[] items)
+			: base(items)
 		{
-			for (int i = 0; i < items.Length; i++)
-			{
-				this.Add(items[i]);
-			}
 		}
 	}
 }

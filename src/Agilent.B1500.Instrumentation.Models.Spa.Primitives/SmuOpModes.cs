@@ -9,14 +9,6 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives
 
 		public static readonly IDescriptor ISourceMode = new Descriptor("I");
 
-		public static readonly IDescriptorSet SourceModes = CreateSourceModes();
-
-		private static IDescriptorSet CreateSourceModes()
-		{
-			DescriptorSet set = new DescriptorSet();
-			set.Add(VSourceMode);
-			set.Add(ISourceMode);
-			return set;
-		}
+		public static readonly IDescriptorSet SourceModes = new DescriptorSet(VSourceMode, ISourceMode);
 	}
 }

@@ -32,11 +32,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterf
 			get { return this.vName; }
 		}
 
-		public new SmuQualifier Qualifier
-		{
-			get { return (SmuQualifier)base.Qualifier; }
-		}
-
 		public static SmuDescriptor CreateHp(int number)
 		{
 			return new SmuDescriptor("SMU", "I", "V", number, new HpSmuQualifier());

@@ -4,8 +4,5 @@ namespace Agilent.B1500.InterOpModels
 {
 	public abstract class AutoMarshalByRefObject : MarshalByRefObject
 	{
-		protected AutoMarshalByRefObject()
-		{
-		}
 	}
 }

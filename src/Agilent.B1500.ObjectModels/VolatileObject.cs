@@ -4,10 +4,6 @@ namespace Agilent.B1500.ObjectModels
 {
 	public abstract class VolatileObject : ICloneable
 	{
-		protected VolatileObject()
-		{
-		}
-
 		public virtual object Clone()
 		{
 			return this.MemberwiseClone();

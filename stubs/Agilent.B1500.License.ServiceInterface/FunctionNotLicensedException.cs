@@ -7,11 +7,6 @@ namespace Agilent.B1500.License.ServiceInterface
 	{
 		private string function;
 
-		public FunctionNotLicensedException()
-			: base("The function is not licensed.")
-		{
-		}
-
 		public FunctionNotLicensedException(string message)
 			: base(message)
 		{
