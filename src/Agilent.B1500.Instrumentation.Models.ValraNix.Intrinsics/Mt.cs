@@ -23,7 +23,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 			public IQualifiedDouble CreateValue(double value)
 			{
 				double resolution = value < this.boundary ? this.fine : this.coarse;
-				double quantised = Math.Round(value / resolution, MidpointRounding.AwayFromZero) * resolution;
+				double quantised = DoubleConverter.Round(value, resolution);
 				return new QualifiedDouble(quantised, int.MaxValue, resolution, new ValidValidityQualifier());
 			}
 		}
