@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.DataModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
