@@ -4,6 +4,7 @@ namespace Agilent.B1500.DataModels
 	{
 		Voltage,
 		Current,
-		Time
+		Time,
+		None
 	}
 }

@@ -17,7 +17,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives
 		public static DatumDescriptor CreateDatum(string name, int minimum, int maximum)
 		{
 			QualifiedDoubleRange range = new QualifiedDoubleRange(new IntegralQualifiedDouble(minimum), new IntegralQualifiedDouble(maximum));
-			return new DatumDescriptor(name, null, PhysicalUnit.Voltage, range);
+			return new DatumDescriptor(name, null, PhysicalUnit.None, range);
 		}
 
 		public override IQualifiedDouble Generate()

@@ -436,7 +436,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				case 524:
 				case 597:
 					//インタロック発生
-					GlobalContext.Cuio.Reset();
+					context.Cuio.Reset();
 					throw new ValraNixpps.InterlockOpenException();
 				case 568:
 					// 設定パラメータ不整合

@@ -646,7 +646,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			// SMU
 			int i = setups.Count;
 			// 最後のSMUバイアスセットアップ
-			SmuIvBiasSetup last = setups[--i] as SmuIvBiasSetup;
+			SmuIvBiasSetup last = 0 < i ? setups[--i] as SmuIvBiasSetup : null;
 			if (null != last)
 			{
 				last.Bias.Sampling = true;

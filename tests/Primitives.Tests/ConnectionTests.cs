@@ -50,6 +50,10 @@ namespace Primitives.Tests
 				bench.Cuio.ClearBuffer();
 				Assert.Equal("BC", bench.Sent[bench.Sent.Count - 1]);
 				Assert.Throws<BusTimeoutException>(() => bench.Cuio.ReadAsString());
+#pragma warning disable 618
+				// A read's own timeout bounds the wait for the reply.
+				Assert.Contains("within 50 ms", Assert.Throws<BusTimeoutException>(() => bench.Cuio.ReadAsByteArray(6, 50)).Message);
+#pragma warning restore 618
 			}
 		}
 

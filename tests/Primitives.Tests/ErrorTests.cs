@@ -44,12 +44,13 @@ namespace Primitives.Tests
 			}
 		}
 
-		// 524: 50 V refused with the interlock open.
+		// 524: 50 V refused with the interlock open; the setup's own instrument is reset, not the global context's.
 		[Fact]
 		public void J7_ThrowOnError_RaisesInterlockOpenAndResetsTheInstrument()
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
+				Setup.PresetGlobal(new NullSetupContext());
 				bench.Connect(0);
 				bench.Instrument.InterlockOpen = true;
 				MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);

@@ -101,6 +101,10 @@ namespace Primitives.Tests
 				Assert.Contains("DV 1,0,1,0.01", bench.Sent);
 				Assert.Contains("MI 2,0,0,0.002,10", bench.Sent);
 				Assert.DoesNotContain(bench.Sent, s => s.StartsWith("MV"));
+
+				// No bias to sample: nothing to switch.
+				sampling.Associate(new MultiChannelBiasSetup(bench.Context));
+				sampling.Stepping = SamplingStepMode.Sequential;
 			}
 		}
 

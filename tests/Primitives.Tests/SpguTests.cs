@@ -26,6 +26,8 @@ namespace Primitives.Tests
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
+				// Every part works in the setup's context, not the global one.
+				Setup.PresetGlobal(new NullSetupContext());
 				MultiChannelBiasSetup bias = new MultiChannelBiasSetup(bench.Context);
 				MultiChannelSpguSetup spgu = Pulses(bench, bias);
 				SpguPulseSourceSetup p1 = spgu.Pulse.Sequence[0].Primary;
@@ -59,6 +61,14 @@ namespace Primitives.Tests
 				spgu.ThrowOnError();
 				Assert.Contains("SPG 28,1,0,0.5,0,1E-06,1E-07,1E-07,0.001,0", bench.Sent);
 
+				// Preset to another instrument takes the output impedance along.
+				using (Bench other = Bench.Open4156C())
+				{
+					spgu.Preset(other.Context);
+					spgu.SetUp();
+					Assert.Contains("POR 28,0", other.Sent);
+				}
+
 				// No pulse: nothing to start or stop.
 				MultiChannelSpguSetup idle = new MultiChannelSpguSetup(bench.Context);
 				trigger.Associate(idle);
@@ -90,8 +100,8 @@ namespace Primitives.Tests
 				Assert.Throws<SpguPulseSourceProtrudingPulseException>(() => spgu.SetUp());
 				Assert.Empty(bench.Sent);
 
-				Assert.Throws<ArgumentOutOfRangeException>(() => spgu.RunControl.Burst.Count = new IntegralQualifiedDouble(0));
-				Assert.Throws<ArgumentOutOfRangeException>(() => spgu.RunControl.Burst.Count = new IntegralQualifiedDouble(65536));
+				Assert.Throws<SpguPulseCountOutOfRangeException>(() => spgu.RunControl.Burst.Count = new IntegralQualifiedDouble(0));
+				Assert.Throws<SpguPulseCountOutOfRangeException>(() => spgu.RunControl.Burst.Count = new IntegralQualifiedDouble(65536));
 
 				// A pulse with no bias associated cannot be set up.
 				MultiChannelSpguSetup unbound = new MultiChannelSpguSetup(bench.Context);

@@ -147,9 +147,9 @@ namespace Primitives.Tests
 		}
 
 		[Theory]
-		[InlineData(false, "WSV 2,0,0.5,4.5,0.02,0.1")]
-		[InlineData(true, "WSI 2,0,0.0001,0.0016,5")]
-		public void J11_SynchronousSweep_FollowsOffsetPlusRatioTimesThePrimary(bool current, string command)
+		[InlineData(false, "WSV 2,0,0.5,4.5,0.02,0.1", "WSV 2,0,1,5,0.02,0.1")]
+		[InlineData(true, "WSI 2,0,0.0001,0.0016,5", "WSI 2,0,0.0002,0.0017,5")]
+		public void J11_SynchronousSweep_FollowsOffsetPlusRatioTimesThePrimary(bool current, string command, string copied)
 		{
 			using (Bench bench = Bench.Open4156C())
 			{
@@ -180,6 +180,13 @@ namespace Primitives.Tests
 					Assert.Equal(sync.Offset.Value + sync.Ratio.Value * data[primary][k].Value, data[follower][k].Value, 12);
 				}
 				Follows(data[follower], data[current ? "V2" : "I2"], current ? Load : 1 / Load);
+
+				// A copy's synchronous settings drive the copy's sweep.
+				SmuPrimarySweepSetup copy = (SmuPrimarySweepSetup)sweep.Clone();
+				copy.Synchronous.Offset = new QualifiedDouble(current ? 2e-4 : 1);
+				bench.Sent.Clear();
+				copy.SetUp();
+				Assert.Equal(copied, bench.Sent[1]);
 			}
 		}
 

@@ -28,6 +28,7 @@ namespace Primitives.Tests
 			Assert.Equal(mixed, config.SlotConfiguration);
 			Assert.Equal(new[] { 2, 1, 1, 2, 2, 1, 2 }, new[] { config.HpSmus.Count, config.MpSmus.Count, config.HrSmus.Count,
 				config.Vsus.Count, config.Vmus.Count, config.Gndus.Count, config.HvSpgus.Count });
+			Assert.Same(config.MpSmus[0], new MpSmuCollection(config.MpSmus.ToArray())[0]);
 
 			// SMUs numbered in channel order over all models; then VSU, VMU, PGU and GNDU.
 			ResourceMap map = config.Map;

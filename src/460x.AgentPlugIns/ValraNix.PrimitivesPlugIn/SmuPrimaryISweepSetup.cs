@@ -63,6 +63,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 			this.intrinsic = (SmuISweepIntrinsic)x.intrinsic.Clone();
 			this.synchronous = (SmuSynchronousISweepSetup)x.synchronous.Clone();
+			this.synchronous.Associate(this.intrinsic);
 		}
 
 		public override bool PrimaryPulsed

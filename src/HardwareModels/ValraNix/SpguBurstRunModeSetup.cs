@@ -29,7 +29,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		public virtual IQualifiedDouble Count {
 			get {return new IntegralQualifiedDouble(this.spg.PulseCount);}
 			set {
-				this.spg.PulseCount = (int) DoubleConverter.Round(value.Value, 1);
+				this.spg.PulseCount = this.InspectCount(value == null?1:(int) DoubleConverter.Round(value.Value, 1));
 			}
 		}
 

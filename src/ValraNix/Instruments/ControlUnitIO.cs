@@ -59,7 +59,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             add
             {
-                lock( this.errorOccurred )
+                lock( this )
                 {
                     this.errorOccurred += value;
                 }
@@ -67,7 +67,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             remove
             {
-                lock( this.errorOccurred )
+                lock( this )
                 {
                     this.errorOccurred -= value;
                 }
@@ -78,7 +78,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             add
             {
-                lock( this.errorUnhandled )
+                lock( this )
                 {
                     this.errorUnhandled += value;
                 }
@@ -86,7 +86,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             remove
             {
-                lock( this.errorUnhandled )
+                lock( this )
                 {
                     this.errorUnhandled -= value;
                 }
@@ -555,7 +555,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             try
             {
-                PollForMav( this.io.Timeout );
+                PollForMav( timeout );
                 
                 int old = this.io.Timeout;
                 try
@@ -679,6 +679,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     int old = this.io.Timeout;
                     try
                     {
+                        this.io.Timeout = timeout;
                         byte[] se4152 = this.io.ReadAsByteArray( 6 );
                         if (se4152.Length < 6)
                         {
@@ -904,7 +905,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         private void NotifyError()
         {
-            lock( this.errorOccurred )
+            lock( this )
             {
                 Delegate[] receivers = this.errorOccurred.GetInvocationList();
                 foreach( EventHandler receiver in receivers )
@@ -929,7 +930,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         private void NotifyErrorUnhandled()
         {
-            lock( this.errorUnhandled )
+            lock( this )
             {
                 Delegate[] receivers = this.errorUnhandled.GetInvocationList();
                 foreach( EventHandler receiver in receivers )

@@ -40,6 +40,8 @@ public class MultiChannelSpguOutputImpedanceSetup : Setup, IOutputImpedance
     public MultiChannelSpguOutputImpedanceSetup(
             ISetupContext context, 
             SpguOutputImpedanceSetupSequence sequence)
+        :
+        base(context)
     {
         (this.sequence = sequence).Preset(context);
     }

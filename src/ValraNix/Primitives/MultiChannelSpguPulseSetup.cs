@@ -166,6 +166,9 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
                     sequence.Move(j, index);                                        
                     sequence[index].SpguDscr = bs.SpguDscr.Clone();
                 }
+                else {
+                    sequence[j].SpguDscr = bs.SpguDscr.Clone();
+                }
 
                 index++;
             }

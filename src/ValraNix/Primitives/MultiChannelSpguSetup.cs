@@ -221,6 +221,7 @@ public class MultiChannelSpguSetup : Setup, IMultiChannelSpgu
     {
         runControl.Preset(Context);
         pulses.Preset(Context);
+        outputImpedance.Preset(Context);
     }
 
 

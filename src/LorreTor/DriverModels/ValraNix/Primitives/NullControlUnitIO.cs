@@ -261,6 +261,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 			for(result=0; result<count; result++) {
 				if(this.iReaded >= this.iTargetPoints*this.iNumberOfChannels) break;
 				if(this.bTimeStamp) {
+					if(result + 1 >= count) break;
 					buffer.Add(new S.DataFmtXBin6B(0x300000000001ul + (this.ulTimeStamp++ * 1000000ul << 6)));
 					++result;
 				}

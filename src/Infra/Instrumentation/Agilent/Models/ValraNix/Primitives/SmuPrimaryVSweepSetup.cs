@@ -48,6 +48,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         this.smuDscr = x.smuDscr.Clone();
         this.intrinsic = (SmuVSweepIntrinsic) x.intrinsic.Clone();
         this.synchronous = (SmuSynchronousVSweepSetup) x.synchronous.Clone();
+        this.synchronous.Associate(this.intrinsic);
       }
 
       public override bool PrimaryPulsed {

@@ -12,7 +12,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
     }
 
-    public MpSmuCollection(params HpSmu[] units)
+    public MpSmuCollection(params MpSmu[] units)
       : base((ChannelUnit[])units)
     {
     }
