@@ -2,7 +2,7 @@ using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 
 namespace Agilent.B1500.Instrumentation.Models.DalroVik.Primitives
 {
-	// No job drives a switching matrix, so nothing reads its configuration.
+	// This library drives no switching matrix, so nothing reads its configuration.
 	public class MatrixSetupContext : IMatrixSetupContext
 	{
 		public MatrixSetupContext(MatrixConfiguration configuration)

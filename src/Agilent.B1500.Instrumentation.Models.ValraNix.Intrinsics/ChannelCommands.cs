@@ -67,13 +67,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		}
 	}
 
-	// Measurement mode of an SMU: "CMM c,m" (Normal 1: current, Interlock 2: voltage).
+	// Measurement mode of an SMU: "CMM c,m" (1: current, 2: voltage).
 	public class Cmm : Command
 	{
 		public enum Modes
 		{
-			Normal = 1,
-			Interlock = 2
+			Current = 1,
+			Voltage = 2
 		}
 
 		public Cmm()

@@ -15,7 +15,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		[Flags]
 		public enum Status : uint
 		{
-			ADCOverFlooed = 0x20,
+			AdcOverflowed = 0x20,
 			Oscillated = 0x40,
 			ThisComplied = 0x80,
 			DataEnded = 0x100,
@@ -32,28 +32,27 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 
 		public enum IRangeCodes
 		{
-			I10pA = 9, Huns = 9,
-			I100pA = 10, Fives = 10,
-			I1nA = 11, _1nA = 11, I_1nA = 11, Ones = 11,
-			I10nA = 12, _10nA = 12, I_10nA = 12, Tens = 12,
-			I100nA = 13, _100nA = 13, I_100nA = 13, Hundreds = 13,
-			I1uA = 14, _1uA = 14, I_1uA = 14, One = 14,
-			I10uA = 15, _10uA = 15, I_10uA = 15, Ten = 15,
-			I100uA = 16, _100uA = 16, I_100uA = 16, HundredsM = 16,
-			I1mA = 17, _1mA = 17, I_1mA = 17, MOne = 17,
-			I10mA = 18, _10mA = 18, I_10mA = 18, MTen = 18,
-			I100mA = 19, _100mA = 19, I_100mA = 19, MHundreds = 19,
-			I1A = 20, I_1A = 20
+			I10pA = 9,
+			I100pA = 10,
+			I1nA = 11,
+			I10nA = 12,
+			I100nA = 13,
+			I1uA = 14,
+			I10uA = 15,
+			I100uA = 16,
+			I1mA = 17,
+			I10mA = 18,
+			I100mA = 19,
+			I1A = 20
 		}
 
-		// Each decoder names the codes its own way (V_5V is the 2 V range of the MPSMU decoder, and so on).
 		public enum VRangeCodes
 		{
-			V2VmaxI100mV2 = 11, HighRes2V = 11, TwoV = 11, V_5V = 11, VmuHrv20v = 11,
-			V20V = 12, HighRes20V = 12, TwentyV = 12, V_50V = 12, VmuVsu20v = 12,
-			V40VmaxI100mV2 = 13, HighRes40V = 13, ForcetyV = 13, V_100V = 13,
-			V100VmaxI10mV2 = 14, HighRes100V = 14, OnehundredV = 14, V_200V = 14,
-			V200V = 15, TwohundredV = 15
+			V2V = 11,
+			V20V = 12,
+			V40V = 13,
+			V100V = 14,
+			V200V = 15
 		}
 
 		// All zero: no more data.

@@ -9,7 +9,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 		Clear
 	}
 
-	public enum SpguSimaltaneousSource
+	public enum SpguSimultaneousSource
 	{
 		Pulse
 	}
@@ -98,7 +98,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 
 		public Channel Channel { get; set; }
 
-		public SpguSimaltaneousSource Mode { get; set; }
+		public SpguSimultaneousSource Mode { get; set; }
 
 		public IQualifiedDouble PulseBase { get; set; }
 

@@ -13,9 +13,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterf
 	}
 
 	// Instrument error 568.
-	public class SpguPulseParametersIncosistentRangeException : SetupException
+	public class SpguPulseParametersInconsistentRangeException : SetupException
 	{
-		public SpguPulseParametersIncosistentRangeException(GenericSetupException inner)
+		public SpguPulseParametersInconsistentRangeException(GenericSetupException inner)
 			: base("The PGU pulse parameters are set in inconsistent ranges.", inner)
 		{
 		}

@@ -638,14 +638,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 {
                     PollForMav( this.io.Timeout );
                     
-                    byte[] se4152 = this.io.ReadAsByteArray( 6 );
-                    if (se4152.Length < 6)
+                    byte[] recordBytes = this.io.ReadAsByteArray( 6 );
+                    if (recordBytes.Length < 6)
                     {
                         return index;
 
                     }
 
-                    buffer.Add( new DataFmtXBin6B( se4152 ) );
+                    buffer.Add( new DataFmtXBin6B( recordBytes ) );
                 }
                 
                 return count;
@@ -680,13 +680,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     try
                     {
                         this.io.Timeout = timeout;
-                        byte[] se4152 = this.io.ReadAsByteArray( 6 );
-                        if (se4152.Length < 6)
+                        byte[] recordBytes = this.io.ReadAsByteArray( 6 );
+                        if (recordBytes.Length < 6)
                         {
                             return index;
                         }
                         
-                        buffer.Add( new DataFmtXBin6B( se4152 ) );
+                        buffer.Add( new DataFmtXBin6B( recordBytes ) );
                     }
                     finally
                     {

@@ -106,7 +106,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				if (Asserted(data, DataFmtXBin6B.Status.DataEnded))
 				{
 					dataEnded = true;
-					Fillup(block);
+					FillUp(block);
 					reader.ReadAsString();
 					break;
 				}
@@ -119,7 +119,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 					}
 					else
 					{
-						Fillup(block);
+						FillUp(block);
 					}
 					return -1;
 				}
@@ -150,7 +150,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			return valueCount;
 		}
 		
-		private void Fillup(DataFmtXBin6BCollection collection)
+		private void FillUp(DataFmtXBin6BCollection collection)
 		{
 			while (collection.Count < decoders.Length)
 			{

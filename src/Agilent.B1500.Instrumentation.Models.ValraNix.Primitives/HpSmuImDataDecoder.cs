@@ -28,16 +28,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			switch((DataFmtXBin6B.IRangeCodes)(int)data.C)
 			{
-				case(DataFmtXBin6B.IRangeCodes.I_1nA):	return 1e-9;
-				case(DataFmtXBin6B.IRangeCodes.I_10nA):	return 1e-8;
-				case(DataFmtXBin6B.IRangeCodes.I_100nA):	return 1e-7;
-				case(DataFmtXBin6B.IRangeCodes.I_1uA):	return 1e-6;
-				case(DataFmtXBin6B.IRangeCodes.I_10uA):	return 1e-5;
-				case(DataFmtXBin6B.IRangeCodes.I_100uA):	return 1e-4;
-				case(DataFmtXBin6B.IRangeCodes.I_1mA):	return 1e-3;
-				case(DataFmtXBin6B.IRangeCodes.I_10mA):	return 1e-2;
-				case(DataFmtXBin6B.IRangeCodes.I_100mA):	return 1e-1;
-				case(DataFmtXBin6B.IRangeCodes.I_1A):	return 1;
+				case(DataFmtXBin6B.IRangeCodes.I1nA):	return 1e-9;
+				case(DataFmtXBin6B.IRangeCodes.I10nA):	return 1e-8;
+				case(DataFmtXBin6B.IRangeCodes.I100nA):	return 1e-7;
+				case(DataFmtXBin6B.IRangeCodes.I1uA):	return 1e-6;
+				case(DataFmtXBin6B.IRangeCodes.I10uA):	return 1e-5;
+				case(DataFmtXBin6B.IRangeCodes.I100uA):	return 1e-4;
+				case(DataFmtXBin6B.IRangeCodes.I1mA):	return 1e-3;
+				case(DataFmtXBin6B.IRangeCodes.I10mA):	return 1e-2;
+				case(DataFmtXBin6B.IRangeCodes.I100mA):	return 1e-1;
+				case(DataFmtXBin6B.IRangeCodes.I1A):	return 1;
 				default:
 					throw new System.ArgumentException();
 			};

@@ -451,11 +451,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             switch ((DataFmtXBin6B.VRangeCodes)data.C)
             {
-                case DataFmtXBin6B.VRangeCodes.TwoV: return 2.0;
-                case DataFmtXBin6B.VRangeCodes.TwentyV: return 20.0;
-                case DataFmtXBin6B.VRangeCodes.ForcetyV: return 40.0;
-                case DataFmtXBin6B.VRangeCodes.OnehundredV: return 100.0;
-                case DataFmtXBin6B.VRangeCodes.TwohundredV: return 200.0;
+                case DataFmtXBin6B.VRangeCodes.V2V: return 2.0;
+                case DataFmtXBin6B.VRangeCodes.V20V: return 20.0;
+                case DataFmtXBin6B.VRangeCodes.V40V: return 40.0;
+                case DataFmtXBin6B.VRangeCodes.V100V: return 100.0;
+                case DataFmtXBin6B.VRangeCodes.V200V: return 200.0;
 
                 default: throw new ArgumentException();
             }
@@ -471,17 +471,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             switch ((DataFmtXBin6B.IRangeCodes)data.C)
             {
-                case DataFmtXBin6B.IRangeCodes.Huns: return 0.01E-9;
-                case DataFmtXBin6B.IRangeCodes.Fives: return 0.1E-9;
-                case DataFmtXBin6B.IRangeCodes.Ones: return 1E-9;
-                case DataFmtXBin6B.IRangeCodes.Tens: return 10E-9;
-                case DataFmtXBin6B.IRangeCodes.Hundreds: return 100E-9;
-                case DataFmtXBin6B.IRangeCodes.One: return 1E-6;
-                case DataFmtXBin6B.IRangeCodes.Ten: return 10E-6;
-                case DataFmtXBin6B.IRangeCodes.HundredsM: return 100E-6;
-                case DataFmtXBin6B.IRangeCodes.MOne: return 1E-3;
-                case DataFmtXBin6B.IRangeCodes.MTen: return 10E-3;
-                case DataFmtXBin6B.IRangeCodes.MHundreds: return 100E-3;
+                case DataFmtXBin6B.IRangeCodes.I10pA: return 0.01E-9;
+                case DataFmtXBin6B.IRangeCodes.I100pA: return 0.1E-9;
+                case DataFmtXBin6B.IRangeCodes.I1nA: return 1E-9;
+                case DataFmtXBin6B.IRangeCodes.I10nA: return 10E-9;
+                case DataFmtXBin6B.IRangeCodes.I100nA: return 100E-9;
+                case DataFmtXBin6B.IRangeCodes.I1uA: return 1E-6;
+                case DataFmtXBin6B.IRangeCodes.I10uA: return 10E-6;
+                case DataFmtXBin6B.IRangeCodes.I100uA: return 100E-6;
+                case DataFmtXBin6B.IRangeCodes.I1mA: return 1E-3;
+                case DataFmtXBin6B.IRangeCodes.I10mA: return 10E-3;
+                case DataFmtXBin6B.IRangeCodes.I100mA: return 100E-3;
 
                 default: throw new ArgumentException();
             }

@@ -20,16 +20,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             switch ((DataFmtXBin6B.VRangeCodes) data.C)
             {
-            case DataFmtXBin6B.VRangeCodes.HighRes2V:
+            case DataFmtXBin6B.VRangeCodes.V2V:
                 return 2.0;
 
-            case DataFmtXBin6B.VRangeCodes.HighRes20V:
+            case DataFmtXBin6B.VRangeCodes.V20V:
                 return 20.0;
 
-            case DataFmtXBin6B.VRangeCodes.HighRes40V:
+            case DataFmtXBin6B.VRangeCodes.V40V:
                 return 40.0;
 
-            case DataFmtXBin6B.VRangeCodes.HighRes100V:
+            case DataFmtXBin6B.VRangeCodes.V100V:
                 return 100.0;
             
             default:

@@ -24,23 +24,23 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
       switch ((VALRANIX.DataFmtXBin6B.IRangeCodes)data.C)
       {
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._1nA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1nA:
           return 1.0E-09;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._10nA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10nA:
           return 1.0E-08;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._100nA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100nA:
           return 1.0E-07;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._1uA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1uA:
           return 1.0E-06;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._10uA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10uA:
           return 1.0E-05;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._100uA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100uA:
           return 0.0001;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._1mA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1mA:
           return 0.001;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._10mA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10mA:
           return 0.01;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes._100mA:
+        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100mA:
           return 0.1;
         default:
           throw new ArgumentException();

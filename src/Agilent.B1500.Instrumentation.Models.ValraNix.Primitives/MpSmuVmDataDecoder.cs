@@ -40,13 +40,13 @@ public class MpSmuVmDataDecoder : SmuMonitorDataDecoder
     protected override double GetRangeFullScale(DataFmtXBin6B data)
     {
         switch ((DataFmtXBin6B.VRangeCodes) data.C) {
-        case DataFmtXBin6B.VRangeCodes.V_5V:
+        case DataFmtXBin6B.VRangeCodes.V2V:
             return 2.0;
-        case DataFmtXBin6B.VRangeCodes.V_50V:
+        case DataFmtXBin6B.VRangeCodes.V20V:
             return 20.0;
-        case DataFmtXBin6B.VRangeCodes.V_100V:
+        case DataFmtXBin6B.VRangeCodes.V40V:
             return 40.0;
-        case DataFmtXBin6B.VRangeCodes.V_200V:
+        case DataFmtXBin6B.VRangeCodes.V100V:
             return 100.0;
         default:
             throw new ArgumentException();

@@ -63,7 +63,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 		public void ThrowPseudoTimeoutException() { }
 
-		private int iReaded;
+		private int iReadCount;
 		private string sBufferSimulation	= "";
 		private int iNumberOfChannels = 1;
 		private bool bTimeStamp;
@@ -71,7 +71,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		private int iTargetPoints;
 		private S.Mm.Modes mmMode;
 		private bool bVoltageMeasure;
-		private void simulation(S.ICommand command) {
+		private void Simulate(S.ICommand command) {
 			string cmd = ((IAsciiCommand) command).PeekMnemonic();
 			if(cmd.Contains("?") == true) {
 				switch (cmd) {
@@ -111,7 +111,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 				bTimeStamp = ((S.Tsc) command).TimeStamp == S.Switch.On;
 				break;
 			case "XE":
-				this.iReaded	= 0;
+				this.iReadCount	= 0;
 				this.ulTimeStamp	= 0;
 				break;
 			default:
@@ -128,7 +128,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="command">書き込む命令</param>
 		public void Write(S.ICommand command) {
 			Verify.NotNull(command);
-			this.simulation(command);
+			this.Simulate(command);
 		}
 
 		/// <summary>タイムアウトの設定を伴う、同期読み出し応答待ちのまま、コマンドを書き込みます。</summary>
@@ -140,7 +140,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="timeout">既定動作から変更した、読み出しタイムアウト</param>
 		public void Write(S.ICommand command, int timeout) {
 			Verify.NotNull(command);
-			this.simulation(command);
+			this.Simulate(command);
 		}
 
 		/// <summary>キューイング操作を初期化します。</summary>
@@ -164,7 +164,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <returns>フラッシュにより書き込んだ場合は true。それ以外の場合は false。</returns>
 		public bool Enqueue(S.ICommand command) {
 			Verify.NotNull(command);
-			this.simulation(command);
+			this.Simulate(command);
 			return false;
 		}
 
@@ -225,14 +225,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <summary>応答タイムアウトの既定値で取得応答を読み出します。戻り値は DataFmtXBin6B 構造体型です。</summary>
 		/// <returns>応答の DataFmtXBin6B 構造体型の値</returns>
 		public S.DataFmtXBin6B ReadAsDataFmtXBin6B() {
-			if(++this.iReaded > this.iTargetPoints*this.iNumberOfChannels) return S.DataFmtXBin6B.Empty;
+			if(++this.iReadCount > this.iTargetPoints*this.iNumberOfChannels) return S.DataFmtXBin6B.Empty;
 			ulong pattern	= 0x860000000001ul;
 			ulong pattern2	= 0x960000000001ul;
-			if(this.iReaded >= this.iTargetPoints*this.iNumberOfChannels) {
+			if(this.iReadCount >= this.iTargetPoints*this.iNumberOfChannels) {
 				pattern |= 0x100;
 				pattern2 |= 0x100;
 			}
-			return new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReaded * 1000ul << 13));
+			return new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReadCount * 1000ul << 13));
 		}
 
 		/// <summary>カスタマイズされた応答のタイムアウトで取得応答を読み出します。戻り値は DataFmtXBin6B 構造体型です。</summary>
@@ -259,7 +259,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		public int Read(S.DataFmtXBin6BCollection buffer, int count, int timeout) {
 			int result = 0;
 			for(result=0; result<count; result++) {
-				if(this.iReaded >= this.iTargetPoints*this.iNumberOfChannels) break;
+				if(this.iReadCount >= this.iTargetPoints*this.iNumberOfChannels) break;
 				if(this.bTimeStamp) {
 					if(result + 1 >= count) break;
 					buffer.Add(new S.DataFmtXBin6B(0x300000000001ul + (this.ulTimeStamp++ * 1000000ul << 6)));
@@ -267,7 +267,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 				}
 				ulong pattern	= 0x860000000001ul;
 				ulong pattern2	= 0x960000000001ul;
-				buffer.Add(new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReaded++ * 1000ul << 13)));
+				buffer.Add(new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReadCount++ * 1000ul << 13)));
 			}
 			return result;
 		}
@@ -288,7 +288,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <returns>応答の文字列型の値</returns>
 		public string QueryAsString(S.ICommand command, int readtimeout) {
 			Verify.NotNull(command);
-			this.simulation(command);
+			this.Simulate(command);
 			return this.sBufferSimulation;
 		}
 
@@ -298,7 +298,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <returns>応答を分割した文字列配列</returns>
 		public string[] QueryCsvAsStringArray(S.ICommand command, int readtimeout) {
 			Verify.NotNull(command);
-			this.simulation(command);
+			this.Simulate(command);
 
 			//解析し終わったら配列を返却
 			return this.sBufferSimulation.Split(',');

@@ -17,7 +17,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             InitSmuDescriptorsAndSmus(hpSmus,mpSmus,hrSmus,mask);
             InitVsuDescriptorsAndVsus(vsus,mask);
             InitVmuDescriptorsAndVmus(vmus,mask);
-            InitGnudDescriptorsAndGndus(gndus,mask);
+            InitGnduDescriptorsAndGndus(gndus,mask);
             InitSpguDescriptorsAndSpgus(hvSpgus,mask);
             InitDescriptors();
             InitUnits();
@@ -190,7 +190,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             this.vmus=(VmuSmu[])list.ToArray(typeof(VmuSmu));
         }
 
-        private void InitGnudDescriptorsAndGndus(GnduSmuCollection gndus, Slot[] mask) {
+        private void InitGnduDescriptorsAndGndus(GnduSmuCollection gndus, Slot[] mask) {
             gnduDescriptors=new SmuDescriptorSet();
 			if (gndus.Count == 0) {
 				this.gndus = new GnduSmu[0];

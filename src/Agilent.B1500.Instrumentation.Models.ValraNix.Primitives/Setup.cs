@@ -84,7 +84,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		/// <returns></returns>
 		public static Spp.IParameterTranslatorSet GetTranslatorSetFrom(string model)
 		{
-			return querytranslatorSet(model);
+			return translatorSetQuery(model);
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		/// <param name="query"></param>
 		public static void SetTranslatorSetQuery(TranslatorSetQuery query)
 		{
-			querytranslatorSet = query == null
+			translatorSetQuery = query == null
 				? new TranslatorSetQuery(TranslatorSetQueryFallback)
 				: query;
 		}
@@ -109,7 +109,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		/// <summary>
 		/// デフォルト訳。
 		/// </summary>
-		private static TranslatorSetQuery querytranslatorSet =
+		private static TranslatorSetQuery translatorSetQuery =
 			new TranslatorSetQuery(TranslatorSetQueryFallback);
 
 		#endregion
@@ -440,7 +440,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 					throw new ValraNixpps.InterlockOpenException();
 				case 568:
 					// 設定パラメータ不整合
-					throw new ValraNixpps.SpguPulseParametersIncosistentRangeException(
+					throw new ValraNixpps.SpguPulseParametersInconsistentRangeException(
 						new Spps.GenericSetupException(code, message));
 				default:
 					throw new Spps.GenericSetupException(code, message);

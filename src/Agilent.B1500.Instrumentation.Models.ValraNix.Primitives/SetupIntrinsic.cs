@@ -159,7 +159,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         /// <param name="stop">終了値</param>
         /// <param name="step">測定点数</param>
         /// <returns>最大の測定点数</returns>
-        protected static int AjustStepByResolution(IQualifiedDouble start, IQualifiedDouble stop, int step) {
+        protected static int AdjustStepByResolution(IQualifiedDouble start, IQualifiedDouble stop, int step) {
             // 開始値と終了値が等しい場合は、1を返す。
             if (start.Value == stop.Value) {
                 return 1;

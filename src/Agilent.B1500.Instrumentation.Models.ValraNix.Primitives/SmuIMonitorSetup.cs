@@ -336,7 +336,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
             // Enable monitor
             Cmm cmm = new Cmm();
-            cmm.Mode = Cmm.Modes.Normal;
+            cmm.Mode = Cmm.Modes.Current;
             cmm.Channel = ri.Channel = rm.Channel = smu.Channel;
 
             Context.Cuio.Write(cmm);

@@ -186,13 +186,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected void AssertPrimKeepingResolution()
         {
-            if ((GetScale() is LinearSeries) && GetStep() > AjustStepByResolution(GetPrimStart(), GetPrimStop(), GetStep()))
+            if ((GetScale() is LinearSeries) && GetStep() > AdjustStepByResolution(GetPrimStart(), GetPrimStop(), GetStep()))
                 throw new TooSmallStepWidthForPrimarySweepException();
         }
 
         protected void AssertSyncKeepingResolution()
         {
-            if ((GetScale() is LinearSeries) && GetStep() > AjustStepByResolution(GetSyncStart(), GetSyncStop(), GetStep()))
+            if ((GetScale() is LinearSeries) && GetStep() > AdjustStepByResolution(GetSyncStart(), GetSyncStop(), GetStep()))
                 throw new TooSmallStepWidthForSyncSweepException();
         }
 

@@ -114,7 +114,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				return new ValidityQualifier (true);
 			bool isValid = true;
 			string description = string.Empty ;
-			if (Asserted (e, DataFmtXBin6B.Status.ADCOverFlooed))
+			if (Asserted (e, DataFmtXBin6B.Status.AdcOverflowed))
 			{  // V
 				description += StatusDescription.AdcOverflowed ;
 				isValid = false ;

@@ -58,7 +58,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
         private void VerifyComplianceForVsu(Double value) {
             if (this.smu is VsuSmu)
-                ((VsuSmu) this.smu).VerifyIComliance(value);
+                ((VsuSmu) this.smu).VerifyICompliance(value);
         }
 
         protected void AssertPowerInRange(Double source, Double compliance) {

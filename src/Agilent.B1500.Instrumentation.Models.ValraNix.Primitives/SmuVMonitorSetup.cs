@@ -149,7 +149,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			if( channel is SmuChannel )
 			{
 				var cmm = new Cmm();
-				cmm.Mode = Cmm.Modes.Interlock;
+				cmm.Mode = Cmm.Modes.Voltage;
 				cmm.Channel = channel;
 				this.Context.Cuio.Write( cmm );
 			}

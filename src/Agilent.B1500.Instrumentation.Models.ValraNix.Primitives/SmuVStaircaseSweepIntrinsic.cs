@@ -736,7 +736,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private static void VerifyComplianceForVsu(Smu smu, double value)
         {
             VsuSmu vsu = smu as VsuSmu;
-            if (vsu != null) vsu.VerifyIComliance(value);
+            if (vsu != null) vsu.VerifyICompliance(value);
         }
 
         private static void VerifyPowerComplianceForVsu(Smu smu, double value)

@@ -382,7 +382,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			{
 				if (GetScale() is LinearSeries)
 				{
-					if (GetStep() > AjustStepByResolution(GetPrimStart(), GetPrimStop(), GetStep()))
+					if (GetStep() > AdjustStepByResolution(GetPrimStart(), GetPrimStop(), GetStep()))
 					{
 						throw new TooSmallStepWidthForPrimarySweepException();
 					}
@@ -398,7 +398,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			{
 				if (GetScale() is LinearSeries)
 				{
-					if (GetStep() > AjustStepByResolution(GetSyncStart(), GetSyncStop(), GetStep()))
+					if (GetStep() > AdjustStepByResolution(GetSyncStart(), GetSyncStop(), GetStep()))
 					{
 						throw new TooSmallStepWidthForSyncSweepException();
 					}

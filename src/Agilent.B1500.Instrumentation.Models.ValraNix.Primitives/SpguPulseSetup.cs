@@ -147,17 +147,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
 
         public void SetUp
-        (IQualifiedDouble perid, int pulseCount)
+        (IQualifiedDouble period, int pulseCount)
         {
             Inspect();
-            primary.SetUp(perid, pulseCount);
+            primary.SetUp(period, pulseCount);
         }
 
         public void SetUpForSampling
-        (IQualifiedDouble perid, int pulseCount)
+        (IQualifiedDouble period, int pulseCount)
         {
             Inspect();
-            primary.SetUpForSampling(perid, pulseCount);
+            primary.SetUpForSampling(period, pulseCount);
 
             /* Don't do anything more. (Because the this setup objects has no auxiliary
              * settings affecting sampling measurement.) */

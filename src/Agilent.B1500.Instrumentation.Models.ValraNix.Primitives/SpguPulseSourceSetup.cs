@@ -179,7 +179,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			Inspect();
 			Mp preset = new Mp();
 			preset.Channel = GetSpgu().Channel;
-			preset.Mode = SpguSimaltaneousSource.Pulse;
+			preset.Mode = SpguSimultaneousSource.Pulse;
 			preset.PulseBase = spg.PulseBase;
 			preset.PulsePeak = spg.PulsePeak;
 			preset.Delay = spg.Delay;

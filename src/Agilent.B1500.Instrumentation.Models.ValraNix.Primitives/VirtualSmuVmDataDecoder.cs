@@ -14,10 +14,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
       switch ((DataFmtXBin6B.VRangeCodes)data.C)
       {
-        case DataFmtXBin6B.VRangeCodes.V2VmaxI100mV2: return 2.0;
+        case DataFmtXBin6B.VRangeCodes.V2V: return 2.0;
         case DataFmtXBin6B.VRangeCodes.V20V: return 20.0;
-        case DataFmtXBin6B.VRangeCodes.V40VmaxI100mV2: return 40.0;
-        case DataFmtXBin6B.VRangeCodes.V100VmaxI10mV2: return 100.0;
+        case DataFmtXBin6B.VRangeCodes.V40V: return 40.0;
+        case DataFmtXBin6B.VRangeCodes.V100V: return 100.0;
         case DataFmtXBin6B.VRangeCodes.V200V: return 200.0;
         default: throw new System.ArgumentException();
       }

@@ -18,9 +18,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             switch ((Intrinsics.DataFmtXBin6B.VRangeCodes)(int)data.C)
             {
-                case Intrinsics.DataFmtXBin6B.VRangeCodes.VmuHrv20v:
+                case Intrinsics.DataFmtXBin6B.VRangeCodes.V2V:
                     return 2.0;
-                case Intrinsics.DataFmtXBin6B.VRangeCodes.VmuVsu20v:
+                case Intrinsics.DataFmtXBin6B.VRangeCodes.V20V:
                     return 20.0;
             }
             throw new ArgumentException();
@@ -78,7 +78,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         #region IVsuSmu
 
-        public void VerifyIComliance(double value)
+        public void VerifyICompliance(double value)
         {
             double dif = Math.Abs(value - traits.GetAbsICompliance());
             if (dif > double.Epsilon)
