@@ -21,13 +21,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             this.ioMutex = new Mutex();
             this.srq = new Queue();
-            this.srqNotice = new Object();
+            this.srqNoticeLock = new Object();
             this.mav = new ManualResetEvent( false );
             this.errorOccurred = new EventHandler( ErrorFallback );
             this.errorUnhandled = new EventHandler( ErrorHandlingFallback );
             
             this.commandQueue = new CommandCollection();
-            this.queueIndex = QueueIndex.Closing;
+            this.queueState = QueueState.Closing;
             
             try
             {
@@ -258,7 +258,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             try
             {
                 this.commandQueue.Clear();
-                this.queueIndex = QueueIndex.Closing;
+                this.queueState = QueueState.Closing;
             }
             finally
             {
@@ -273,7 +273,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             try
             {
                 this.commandQueue.Clear();
-                this.queueIndex = QueueIndex.Opening;
+                this.queueState = QueueState.Opening;
             }
             finally
             {
@@ -287,7 +287,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             
             try
             {
-                this.queueIndex = QueueIndex.Closing;
+                this.queueState = QueueState.Closing;
             }
             finally
             {
@@ -309,7 +309,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     }
     
                     this.commandQueue.Clear();
-                    this.queueIndex = QueueIndex.Opening;
+                    this.queueState = QueueState.Opening;
                 }
             }
             finally
@@ -329,7 +329,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     throw new ArgumentNullException();
                 }
     
-                if( QueueIndex.Closing == this.queueIndex )
+                if( QueueState.Closing == this.queueState )
                 {
                     Write( command.ToCommandString() );
                     return false;
@@ -874,7 +874,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         private void NotifySrq( StatusByte stb )
         {
-            lock( this.srqNotice )
+            lock( this.srqNoticeLock )
             {
                 if( stb.Esb )
                 {
@@ -885,7 +885,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         private void EndSrqNotice( IAsyncResult result )
         {
-            SrqNotice srqNotice = (SrqNotice)result.AsyncState;
             
             try
             {
@@ -948,7 +947,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         
         private delegate void SrqNotice( StatusByte stb );
 
-        private class QueueIndex
+        private class QueueState
         {
             public const int Opening = 100;
             public const int Closing = 256;
@@ -1033,7 +1032,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private Mutex ioMutex;
 
         private Queue srq;
-        private object srqNotice;
+        private object srqNoticeLock;
 
         private ManualResetEvent mav;
 
@@ -1043,6 +1042,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private SystLfrQR systLfrQR;
 
         private CommandCollection commandQueue;
-        private int queueIndex;
+        private int queueState;
     }
 }

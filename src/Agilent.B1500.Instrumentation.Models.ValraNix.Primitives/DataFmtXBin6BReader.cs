@@ -141,8 +141,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			int valueCount = 0;
 			for (int i = 0; i < buffer.Length; i++)
 			{
-				int n = valueCount = Read(timeout, buffer[i], offset);
-				if (n == -1)
+				valueCount = Read(timeout, buffer[i], offset);
+				if (valueCount == -1)
 				{
 					return -1;
 				}

@@ -5,7 +5,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
 	public class GnduSmuPort : ChannelUnitPort
 	{
-		public GnduSmuPort(GnduSmu unit) : base(Verify.NotNull((Smu) unit).Channel)
+		public GnduSmuPort(GnduSmu unit) : base(Verify.NotNull(unit).Channel)
 		{
 		}
 		

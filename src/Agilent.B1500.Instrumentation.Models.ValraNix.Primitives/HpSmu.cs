@@ -1,6 +1,5 @@
 using System;
 
-using ag = Agilent.B1500;
 using Agilent.B1500.Instrumentation.Bus;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
@@ -13,7 +12,7 @@ using Agilent.B1500.Instrumentation.Bus.ServiceInterface;
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
   public class HpSmu : Smu,
-         ag.Instrumentation.Models.ValraNix.Primitives.ServiceInterface.IHpSmu
+         IHpSmu
 	{
 	  public HpSmu()
 	  {

@@ -26,7 +26,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		/// <returns></returns>
 		protected override double GetRangeFullScale(DataFmtXBin6B data)
 		{
-			switch((DataFmtXBin6B.IRangeCodes)(int)data.C)
+			switch((DataFmtXBin6B.IRangeCodes)data.C)
 			{
 				case(DataFmtXBin6B.IRangeCodes.I1nA):	return 1e-9;
 				case(DataFmtXBin6B.IRangeCodes.I10nA):	return 1e-8;

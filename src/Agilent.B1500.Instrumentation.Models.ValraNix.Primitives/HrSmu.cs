@@ -171,7 +171,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         #region IHrAdcSetup members
 
-        Agilent.B1500.DataModels.IDescriptor IHrAdcSetup.AutoZeroSwitch { get { return AutoZeroSwitch; } set { int index = ((MbrDescriptorSet)Switch.Set).IndexOf(value); if (index < 0) throw new ArgumentException(); AutoZeroSwitch = Switch.Set[index]; } }
+        Agilent.B1500.DataModels.IDescriptor IHrAdcSetup.AutoZeroSwitch { get { return AutoZeroSwitch; } set { int index = Switch.Set.IndexOf(value); if (index < 0) throw new ArgumentException(); AutoZeroSwitch = Switch.Set[index]; } }
         Agilent.B1500.DataModels.IDescriptorSet IHrAdcSetup.AutoZeroSwitches { get { return Switch.Set; } }
 
         IHrAdcAutoIntegTimeSetup IHrAdcSetup.Auto { get { return auto; } }

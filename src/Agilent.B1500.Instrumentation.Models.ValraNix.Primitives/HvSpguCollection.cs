@@ -14,7 +14,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {}
 
 
-        public HvSpguCollection(params HvSpgu[] units) : base((ChannelUnit[]) units)
+        public HvSpguCollection(params HvSpgu[] units) : base(units)
         {}
 
 
@@ -66,8 +66,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             try
             {
-                SpguChannel spguCh = ch as SpguChannel;
-                if (spguCh == null) {return false;}
+                if (!(ch is SpguChannel)) {return false;}
 
 
                 if (untQR.Model != "PGU" || IndexOf(ch) >= 0)

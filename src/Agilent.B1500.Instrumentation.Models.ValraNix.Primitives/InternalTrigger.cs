@@ -40,7 +40,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				try
 				{
 					Context.Cuio.ClearBuffer();
-					((ICommandWriter) Context.Cuio).Enqueue(xe);
+					Context.Cuio.Enqueue(xe);
 				}
 				finally
 				{

@@ -118,10 +118,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
             for (Int32 i = 0; i < sequence.Count; i++)
             {
-                ChannelDataDecoder datum = sequence[i].SelectDatum(selection);
+                ChannelDataDecoder decoder = sequence[i].SelectDatum(selection);
 
 
-                if (datum == null)
+                if (decoder == null)
                 {
                     sequence[i].Enabled = false;
                     continue;
@@ -153,11 +153,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     
                 try
                 {
-                    list.Add(datum);
+                    list.Add(decoder);
                 }
                 catch(ArgumentException)
                 {
-                    throw new DuplicateDataNameException(datum.DatumDscr.Name);
+                    throw new DuplicateDataNameException(decoder.DatumDscr.Name);
                 }
             }
             
@@ -203,8 +203,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 }
             }
 
-            ((ICommandWriter) Context.Cuio).Write(mm);
-            ((ICommandWriter) Context.Cuio).Write(DataFmtXBin6BReader.GetFmt());
+            Context.Cuio.Write(mm);
+            Context.Cuio.Write(DataFmtXBin6BReader.GetFmt());
             
             SetupTimeStamp();
         }
@@ -248,8 +248,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             if (Context.Configuration.MainFrame.TimeStampCapable)
             {
-                ((ICommandWriter) Context.Cuio).Write(tsc);
-                ((ICommandWriter) Context.Cuio).Write(new Tsr());
+                Context.Cuio.Write(tsc);
+                Context.Cuio.Write(new Tsr());
             }
         }
                 

@@ -25,7 +25,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 				idnQR = IdnQR.Parse(cuio.ReadCsvAsStringArray());
 			}
 			catch {
-				idnQR = IdnQR.Parse(InventEmptyResponse());
+				idnQR = IdnQR.Parse(CreateEmptyResponse());
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 		protected abstract string GetModel();
 
-		private string[] InventEmptyResponse() {
+		private string[] CreateEmptyResponse() {
 			return new string[System.Enum.GetValues(typeof(IdnQR.Fields)).Length];
 		}
 

@@ -13,7 +13,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     }
 
     public MpSmuCollection(params MpSmu[] units)
-      : base((ChannelUnit[])units)
+      : base(units)
     {
     }
 

@@ -1,7 +1,6 @@
 using Agilent.B1500.DataModels;
 
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using VALRANIX = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 
 using System;
 
@@ -22,25 +21,25 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
     protected override double GetRangeFullScale(DataFmtXBin6B data)
     {
-      switch ((VALRANIX.DataFmtXBin6B.IRangeCodes)data.C)
+      switch ((DataFmtXBin6B.IRangeCodes)data.C)
       {
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1nA:
+        case DataFmtXBin6B.IRangeCodes.I1nA:
           return 1.0E-09;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10nA:
+        case DataFmtXBin6B.IRangeCodes.I10nA:
           return 1.0E-08;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100nA:
+        case DataFmtXBin6B.IRangeCodes.I100nA:
           return 1.0E-07;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1uA:
+        case DataFmtXBin6B.IRangeCodes.I1uA:
           return 1.0E-06;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10uA:
+        case DataFmtXBin6B.IRangeCodes.I10uA:
           return 1.0E-05;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100uA:
+        case DataFmtXBin6B.IRangeCodes.I100uA:
           return 0.0001;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I1mA:
+        case DataFmtXBin6B.IRangeCodes.I1mA:
           return 0.001;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I10mA:
+        case DataFmtXBin6B.IRangeCodes.I10mA:
           return 0.01;
-        case VALRANIX.DataFmtXBin6B.IRangeCodes.I100mA:
+        case DataFmtXBin6B.IRangeCodes.I100mA:
           return 0.1;
         default:
           throw new ArgumentException();

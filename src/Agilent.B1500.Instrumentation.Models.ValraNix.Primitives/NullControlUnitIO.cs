@@ -3,13 +3,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 	using Agilent.B1500.Instrumentation.Models.Generic.Intrinsics;
 	using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 	using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-	using S = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+	using ValraNixitt = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 
 	/// <summary>NullDevice(DUT 無しシミュレーション用) 接続時の IControlUnitIO の Null オブジェクトです。</summary>
 	public class NullControlUnitIO : IControlUnitIO {
 		/// <summary>システム周波数係数のプロパティです。NullDevice(DUT 無し) シミュレーション用疎通に利用します。</summary>
 		/// <value>[20,50,60] Hz を示す SystLfr.Frequencies 値</value>
-		private S.SystLfr.Frequencies	lineFrequency;
+		private ValraNixitt.SystLfr.Frequencies	lineFrequency;
 
 		/// <summary>ValraNix シミュレーション用疎通を初期化します。</summary>
 		public NullControlUnitIO() {
@@ -18,7 +18,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 		/// <summary>システム周波数係数のプロパティです。NullDevice(DUT 無し) シミュレーション用疎通に利用します。</summary>
 		/// <value>[20,50,60] Hz を示す SystLfr.Frequencies 値</value>
-		public S.SystLfr.Frequencies LineFrequency {
+		public ValraNixitt.SystLfr.Frequencies LineFrequency {
 			get { return this.lineFrequency; }
 			set { this.lineFrequency = value; }
 		}
@@ -69,9 +69,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		private bool bTimeStamp;
 		private ulong ulTimeStamp;
 		private int iTargetPoints;
-		private S.Mm.Modes mmMode;
+		private ValraNixitt.Mm.Modes mmMode;
 		private bool bVoltageMeasure;
-		private void Simulate(S.ICommand command) {
+		private void Simulate(ValraNixitt.ICommand command) {
 			string cmd = ((IAsciiCommand) command).PeekMnemonic();
 			if(cmd.Contains("?") == true) {
 				switch (cmd) {
@@ -95,20 +95,20 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 			}
 			switch (cmd) {
 			case "MM":
-				this.mmMode	= ((S.Mm) command).Mode;
-				this.iNumberOfChannels	= ((S.Mm) command).Channels.Count;
-				if(this.mmMode == S.Mm.Modes.Staircase) this.iTargetPoints = 1;
+				this.mmMode	= ((ValraNixitt.Mm) command).Mode;
+				this.iNumberOfChannels	= ((ValraNixitt.Mm) command).Channels.Count;
+				if(this.mmMode == ValraNixitt.Mm.Modes.Staircase) this.iTargetPoints = 1;
 				break;
 			case "WI":
-				this.iTargetPoints	= ((S.Wi) command).Step;
+				this.iTargetPoints	= ((ValraNixitt.Wi) command).Step;
 				bVoltageMeasure = true;
 				break;
 			case "WV":
-				this.iTargetPoints	= ((S.Wv) command).Step;
+				this.iTargetPoints	= ((ValraNixitt.Wv) command).Step;
 				bVoltageMeasure = false;
 				break;
 			case "TSC":
-				bTimeStamp = ((S.Tsc) command).TimeStamp == S.Switch.On;
+				bTimeStamp = ((ValraNixitt.Tsc) command).TimeStamp == ValraNixitt.Switch.On;
 				break;
 			case "XE":
 				this.iReadCount	= 0;
@@ -126,7 +126,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// また、EmbeddedCommand に指定された取得応答型同期書き込みを特別処理することがあります。
 		/// </remarks>
 		/// <param name="command">書き込む命令</param>
-		public void Write(S.ICommand command) {
+		public void Write(ValraNixitt.ICommand command) {
 			Verify.NotNull(command);
 			this.Simulate(command);
 		}
@@ -138,7 +138,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </remarks>
 		/// <param name="command">書き込む命令</param>
 		/// <param name="timeout">既定動作から変更した、読み出しタイムアウト</param>
-		public void Write(S.ICommand command, int timeout) {
+		public void Write(ValraNixitt.ICommand command, int timeout) {
 			Verify.NotNull(command);
 			this.Simulate(command);
 		}
@@ -162,7 +162,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </remarks>
 		/// <param name="command">書き込む命令</param>
 		/// <returns>フラッシュにより書き込んだ場合は true。それ以外の場合は false。</returns>
-		public bool Enqueue(S.ICommand command) {
+		public bool Enqueue(ValraNixitt.ICommand command) {
 			Verify.NotNull(command);
 			this.Simulate(command);
 			return false;
@@ -224,21 +224,21 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 		/// <summary>応答タイムアウトの既定値で取得応答を読み出します。戻り値は DataFmtXBin6B 構造体型です。</summary>
 		/// <returns>応答の DataFmtXBin6B 構造体型の値</returns>
-		public S.DataFmtXBin6B ReadAsDataFmtXBin6B() {
-			if(++this.iReadCount > this.iTargetPoints*this.iNumberOfChannels) return S.DataFmtXBin6B.Empty;
-			ulong pattern	= 0x860000000001ul;
-			ulong pattern2	= 0x960000000001ul;
+		public ValraNixitt.DataFmtXBin6B ReadAsDataFmtXBin6B() {
+			if(++this.iReadCount > this.iTargetPoints*this.iNumberOfChannels) return ValraNixitt.DataFmtXBin6B.Empty;
+			ulong voltagePattern	= 0x860000000001ul;
+			ulong currentPattern	= 0x960000000001ul;
 			if(this.iReadCount >= this.iTargetPoints*this.iNumberOfChannels) {
-				pattern |= 0x100;
-				pattern2 |= 0x100;
+				voltagePattern |= 0x100;
+				currentPattern |= 0x100;
 			}
-			return new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReadCount * 1000ul << 13));
+			return new ValraNixitt.DataFmtXBin6B((this.bVoltageMeasure ? voltagePattern : currentPattern) + ((ulong) this.iReadCount * 1000ul << 13));
 		}
 
 		/// <summary>カスタマイズされた応答のタイムアウトで取得応答を読み出します。戻り値は DataFmtXBin6B 構造体型です。</summary>
 		/// <param name="timeout">応答を待ち受けるタイムアウト(単位:ミリ秒)</param>
 		/// <returns>応答の DataFmtXBin6B 構造体型の値</returns>
-		public S.DataFmtXBin6B ReadAsDataFmtXBin6B(int timeout) {
+		public ValraNixitt.DataFmtXBin6B ReadAsDataFmtXBin6B(int timeout) {
 			return this.ReadAsDataFmtXBin6B();
 		}
 
@@ -246,7 +246,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="buffer">応答の格納先バッファ</param>
 		/// <param name="count">取得する値の数</param>
 		/// <returns>応答の整数型の値</returns>
-		public int Read(S.DataFmtXBin6BCollection buffer, int count) {
+		public int Read(ValraNixitt.DataFmtXBin6BCollection buffer, int count) {
 			if(count < 0) throw new ArgumentOutOfRangeException();
 			return 0;
 		}
@@ -256,18 +256,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="count">取得する値の数</param>
 		/// <param name="timeout">応答を待ち受けるタイムアウト(単位:ミリ秒)</param>
 		/// <returns>応答の整数型の値</returns>
-		public int Read(S.DataFmtXBin6BCollection buffer, int count, int timeout) {
+		public int Read(ValraNixitt.DataFmtXBin6BCollection buffer, int count, int timeout) {
 			int result = 0;
 			for(result=0; result<count; result++) {
 				if(this.iReadCount >= this.iTargetPoints*this.iNumberOfChannels) break;
 				if(this.bTimeStamp) {
 					if(result + 1 >= count) break;
-					buffer.Add(new S.DataFmtXBin6B(0x300000000001ul + (this.ulTimeStamp++ * 1000000ul << 6)));
+					buffer.Add(new ValraNixitt.DataFmtXBin6B(0x300000000001ul + (this.ulTimeStamp++ * 1000000ul << 6)));
 					++result;
 				}
-				ulong pattern	= 0x860000000001ul;
-				ulong pattern2	= 0x960000000001ul;
-				buffer.Add(new S.DataFmtXBin6B((this.bVoltageMeasure ? pattern : pattern2) + ((ulong) this.iReadCount++ * 1000ul << 13)));
+				ulong voltagePattern	= 0x860000000001ul;
+				ulong currentPattern	= 0x960000000001ul;
+				buffer.Add(new ValraNixitt.DataFmtXBin6B((this.bVoltageMeasure ? voltagePattern : currentPattern) + ((ulong) this.iReadCount++ * 1000ul << 13)));
 			}
 			return result;
 		}
@@ -276,7 +276,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="command">クエリーの送信内容</param>
 		/// <param name="readtimeout">応答を待ち受けるタイムアウト(単位:ミリ秒)</param>
 		/// <returns>応答の整数型の値</returns>
-		public int QueryAsInt(S.ICommand command, int readtimeout) {
+		public int QueryAsInt(ValraNixitt.ICommand command, int readtimeout) {
 			Verify.NotNull(command);
 			this.ThrowForNotSupported();
 			return 0;
@@ -286,7 +286,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="command">クエリーの送信内容</param>
 		/// <param name="readtimeout">応答を待ち受けるタイムアウト(単位:ミリ秒)</param>
 		/// <returns>応答の文字列型の値</returns>
-		public string QueryAsString(S.ICommand command, int readtimeout) {
+		public string QueryAsString(ValraNixitt.ICommand command, int readtimeout) {
 			Verify.NotNull(command);
 			this.Simulate(command);
 			return this.sBufferSimulation;
@@ -296,7 +296,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="command">クエリーの送信内容</param>
 		/// <param name="readtimeout">応答を待ち受けるタイムアウト(単位:ミリ秒)</param>
 		/// <returns>応答を分割した文字列配列</returns>
-		public string[] QueryCsvAsStringArray(S.ICommand command, int readtimeout) {
+		public string[] QueryCsvAsStringArray(ValraNixitt.ICommand command, int readtimeout) {
 			Verify.NotNull(command);
 			this.Simulate(command);
 

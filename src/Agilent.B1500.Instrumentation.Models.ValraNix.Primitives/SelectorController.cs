@@ -21,7 +21,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ResourceDescriptorSet dscrs=new ResourceDescriptorSet();
             SmuDescriptorSet smuDscrs=Context.Configuration.Map.GetSmuDescriptors();
             for (int i=0;i<smuDscrs.Count;i++)
-                dscrs.Add((ResourceDescriptor)smuDscrs[i]);
+                dscrs.Add(smuDscrs[i]);
             return dscrs;
         }
 
@@ -43,11 +43,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         public void SwitchToSmu(SelectorChannel ch) {
-            ((ICommandWriter)Context.Cuio).Write(SelectorPort.ConnectSmu(ch));
+            Context.Cuio.Write(SelectorPort.ConnectSmu(ch));
         }
 
         public void SwitchToAux(SelectorChannel ch) {
-            ((ICommandWriter)Context.Cuio).Write(SelectorPort.ConnectAux(ch));
+            Context.Cuio.Write(SelectorPort.ConnectAux(ch));
         }
 
         public void SetSmuFixedFor(SelectorChannel ch, IResourceDescriptor unit) {

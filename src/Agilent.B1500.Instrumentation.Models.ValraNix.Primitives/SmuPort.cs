@@ -11,17 +11,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		}
 
 		public SmuPort(HrSmu unit)
-			: base(Verify.NotNull((Smu)unit).Channel)
+			: base(Verify.NotNull(unit).Channel)
 		{
 		}
 
 		public SmuPort(MpSmu unit)
-			: base(Verify.NotNull((Smu)unit).Channel)
+			: base(Verify.NotNull(unit).Channel)
 		{
 		}
 
 		public SmuPort(HpSmu unit)
-			: base(Verify.NotNull((Smu)unit).Channel)
+			: base(Verify.NotNull(unit).Channel)
 		{
 		}
 

@@ -1,7 +1,5 @@
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 	using System;
-	using ch = Intrinsics.VmuChannel;
-	using q = ServiceInterface.SmuDescriptor;
 
 	/// <summary>
 	/// The class for VMU.
@@ -18,7 +16,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="ch">the channel</param>
 		/// <param name="revision">the revision</param>
-		public VmuSmu(ch ch, string revision) : base(ch, revision) { }
+		public VmuSmu(Intrinsics.VmuChannel ch, string revision) : base(ch, revision) { }
 
 		/// <summary>
 		/// Gets the traits.
@@ -48,7 +46,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="number">a channel number</param>
 		/// <returns>a descriptor</returns>
-		public override q CreateDescriptor(int number) { return q.CreateVmu(number); }
+		public override ServiceInterface.SmuDescriptor CreateDescriptor(int number) { return ServiceInterface.SmuDescriptor.CreateVmu(number); }
 
 		/// <summary>
 		/// Gets the model name.

@@ -1,7 +1,5 @@
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 	using System;
-	using ch = Intrinsics.VmuChannel;
-	using utqr = Intrinsics.UntQR;
 
 	/// <summary>
 	/// The collection class for VMU.
@@ -62,16 +60,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// <param name="ch">the channel unit to be collected</param>
 		/// <param name="untQR">the query result for the UNT of the channel module</param>
 		/// <returns>true if collected</returns>
-		public bool Collect(Intrinsics.Channel ch, utqr untQR) {
+		public bool Collect(Intrinsics.Channel ch, Intrinsics.UntQR untQR) {
 			try {
-				ch x = ch as ch;
-				if (x == null) return false; // unmatched
-				if (this.IndexOf(x) >= 0) return false; // already collected
+				Intrinsics.VmuChannel vmuChannel = ch as Intrinsics.VmuChannel;
+				if (vmuChannel == null) return false; // unmatched
+				if (this.IndexOf(vmuChannel) >= 0) return false; // already collected
 
 				if (untQR.Model != "VSUVMUHR" &&
 					untQR.Model != "VSUVMU") return false; // unmatched
 
-				this.Add(new VmuSmu(x, untQR.Revision));
+				this.Add(new VmuSmu(vmuChannel, untQR.Revision));
 				return true;
 			}
 			catch (NullReferenceException) {

@@ -1,6 +1,4 @@
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
-	using cn = Intrinsics.Cn;
-	using cl = Intrinsics.Cl;
 
 	/// <summary>
 	/// The class of a port for VMU.
@@ -11,14 +9,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// Constructs the instance.
 		/// </summary>
 		/// <param name="unit">a VMU</param>
-		public VmuSmuPort(VmuSmu unit) : base(Verify.NotNull((Smu)unit).Channel) { }
+		public VmuSmuPort(VmuSmu unit) : base(Verify.NotNull(unit).Channel) { }
 
 		/// <summary>
 		/// Idles the channel.
 		/// </summary>
 		/// <param name="cuio">the control unit I/O</param>
 		protected override void IdleChannel(IControlUnitIO cuio) {
-			cuio.Write(new cn(channel));
+			cuio.Write(new Intrinsics.Cn(channel));
 		}
 
 		/// <summary>
@@ -26,7 +24,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="cuio">the control unit I/O</param>
 		protected override void ActivateChannel(IControlUnitIO cuio) {
-			cuio.Enqueue(new cn(channel));
+			cuio.Enqueue(new Intrinsics.Cn(channel));
 		}
 
 		/// <summary>
@@ -34,7 +32,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="cuio">the control unit I/O</param>
 		protected override void InactivateChannel(IControlUnitIO cuio) {
-			cuio.Enqueue(new cl(channel));
+			cuio.Enqueue(new Intrinsics.Cl(channel));
 		}
 
 		/// <summary>
@@ -42,7 +40,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="cuio">the control unit I/O</param>
 		protected override void DampChannel(IControlUnitIO cuio) {
-			cuio.Enqueue(new cn(channel));
+			cuio.Enqueue(new Intrinsics.Cn(channel));
 		}
 
 		/// <summary>
@@ -50,7 +48,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		/// </summary>
 		/// <param name="cuio">the control unit I/O</param>
 		protected override void StabilizeChannel(IControlUnitIO cuio) {
-			cuio.Write(new cn(channel));
+			cuio.Write(new Intrinsics.Cn(channel));
 		}
 	}
 }

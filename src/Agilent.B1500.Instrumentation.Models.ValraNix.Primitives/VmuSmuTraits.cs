@@ -1,20 +1,7 @@
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface;
-using Qd = Agilent.B1500.DataModels.IQualifiedDouble;
-using Fsqd = Agilent.B1500.DataModels.FullScaleQualifiedDouble;
-
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface;
-using At = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuIsRange;
-using Irs = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuIsRangingSet;
-using Vrs = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuVsRangingSet;
-using Imrs = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuImRangingSet;
-using Vmrs = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuVmRangingSet;
-using Air = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuIsRanging;
-using Avr = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuVsRanging;
-using Amr = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuImRanging;
-using Avmr = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.SmuVmRanging;
+using Agilent.B1500.DataModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
@@ -25,49 +12,49 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			get { return qualifier; }
 		}
-		static readonly SmuIsRangingSet isRangings = new Irs(new Air[] { Air.IsAuto,
-															  Air.Is10pALimitedAuto,
-															  Air.Is100pALimitedAuto,
-															  Air.Is1nALimitedAuto,
-															  Air.Is10nALimitedAuto,
-															  Air.Is100nALimitedAuto,
-															  Air.Is1uALimitedAuto,
-															  Air.Is10uALimitedAuto,
-															  Air.Is100uALimitedAuto,
-															  Air.Is1mALimitedAuto,
-															  Air.Is10mALimitedAuto,
-															  Air.Is100mALimitedAuto,
-															  Air.Is1ALimitedAuto, });
+		static readonly SmuIsRangingSet isRangings = new SmuIsRangingSet(new SmuIsRanging[] { SmuIsRanging.IsAuto,
+															  SmuIsRanging.Is10pALimitedAuto,
+															  SmuIsRanging.Is100pALimitedAuto,
+															  SmuIsRanging.Is1nALimitedAuto,
+															  SmuIsRanging.Is10nALimitedAuto,
+															  SmuIsRanging.Is100nALimitedAuto,
+															  SmuIsRanging.Is1uALimitedAuto,
+															  SmuIsRanging.Is10uALimitedAuto,
+															  SmuIsRanging.Is100uALimitedAuto,
+															  SmuIsRanging.Is1mALimitedAuto,
+															  SmuIsRanging.Is10mALimitedAuto,
+															  SmuIsRanging.Is100mALimitedAuto,
+															  SmuIsRanging.Is1ALimitedAuto, });
 		public override SmuIsRangingSet IsRangings
 		{
 			get { return isRangings; }
 		}
 		static readonly ResolutionTable isResolutionTable = new ResolutionTable(new double[][]
 		{
-			new double[] { At.Is10pA.AbsMaxValue, At.Is10pA.Resolution },
-			new double[] { At.Is100pA.AbsMaxValue, At.Is100pA.Resolution },
-			new double[] { At.Is1nA.AbsMaxValue, At.Is1nA.Resolution },
-			new double[] { At.Is10nA.AbsMaxValue, At.Is10nA.Resolution },
-			new double[] { At.Is100nA.AbsMaxValue, At.Is100nA.Resolution },
-			new double[] { At.Is1uA.AbsMaxValue, At.Is1uA.Resolution },
-			new double[] { At.Is10uA.AbsMaxValue, At.Is10uA.Resolution },
-			new double[] { At.Is100uA.AbsMaxValue, At.Is100uA.Resolution },
-			new double[] { At.Is1mA.AbsMaxValue, At.Is1mA.Resolution },
-			new double[] { At.Is10mA.AbsMaxValue, At.Is10mA.Resolution },
-			new double[] { At.Is100mA.AbsMaxValue, At.Is100mA.Resolution },
-			new double[] { At.Is1AMax.AbsMaxValue, At.Is1AMax.Resolution },
+			new double[] { SmuIsRange.Is10pA.AbsMaxValue, SmuIsRange.Is10pA.Resolution },
+			new double[] { SmuIsRange.Is100pA.AbsMaxValue, SmuIsRange.Is100pA.Resolution },
+			new double[] { SmuIsRange.Is1nA.AbsMaxValue, SmuIsRange.Is1nA.Resolution },
+			new double[] { SmuIsRange.Is10nA.AbsMaxValue, SmuIsRange.Is10nA.Resolution },
+			new double[] { SmuIsRange.Is100nA.AbsMaxValue, SmuIsRange.Is100nA.Resolution },
+			new double[] { SmuIsRange.Is1uA.AbsMaxValue, SmuIsRange.Is1uA.Resolution },
+			new double[] { SmuIsRange.Is10uA.AbsMaxValue, SmuIsRange.Is10uA.Resolution },
+			new double[] { SmuIsRange.Is100uA.AbsMaxValue, SmuIsRange.Is100uA.Resolution },
+			new double[] { SmuIsRange.Is1mA.AbsMaxValue, SmuIsRange.Is1mA.Resolution },
+			new double[] { SmuIsRange.Is10mA.AbsMaxValue, SmuIsRange.Is10mA.Resolution },
+			new double[] { SmuIsRange.Is100mA.AbsMaxValue, SmuIsRange.Is100mA.Resolution },
+			new double[] { SmuIsRange.Is1AMax.AbsMaxValue, SmuIsRange.Is1AMax.Resolution },
 		});
 
-		static readonly SmuIsRangingSet pulsedIsRangings = new Irs(new Air[] { Air.IsAuto,
-															        Air.Is10nALimitedAuto,
-															        Air.Is100nALimitedAuto,
-															        Air.Is1uALimitedAuto,
-															        Air.Is10uALimitedAuto,
-															        Air.Is100uALimitedAuto,
-															        Air.Is1mALimitedAuto,
-															        Air.Is10mALimitedAuto,
-															        Air.Is100mALimitedAuto,
-															        Air.Is1ALimitedAuto, });
+		static readonly SmuIsRangingSet pulsedIsRangings = new SmuIsRangingSet(new SmuIsRanging[] { SmuIsRanging.IsAuto,
+															        SmuIsRanging.Is10nALimitedAuto,
+															        SmuIsRanging.Is100nALimitedAuto,
+															        SmuIsRanging.Is1uALimitedAuto,
+															        SmuIsRanging.Is10uALimitedAuto,
+															        SmuIsRanging.Is100uALimitedAuto,
+															        SmuIsRanging.Is1mALimitedAuto,
+															        SmuIsRanging.Is10mALimitedAuto,
+															        SmuIsRanging.Is100mALimitedAuto,
+															        SmuIsRanging.Is1ALimitedAuto, });
 		public override SmuIsRangingSet PulsedIsRangings
 		{
 			get { return pulsedIsRangings; }
@@ -75,19 +62,19 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		static readonly ResolutionTable pulsedIsResolutionTable = new ResolutionTable(new double[][]
 		{
-			new double[] { At.Is10nA.AbsMaxValue, At.Is10nA.Resolution },
-			new double[] { At.Is100nA.AbsMaxValue, At.Is100nA.Resolution },
-			new double[] { At.Is1uA.AbsMaxValue, At.Is1uA.Resolution },
-			new double[] { At.Is10uA.AbsMaxValue, At.Is10uA.Resolution },
-			new double[] { At.Is100uA.AbsMaxValue, At.Is100uA.Resolution },
-			new double[] { At.Is1mA.AbsMaxValue, At.Is1mA.Resolution },
-			new double[] { At.Is10mA.AbsMaxValue, At.Is10mA.Resolution },
-			new double[] { At.Is100mAMax.AbsMaxValue, At.Is100mAMax.Resolution },
+			new double[] { SmuIsRange.Is10nA.AbsMaxValue, SmuIsRange.Is10nA.Resolution },
+			new double[] { SmuIsRange.Is100nA.AbsMaxValue, SmuIsRange.Is100nA.Resolution },
+			new double[] { SmuIsRange.Is1uA.AbsMaxValue, SmuIsRange.Is1uA.Resolution },
+			new double[] { SmuIsRange.Is10uA.AbsMaxValue, SmuIsRange.Is10uA.Resolution },
+			new double[] { SmuIsRange.Is100uA.AbsMaxValue, SmuIsRange.Is100uA.Resolution },
+			new double[] { SmuIsRange.Is1mA.AbsMaxValue, SmuIsRange.Is1mA.Resolution },
+			new double[] { SmuIsRange.Is10mA.AbsMaxValue, SmuIsRange.Is10mA.Resolution },
+			new double[] { SmuIsRange.Is100mAMax.AbsMaxValue, SmuIsRange.Is100mAMax.Resolution },
 		});
 
-		static readonly SmuVsRangingSet vsRangings = new Vrs(new Avr[] { Avr.VsAuto,
-															   Avr.Vs2VLimitedAuto,
-															   Avr.Vs20VLimitedAuto, });
+		static readonly SmuVsRangingSet vsRangings = new SmuVsRangingSet(new SmuVsRanging[] { SmuVsRanging.VsAuto,
+															   SmuVsRanging.Vs2VLimitedAuto,
+															   SmuVsRanging.Vs20VLimitedAuto, });
 		public override SmuVsRangingSet VsRangings
 		{
 			get { return vsRangings; }
@@ -98,58 +85,58 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			new double[] { SmuVsRange.Vs20V.AbsMaxValue, SmuVsRange.Vs20V.Resolution },
 		});
 
-		static readonly SmuImRangingSet imRangings = new Imrs(new Amr [] { Amr.ImAuto,
-																Amr.Im10pALimitedAuto,
-																Amr.Im100pALimitedAuto,
-																Amr.Im1nALimitedAuto,
-																Amr.Im10nALimitedAuto,
-																Amr.Im100nALimitedAuto,
-																Amr.Im1uALimitedAuto,
-																Amr.Im10uALimitedAuto,
-																Amr.Im100uALimitedAuto,
-																Amr.Im1mALimitedAuto,
-																Amr.Im10mALimitedAuto,
-																Amr.Im100mALimitedAuto,
-																Amr.Im1ALimitedAuto,
-																Amr.Im10pAFixed,
-																Amr.Im100pAFixed,
-																Amr.Im1nAFixed,
-																Amr.Im10nAFixed,
-																Amr.Im100nAFixed,
-																Amr.Im1uAFixed,
-																Amr.Im10uAFixed,
-																Amr.Im100uAFixed,
-																Amr.Im1mAFixed,
-																Amr.Im10mAFixed,
-																Amr.Im100mAFixed,
-																Amr.Im1AFixed, });
+		static readonly SmuImRangingSet imRangings = new SmuImRangingSet(new SmuImRanging [] { SmuImRanging.ImAuto,
+																SmuImRanging.Im10pALimitedAuto,
+																SmuImRanging.Im100pALimitedAuto,
+																SmuImRanging.Im1nALimitedAuto,
+																SmuImRanging.Im10nALimitedAuto,
+																SmuImRanging.Im100nALimitedAuto,
+																SmuImRanging.Im1uALimitedAuto,
+																SmuImRanging.Im10uALimitedAuto,
+																SmuImRanging.Im100uALimitedAuto,
+																SmuImRanging.Im1mALimitedAuto,
+																SmuImRanging.Im10mALimitedAuto,
+																SmuImRanging.Im100mALimitedAuto,
+																SmuImRanging.Im1ALimitedAuto,
+																SmuImRanging.Im10pAFixed,
+																SmuImRanging.Im100pAFixed,
+																SmuImRanging.Im1nAFixed,
+																SmuImRanging.Im10nAFixed,
+																SmuImRanging.Im100nAFixed,
+																SmuImRanging.Im1uAFixed,
+																SmuImRanging.Im10uAFixed,
+																SmuImRanging.Im100uAFixed,
+																SmuImRanging.Im1mAFixed,
+																SmuImRanging.Im10mAFixed,
+																SmuImRanging.Im100mAFixed,
+																SmuImRanging.Im1AFixed, });
 		public override SmuImRangingSet ImRangings
 		{
 			get { return imRangings; }
 		}
-		static readonly SmuVmRangingSet vmRangings = new Vmrs(new Avmr[] { Avmr.VmAuto,
-																 Avmr.Vm2VLimitedAuto,
-																 Avmr.Vm20VLimitedAuto,
-																 Avmr.Vm2VFixed,
-																 Avmr.Vm20VFixed, });
+		static readonly SmuVmRangingSet vmRangings = new SmuVmRangingSet(new SmuVmRanging[] { SmuVmRanging.VmAuto,
+																 SmuVmRanging.Vm2VLimitedAuto,
+																 SmuVmRanging.Vm20VLimitedAuto,
+																 SmuVmRanging.Vm2VFixed,
+																 SmuVmRanging.Vm20VFixed, });
 		public override SmuVmRangingSet VmRangings
 		{
 			get { return vmRangings; }
 		}
 		static readonly IsPair[] isRangeMap =
 		{
-			new IsPair(Air.Is10pALimitedAuto, At.Is10pA),
-			new IsPair(Air.Is100pALimitedAuto, At.Is100pA),
-			new IsPair(Air.Is1nALimitedAuto, At.Is1nA),
-			new IsPair(Air.Is10nALimitedAuto, At.Is10nA),
-			new IsPair(Air.Is100nALimitedAuto, At.Is100nA),
-			new IsPair(Air.Is1uALimitedAuto, At.Is1uA),
-			new IsPair(Air.Is10uALimitedAuto, At.Is10uA),
-			new IsPair(Air.Is100uALimitedAuto, At.Is100uA),
-			new IsPair(Air.Is1mALimitedAuto, At.Is1mA),
-			new IsPair(Air.Is10mALimitedAuto, At.Is10mA),
-			new IsPair(Air.Is100mALimitedAuto, At.Is100mA),
-			new IsPair(Air.Is1ALimitedAuto, At.Is1AMax),
+			new IsPair(SmuIsRanging.Is10pALimitedAuto, SmuIsRange.Is10pA),
+			new IsPair(SmuIsRanging.Is100pALimitedAuto, SmuIsRange.Is100pA),
+			new IsPair(SmuIsRanging.Is1nALimitedAuto, SmuIsRange.Is1nA),
+			new IsPair(SmuIsRanging.Is10nALimitedAuto, SmuIsRange.Is10nA),
+			new IsPair(SmuIsRanging.Is100nALimitedAuto, SmuIsRange.Is100nA),
+			new IsPair(SmuIsRanging.Is1uALimitedAuto, SmuIsRange.Is1uA),
+			new IsPair(SmuIsRanging.Is10uALimitedAuto, SmuIsRange.Is10uA),
+			new IsPair(SmuIsRanging.Is100uALimitedAuto, SmuIsRange.Is100uA),
+			new IsPair(SmuIsRanging.Is1mALimitedAuto, SmuIsRange.Is1mA),
+			new IsPair(SmuIsRanging.Is10mALimitedAuto, SmuIsRange.Is10mA),
+			new IsPair(SmuIsRanging.Is100mALimitedAuto, SmuIsRange.Is100mA),
+			new IsPair(SmuIsRanging.Is1ALimitedAuto, SmuIsRange.Is1AMax),
 		};
 		public override SmuIsRange GetIsRange(SmuIsRanging ranging, double source)
 		{
@@ -186,76 +173,76 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			return SearchMaxIs(powerRanges, vsrc);
 		}
-		public override Qd CreateAutoRangingIsValue(double value)
+		public override IQualifiedDouble CreateAutoRangingIsValue(double value)
 		{
 			return new ResolutionRangingQualifiedDouble(isResolutionTable, value);
 		}
-		public override Qd CreateAutoRangingPulsedIsValue(double value)
+		public override IQualifiedDouble CreateAutoRangingPulsedIsValue(double value)
 		{
 			return new ResolutionRangingQualifiedDouble(pulsedIsResolutionTable, value);
 		}
-		public override Qd CreateAutoRangingVsValue(double value)
+		public override IQualifiedDouble CreateAutoRangingVsValue(double value)
 		{
 			return new ResolutionRangingQualifiedDouble(vsResolutionTable, value);
 		}
-		static readonly Qd[] typicalISources = new Qd[] {
-			new Fsqd(-100e-15),
-			new Fsqd(100e-15),
+		static readonly IQualifiedDouble[] typicalISources = new IQualifiedDouble[] {
+			new FullScaleQualifiedDouble(-100e-15),
+			new FullScaleQualifiedDouble(100e-15),
 		};
-		public override Qd[] GetTypicalISources()
+		public override IQualifiedDouble[] GetTypicalISources()
 		{
 			return typicalISources;
 		}
-		static readonly Qd[] typicalVCompliances = new Qd[] {
-			new Fsqd(20.0),
+		static readonly IQualifiedDouble[] typicalVCompliances = new IQualifiedDouble[] {
+			new FullScaleQualifiedDouble(20.0),
 		};
-		public override Qd[] GetTypicalVCompliances()
+		public override IQualifiedDouble[] GetTypicalVCompliances()
 		{
 			return typicalVCompliances;
 		}
-		static readonly Qd[] typicalVSources = new Qd[] {
-			new Fsqd(-200.0),
-			new Fsqd(-100.0),
-			new Fsqd(-10.0),
-			new Fsqd(-1.0),
-			new Fsqd(-0.1),
-			new Fsqd(0.0),
-			new Fsqd(0.1),
-			new Fsqd(1.0),
-			new Fsqd(10.0),
-			new Fsqd(100.0),
-			new Fsqd(200.0),
+		static readonly IQualifiedDouble[] typicalVSources = new IQualifiedDouble[] {
+			new FullScaleQualifiedDouble(-200.0),
+			new FullScaleQualifiedDouble(-100.0),
+			new FullScaleQualifiedDouble(-10.0),
+			new FullScaleQualifiedDouble(-1.0),
+			new FullScaleQualifiedDouble(-0.1),
+			new FullScaleQualifiedDouble(0.0),
+			new FullScaleQualifiedDouble(0.1),
+			new FullScaleQualifiedDouble(1.0),
+			new FullScaleQualifiedDouble(10.0),
+			new FullScaleQualifiedDouble(100.0),
+			new FullScaleQualifiedDouble(200.0),
 		};
-		public override Qd[] GetTypicalVSources()
+		public override IQualifiedDouble[] GetTypicalVSources()
 		{
 			return typicalVSources;
 		}
-		static readonly Qd[] typicalICompliances = new Qd[] {
-			new Fsqd(0),
-			new Fsqd(100e-9),
-			new Fsqd(1e-6),
-			new Fsqd(10e-6),
-			new Fsqd(100e-6),
-			new Fsqd(1e-3),
-			new Fsqd(10e-3),
-			new Fsqd(100e-3),
-			new Fsqd(1.0),
+		static readonly IQualifiedDouble[] typicalICompliances = new IQualifiedDouble[] {
+			new FullScaleQualifiedDouble(0),
+			new FullScaleQualifiedDouble(100e-9),
+			new FullScaleQualifiedDouble(1e-6),
+			new FullScaleQualifiedDouble(10e-6),
+			new FullScaleQualifiedDouble(100e-6),
+			new FullScaleQualifiedDouble(1e-3),
+			new FullScaleQualifiedDouble(10e-3),
+			new FullScaleQualifiedDouble(100e-3),
+			new FullScaleQualifiedDouble(1.0),
 		};
-		public override Qd[] GetTypicalICompliances()
+		public override IQualifiedDouble[] GetTypicalICompliances()
 		{
 			return typicalICompliances;
 		}
-		static readonly Qd[] typicalPowerCompliances = new Qd[] {
+		static readonly IQualifiedDouble[] typicalPowerCompliances = new IQualifiedDouble[] {
 			CreatePowerComplianceOff(),
-			new Fsqd(0.001),
-			new Fsqd(0.01),
-			new Fsqd(0.1),
-			new Fsqd(1),
-			new Fsqd(4),
-			new Fsqd(10),
-			new Fsqd(14),
+			new FullScaleQualifiedDouble(0.001),
+			new FullScaleQualifiedDouble(0.01),
+			new FullScaleQualifiedDouble(0.1),
+			new FullScaleQualifiedDouble(1),
+			new FullScaleQualifiedDouble(4),
+			new FullScaleQualifiedDouble(10),
+			new FullScaleQualifiedDouble(14),
 		};
-		public override Qd[] GetTypicalPowerCompliances()
+		public override IQualifiedDouble[] GetTypicalPowerCompliances()
 		{
 			return typicalPowerCompliances;
 		}

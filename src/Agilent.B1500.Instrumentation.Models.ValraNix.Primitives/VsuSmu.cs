@@ -16,7 +16,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override double GetRangeFullScale(Intrinsics.DataFmtXBin6B data)
         {
-            switch ((Intrinsics.DataFmtXBin6B.VRangeCodes)(int)data.C)
+            switch ((Intrinsics.DataFmtXBin6B.VRangeCodes)data.C)
             {
                 case Intrinsics.DataFmtXBin6B.VRangeCodes.V2V:
                     return 2.0;
@@ -122,7 +122,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         #region IVsuSmuCollection
         ServiceInterface.IVsuSmu ServiceInterface.IVsuSmuCollection.this[int index]
         {
-            get { return (ServiceInterface.IVsuSmu)this[index]; }
+            get { return this[index]; }
         }
         #endregion
         public new VsuSmu this[int index]

@@ -1,5 +1,4 @@
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Spa = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface;
