@@ -33,12 +33,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		
 		public SmuMonitorDataDecoder CreateImDataDecoder()
 		{
-			return CreateImDataDecoder(new DatumDescriptor(((Spa.Primitives.ServiceInterface.SpaSmuDescriptor)CreateDescriptor(0)).IName));
+			return CreateImDataDecoder(new DatumDescriptor(CreateDescriptor(0).IName));
 		}
 		
 		public SmuMonitorDataDecoder CreateVmDataDecoder()
 		{
-			return CreateVmDataDecoder(new DatumDescriptor(((Spa.Primitives.ServiceInterface.SpaSmuDescriptor)CreateDescriptor(0)).VName));
+			return CreateVmDataDecoder(new DatumDescriptor(CreateDescriptor(0).VName));
 		}
 
 		public abstract SmuTraits Traits

@@ -175,7 +175,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
             // 最大ISを超えているならエラー。
             if (Math.Abs(value) > maxIs) {
-                throw new SmuISrcOutOfRangeException(((ResourceQualifier)smu.Traits.Qualifier).Name, maxIs);
+                throw new SmuISrcOutOfRangeException(smu.Traits.Qualifier.Name, maxIs);
             }
 
             return value;
@@ -192,7 +192,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
             // 最大VSを超えているならエラー。
             if (Math.Abs(value) > maxVs) {
-                throw new SmuVCmpOutOfRangeException(((ResourceQualifier)smu.Traits.Qualifier).Name, maxVs);
+                throw new SmuVCmpOutOfRangeException(smu.Traits.Qualifier.Name, maxVs);
             }
 
             return value;
@@ -209,7 +209,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
             // I-src対象のSMUの電力の許容値を超えるVsが指定されているならエラー。
             if (Math.Abs(compliance) > maxVs) {
-                throw new SmuVCmpOutOfPowerRangeException(((ResourceQualifier)smu.Traits.Qualifier).Name, maxVs);
+                throw new SmuVCmpOutOfPowerRangeException(smu.Traits.Qualifier.Name, maxVs);
             }
         }
     }

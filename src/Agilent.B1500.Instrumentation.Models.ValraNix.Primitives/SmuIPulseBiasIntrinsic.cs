@@ -169,11 +169,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             Fl offCommand = new Fl(Switch.Off);
             offCommand.Channels = new ChannelCollection(new Channel[] { pi.Channel });
 
-            ICommand[] result = new ICommand[] {
+            return new ICommand[] {
                 pi,
                 offCommand
             };
-            return result;
         }
 
         /// <summary>

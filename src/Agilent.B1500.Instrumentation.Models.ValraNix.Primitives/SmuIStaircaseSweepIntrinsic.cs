@@ -34,12 +34,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             wi = new Wi();
             wsi = new Wsi();
             wi.Mode = Default.Mode;
-            wi.Step = 101;
+            wi.Step = Default.Step;
             wi.Ranging = wsi.Ranging = Default.Ranging;
-            wi.Start = wsi.Start = 0.0;
-            wi.Stop = wsi.Stop = 1E-4;
-            wi.Compliance = wsi.Compliance = 1.0;
-            wi.PowerCompliance = wsi.PowerCompliance = 0.0;
+            wi.Start = wsi.Start = Default.Start;
+            wi.Stop = wsi.Stop = Default.Stop;
+            wi.Compliance = wsi.Compliance = Default.Compliance;
+            wi.PowerCompliance = wsi.PowerCompliance = Default.PowerCompliance;
             scale = Default.Scale;
         }
         public SmuIStaircaseSweepIntrinsic(SmuISweepIntrinsic x) : base(x)
@@ -49,19 +49,19 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             // primary
             wi.Mode = x.Mode;
             wi.Step = x.Step;
-            ISmuPrimISweepIntrinsic priX = x;
-            try { this.SetPrimRanging(priX.Ranging); } catch { wi.Ranging = SmuISweepIntrinsic.Default.Ranging; }
-            try { this.SetPrimStart(priX.Start); } catch { wi.Start = 0.0; }
-            try { this.SetPrimStop(priX.Stop); } catch { wi.Stop = 1E-4; }
-            try { this.SetPrimCompliance(priX.Compliance); } catch { wi.Compliance = 1.0; }
-            try { this.SetPrimPowerCompliance(priX.PowerCompliance); } catch { wi.PowerCompliance = 0.0; }
+            ISmuPrimISweepIntrinsic primX = x;
+            try { this.SetPrimRanging(primX.Ranging); } catch { wi.Ranging = SmuISweepIntrinsic.Default.Ranging; }
+            try { this.SetPrimStart(primX.Start); } catch { wi.Start = Default.Start; }
+            try { this.SetPrimStop(primX.Stop); } catch { wi.Stop = Default.Stop; }
+            try { this.SetPrimCompliance(primX.Compliance); } catch { wi.Compliance = Default.Compliance; }
+            try { this.SetPrimPowerCompliance(primX.PowerCompliance); } catch { wi.PowerCompliance = Default.PowerCompliance; }
             // secondary
-            ISmuSyncISweepIntrinsic syX = x;
-            try { this.SetSyncRanging(syX.Ranging); } catch { wsi.Ranging = Default.Ranging; }
-            try { this.SetSyncStart(syX.Start); } catch { wsi.Start = 0.0; }
-            try { this.SetSyncStop(syX.Stop); } catch { wsi.Stop = 1E-4; }
-            try { this.SetSyncCompliance(syX.Compliance); } catch { wsi.Compliance = 1.0; }
-            try { this.SetSyncPowerCompliance(syX.PowerCompliance); } catch { wsi.PowerCompliance = 0.0; }
+            ISmuSyncISweepIntrinsic syncX = x;
+            try { this.SetSyncRanging(syncX.Ranging); } catch { wsi.Ranging = Default.Ranging; }
+            try { this.SetSyncStart(syncX.Start); } catch { wsi.Start = Default.Start; }
+            try { this.SetSyncStop(syncX.Stop); } catch { wsi.Stop = Default.Stop; }
+            try { this.SetSyncCompliance(syncX.Compliance); } catch { wsi.Compliance = Default.Compliance; }
+            try { this.SetSyncPowerCompliance(syncX.PowerCompliance); } catch { wsi.PowerCompliance = Default.PowerCompliance; }
             scale = x.Scale;
         }
         /// <param name="x">source object</param>
@@ -124,12 +124,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             if (wi.Mode.Locus.Equals(value)) return;
             if (wi.Mode is LinearSweepMode)
             {
-                wi.Mode = (SweepMode)(LinearSweepMode.Double.Locus.Equals(value) ?
+                wi.Mode = (LinearSweepMode.Double.Locus.Equals(value) ?
                     LinearSweepMode.Double : LinearSweepMode.Single);
             }
             else if (wi.Mode is LogSweepMode)
             {
-                wi.Mode = (SweepMode)(LogSweepMode.Double.Locus.Equals(value) ?
+                wi.Mode = (LogSweepMode.Double.Locus.Equals(value) ?
                     LogSweepMode.Double : LogSweepMode.Single);
             }
         }
@@ -141,13 +141,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             if (value is LinearSeries)
             {
-                wi.Mode = (SweepMode)(LinearSweepMode.Double.Locus.Equals(wi.Mode.Locus) ?
+                wi.Mode = (LinearSweepMode.Double.Locus.Equals(wi.Mode.Locus) ?
                     LinearSweepMode.Double : LinearSweepMode.Single);
                 this.scale = value;
             }
             else if (value is ExponentialSeries)
             {
-                wi.Mode = (SweepMode)(LogSweepMode.Double.Locus.Equals(wi.Mode.Locus) ?
+                wi.Mode = (LogSweepMode.Double.Locus.Equals(wi.Mode.Locus) ?
                     LogSweepMode.Double : LogSweepMode.Single);
                 this.scale = value;
             }
@@ -190,7 +190,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetPrimStart(IQualifiedDouble value)
         {
-            this.wi.Start = this.VerifyPrimSource((value == null) ? 0.0 : value.Value);
+            this.wi.Start = this.VerifyPrimSource((value == null) ? Default.Start : value.Value);
             this.RecalcStep();
         }
         protected override IQualifiedDouble GetPrimStop()
@@ -201,7 +201,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetPrimStop(IQualifiedDouble value)
         {
-            this.wi.Stop = this.VerifyPrimSource((value == null) ? 1E-4 : value.Value);
+            this.wi.Stop = this.VerifyPrimSource((value == null) ? Default.Stop : value.Value);
             this.RecalcStep();
         }
         protected override IQualifiedDouble GetPrimCompliance()
@@ -211,7 +211,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetPrimCompliance(IQualifiedDouble value)
         {
-            this.wi.Compliance = this.VerifyPrimCompliance((value == null) ? 1.0 : value.Value);
+            this.wi.Compliance = this.VerifyPrimCompliance((value == null) ? Default.Compliance : value.Value);
         }
         protected override IQualifiedDouble GetPrimPowerCompliance()
         {
@@ -219,7 +219,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetPrimPowerCompliance(IQualifiedDouble value)
         {
-            this.wi.PowerCompliance = this.VerifyPrimPowerCompliance((value == null) ? 0.0 : value.Value);
+            this.wi.PowerCompliance = this.VerifyPrimPowerCompliance((value == null) ? Default.PowerCompliance : value.Value);
         }
         protected override SmuIsRanging GetSyncRanging()
         {
@@ -272,7 +272,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetSyncCompliance(IQualifiedDouble value)
         {
-            this.wsi.Compliance = this.VerifySyncCompliance((value == null) ? 1.0 : value.Value);
+            this.wsi.Compliance = this.VerifySyncCompliance((value == null) ? Default.Compliance : value.Value);
         }
         protected override IQualifiedDouble GetSyncPowerCompliance()
         {
@@ -280,18 +280,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override void SetSyncPowerCompliance(IQualifiedDouble value)
         {
-            this.wsi.PowerCompliance = this.VerifySyncPowerCompliance((value == null) ? 0.0 : value.Value);
+            this.wsi.PowerCompliance = this.VerifySyncPowerCompliance((value == null) ? Default.PowerCompliance : value.Value);
         }
         #endregion
 
         #region SyncSmuSweepIntrinsic private methods
         private void SetSyncStart(IQualifiedDouble value)
         {
-            this.wsi.Start = (value == null) ? 0.0 : value.Value;
+            this.wsi.Start = (value == null) ? Default.Start : value.Value;
         }
         private void SetSyncStop(IQualifiedDouble value)
         {
-            this.wsi.Stop = (value == null) ? 1E-4 : value.Value;
+            this.wsi.Stop = (value == null) ? Default.Stop : value.Value;
         }
 
         private SmuIsRange GetPrimSourceRange()

@@ -25,8 +25,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         public override IQualifiedDouble Generate()
         {
-            var ret = index++ >= (stepIndex < 0 ? stepIndex = stepIndexQuery() : stepIndex) ? stepPeak : stepBase;
-            return ret;
+            return index++ >= (stepIndex < 0 ? stepIndex = stepIndexQuery() : stepIndex) ? stepPeak : stepBase;
         }
 
         private static int Fallback() => 0;

@@ -14,9 +14,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             Throw.ForNull(primSmu);
             this.primSmu = primSmu;
-            this.syncSmu = null == syncSmu ? new VirtualSmu() : (Smu)syncSmu;
-            offset = 0.0;
-            ratio = 1.0;
+            this.syncSmu = null == syncSmu ? new VirtualSmu() : syncSmu;
+            offset = Default.Offset;
+            ratio = Default.Ratio;
         }
 
         protected SmuISweepIntrinsic(SmuISweepIntrinsic x)
@@ -209,7 +209,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetSyncOffset(IQualifiedDouble value)
         {
-            offset = null == value ? 0.0 : value.Value;
+            offset = null == value ? Default.Offset : value.Value;
             SetSyncDomain();
             offset = CreateQualifiedDouble(offset, GetSyncSourceRange().Resolution).Value;
             SetSyncDomain();
@@ -225,7 +225,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetSyncRatio(IQualifiedDouble value)
         {
-            ratio = CreateQualifiedDouble(null == value ? 1.0 : value.Value, ratioResolution).Value;
+            ratio = CreateQualifiedDouble(null == value ? Default.Ratio : value.Value, ratioResolution).Value;
             SetSyncDomain();
         }
 

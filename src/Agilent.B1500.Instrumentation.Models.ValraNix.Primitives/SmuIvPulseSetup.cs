@@ -162,13 +162,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		private void SetEffectivePulse(SmuPulseSetup x)
 		{
-			if ((object)x == (object)iPulse)
+			if (x == iPulse)
 			{
 				effective = SetupSwitch.IPulse;
 			}
 			else
 			 {
-				if ((object)x != (object)vPulse)
+				if (x != vPulse)
 				{
 					throw new ArgumentException();
 				}

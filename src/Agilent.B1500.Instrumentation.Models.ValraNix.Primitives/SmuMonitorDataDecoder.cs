@@ -99,7 +99,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		/// <returns></returns>
 		protected static double GetCount(DataFmtXBin6B data)
 		{
-			if ((data.D & 0x2000000UL) != (UInt64)0)
+			if ((data.D & 0x2000000UL) != 0UL)
 				return -1 * (int)(~(data.D - 1) & 0x1FFFFFFUL);
 			return (int)data.D;
 		}

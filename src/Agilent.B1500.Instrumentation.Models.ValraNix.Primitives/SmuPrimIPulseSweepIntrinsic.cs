@@ -50,7 +50,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private Wsi wsi;
 
         /// <summary>Initializes a new instance of the <see cref="SmuPrimIPulseSweepIntrinsic"/> class.</summary>
-        public SmuPrimIPulseSweepIntrinsic() : this((Smu) new VirtualSmu(), null)
+        public SmuPrimIPulseSweepIntrinsic() : this(new VirtualSmu(), null)
         {
         }
 
@@ -70,12 +70,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             pwi = new Pwi();
             wsi = new Wsi();
             pwi.Mode = Default.Mode;
-            pwi.Step = 101;
+            pwi.Step = Default.Step;
             pwi.Ranging = wsi.Ranging = Default.Ranging;
-            pwi.PulsePeakStart = wsi.Start = 0;
-            pwi.PulsePeakStop = wsi.Stop = 1e-4;
-            pwi.Compliance = wsi.Compliance = 1;
-            wsi.PowerCompliance = 0;
+            pwi.PulsePeakStart = wsi.Start = Default.Start;
+            pwi.PulsePeakStop = wsi.Stop = Default.Stop;
+            pwi.Compliance = wsi.Compliance = Default.Compliance;
+            wsi.PowerCompliance = Default.PowerCompliance;
         }
 
         /// <summary>Initializes a new instance of the <see cref="SmuPrimIPulseSweepIntrinsic"/> class. It will be initialized by specified <see cref="SmuISweepIntrinsic"/>.</summary>
@@ -91,22 +91,22 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             try { SetPrimRanging(primCapable.Ranging); }
             catch { pwi.Ranging = Default.Ranging; }
             try { SetPrimStart(primCapable.Start); }
-            catch { pwi.PulsePeakStart = 0; }
+            catch { pwi.PulsePeakStart = Default.Start; }
             try { SetPrimStop(primCapable.Stop); }
-            catch { pwi.PulsePeakStop = 1e-4; }
+            catch { pwi.PulsePeakStop = Default.Stop; }
             try { SetPrimCompliance(primCapable.Compliance); }
-            catch { pwi.Compliance = 1; }
+            catch { pwi.Compliance = Default.Compliance; }
             ISmuSyncISweepIntrinsic syncCapable = x;
             try { SetSyncRanging(syncCapable.Ranging); }
             catch { wsi.Ranging = Default.Ranging; }
             try { SetSyncStart(syncCapable.Start); }
-            catch { wsi.Start = 0; }
+            catch { wsi.Start = Default.Start; }
             try { SetSyncStop(syncCapable.Stop); }
-            catch { wsi.Stop = 1e-4; }
+            catch { wsi.Stop = Default.Stop; }
             try { SetSyncCompliance(syncCapable.Compliance); }
-            catch { wsi.Compliance = 1; }
+            catch { wsi.Compliance = Default.Compliance; }
             try { SetSyncPowerCompliance(syncCapable.PowerCompliance); }
-            catch { wsi.PowerCompliance = 0; }
+            catch { wsi.PowerCompliance = Default.PowerCompliance; }
         }
 
         /// <summary>Initializes a new instance of the <see cref="SmuPrimIPulseSweepIntrinsic"/> class. It will be initialized by specified <see cref="SmuPrimIPulseSweepIntrinsic"/>.</summary>
@@ -164,10 +164,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             SetupIntrinsic.AssertVCmpInRange(pwi);
             pwi.Channel = PrimSmu.Channel;
             wsi.Channel = SyncSmu.Channel;
-            Fl flush = new Fl(Switch.Off) { Channels = new ChannelCollection(new Channel[] { pwi.Channel }) };
+            Fl filterOff = new Fl(Switch.Off) { Channels = new ChannelCollection(new Channel[] { pwi.Channel }) };
             return wsi.Channel.Equals(Channel.Null) || pwi.Channel.Equals(wsi.Channel)
-                ? new ICommand[]{pwi, flush}
-                : new ICommand[]{pwi, flush, wsi};
+                ? new ICommand[]{pwi, filterOff}
+                : new ICommand[]{pwi, filterOff, wsi};
         }
 
         /// <summary>Gets the mode according to which the measurement sweep is decited how proceed for the pairs of the PRIM and the SYNC intrinsic items.</summary>
@@ -181,18 +181,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <returns>The <see cref="IDescriptor"/> object which was obtained.</returns>
         protected override IDescriptor GetLocus()
         {
-            return ((SweepMode)pwi.Mode).Locus;
+            return pwi.Mode.Locus;
         }
 
         /// <summary>Sets the locus.</summary>
         /// <param name="value">The value to be set.</param>
         protected override void SetLocus(IDescriptor value)
         {
-            if (((SweepMode) pwi.Mode).Locus.Equals(value))
+            if (pwi.Mode.Locus.Equals(value))
             {
                 return;
             }
-            pwi.Mode = ((SweepMode)LinearSweepMode.Double).Locus.Equals(value)
+            pwi.Mode = LinearSweepMode.Double.Locus.Equals(value)
                 ? LinearSweepMode.Double
                 : LinearSweepMode.Single;
         }
@@ -263,7 +263,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">The value to be set.</param>
         protected override void SetPrimStart(IQualifiedDouble value)
         {
-            pwi.PulsePeakStart = VerifyPrimSource(value == null ? 0 : value.Value);
+            pwi.PulsePeakStart = VerifyPrimSource(value == null ? Default.Start : value.Value);
         }
 
         /// <summary>Gets the PRIM stop value.</summary>
@@ -277,7 +277,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">The value to be set.</param>
         protected override void SetPrimStop(IQualifiedDouble value)
         {
-            pwi.PulsePeakStop = VerifyPrimSource(value == null ? 1e-4 : value.Value);
+            pwi.PulsePeakStop = VerifyPrimSource(value == null ? Default.Stop : value.Value);
         }
 
         /// <summary>Gets the PRIM compliance value.</summary>
@@ -291,7 +291,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">The value to be set.</param>
         protected override void SetPrimCompliance(IQualifiedDouble value)
         {
-            pwi.Compliance = VerifyPrimCompliance(value == null ? 1 : value.Value);
+            pwi.Compliance = VerifyPrimCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         /// <summary>Gets the PRIM power compliance value.</summary>
@@ -377,7 +377,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">The value to be set.</param>
         protected override void SetSyncCompliance(IQualifiedDouble value)
         {
-            wsi.Compliance = VerifySyncCompliance(value == null ? 1 : value.Value);
+            wsi.Compliance = VerifySyncCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         /// <summary>Gets the SYNC power compliance.</summary>
@@ -391,17 +391,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">The value to be set.</param>
         protected override void SetSyncPowerCompliance(IQualifiedDouble value)
         {
-            wsi.PowerCompliance = VerifySyncPowerCompliance(value == null ? 0 : value.Value);
+            wsi.PowerCompliance = VerifySyncPowerCompliance(value == null ? Default.PowerCompliance : value.Value);
         }
 
         private void SetSyncStart(IQualifiedDouble value)
         {
-            wsi.Start = (value == null) ? 0 : value.Value;
+            wsi.Start = (value == null) ? Default.Start : value.Value;
         }
 
         private void SetSyncStop(IQualifiedDouble value)
         {
-            wsi.Stop = (value == null) ? 1e-4 : value.Value;
+            wsi.Stop = (value == null) ? Default.Stop : value.Value;
         }
 
         private SmuIsRange GetPrimSourceRange()
@@ -492,9 +492,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void AssertPrimPowerInRange()
         {
-            double s1 = PrimSmu.Traits.GetMaxVsFor(pwi.PulsePeakStart);
-            double s2 = PrimSmu.Traits.GetMaxVsFor(pwi.PulsePeakStop);
-            double max = Math.Min(Math.Min(s1, s2), PrimSmu.Traits.GetMaxVsFor(pwi.PulseBase));
+            double maxVsAtStart = PrimSmu.Traits.GetMaxVsFor(pwi.PulsePeakStart);
+            double maxVsAtStop = PrimSmu.Traits.GetMaxVsFor(pwi.PulsePeakStop);
+            double max = Math.Min(Math.Min(maxVsAtStart, maxVsAtStop), PrimSmu.Traits.GetMaxVsFor(pwi.PulseBase));
             if (Math.Abs(pwi.Compliance) > max)
             {
                 throw new SmuVCmpOutOfPowerRangeException(PrimSmu.Traits.Qualifier.Name, max);
@@ -507,9 +507,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             {
                 return;
             }
-            double s1 = SyncSmu.Traits.GetMaxVsFor(wsi.Start);
-            double s2 = SyncSmu.Traits.GetMaxVsFor(wsi.Stop);
-            double max = Math.Min(s1, s2);
+            double maxVsAtStart = SyncSmu.Traits.GetMaxVsFor(wsi.Start);
+            double maxVsAtStop = SyncSmu.Traits.GetMaxVsFor(wsi.Stop);
+            double max = Math.Min(maxVsAtStart, maxVsAtStop);
             if (Math.Abs(wsi.Compliance) > max)
             {
                 throw new SmuVCmpOutOfPowerRangeException(SyncSmu.Traits.Qualifier.Name, max);

@@ -32,12 +32,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             this.pwi = new Inf.Pwi();
             this.wsi = new Inf.Wsi();
             this.pwi.Mode = Default.Mode;
-            this.pwi.Step = 101;
+            this.pwi.Step = Default.Step;
             this.pwi.Ranging = this.wsi.Ranging = Default.Ranging;
-            this.pwi.PulsePeakStart = this.wsi.Start = 0;
-            this.pwi.PulsePeakStop = this.wsi.Stop = 1.0E-4;
-            this.pwi.Compliance = this.wsi.Compliance = 1;
-            this.wsi.PowerCompliance = 0.0;
+            this.pwi.PulsePeakStart = this.wsi.Start = Default.Start;
+            this.pwi.PulsePeakStop = this.wsi.Stop = Default.Stop;
+            this.pwi.Compliance = this.wsi.Compliance = Default.Compliance;
+            this.wsi.PowerCompliance = Default.PowerCompliance;
         }
 
         public SmuSyncIPulseSweepIntrinsic(SmuISweepIntrinsic x)
@@ -52,16 +52,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
             ISmuPrimISweepIntrinsic x_ = x;
             try { this.SetPrimRanging(x_.Ranging); } catch { this.wsi.Ranging = Default.Ranging; }
-            try { this.SetPrimStart(x_.Start); } catch { this.wsi.Start = 0; }
-            try { this.SetPrimStop(x_.Stop); } catch { this.wsi.Stop = 1.0E-4; }
-            try { this.SetPrimCompliance(x_.Compliance); } catch { this.wsi.Compliance = 1; }
-            try { this.SetPrimPowerCompliance(x_.PowerCompliance); } catch { this.wsi.PowerCompliance = 0d; }
+            try { this.SetPrimStart(x_.Start); } catch { this.wsi.Start = Default.Start; }
+            try { this.SetPrimStop(x_.Stop); } catch { this.wsi.Stop = Default.Stop; }
+            try { this.SetPrimCompliance(x_.Compliance); } catch { this.wsi.Compliance = Default.Compliance; }
+            try { this.SetPrimPowerCompliance(x_.PowerCompliance); } catch { this.wsi.PowerCompliance = Default.PowerCompliance; }
 
             ISmuSyncISweepIntrinsic xSync = x;
             try { this.SetSyncRanging(xSync.Ranging); } catch { this.pwi.Ranging = Default.Ranging; }
-            try { this.SetSyncStart(xSync.Start); } catch { this.pwi.PulsePeakStart = 0; }
-            try { this.SetSyncStop(xSync.Stop); } catch { this.pwi.PulsePeakStop = 1.0E-4; }
-            try { this.SetSyncCompliance(xSync.Compliance); } catch { this.pwi.Compliance = 1; }
+            try { this.SetSyncStart(xSync.Start); } catch { this.pwi.PulsePeakStart = Default.Start; }
+            try { this.SetSyncStop(xSync.Stop); } catch { this.pwi.PulsePeakStop = Default.Stop; }
+            try { this.SetSyncCompliance(xSync.Compliance); } catch { this.pwi.Compliance = Default.Compliance; }
         }
         
         protected SmuSyncIPulseSweepIntrinsic(SmuSyncIPulseSweepIntrinsic x) : base(x)
@@ -116,7 +116,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             {
                 var wi = new Inf.Wi();
                 wi.Channel = this.wsi.Channel;
-                wi.Mode = (Inf.SweepMode)this.pwi.Mode;
+                wi.Mode = this.pwi.Mode;
                 wi.Ranging = this.wsi.Ranging;
                 wi.Start = this.wsi.Start;
                 wi.Stop = this.wsi.Stop;
@@ -146,16 +146,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
         protected override DM.IDescriptor GetLocus()
         {
-            return ((Inf.SweepMode)this.pwi.Mode).Locus;
+            return this.pwi.Mode.Locus;
         }
 
         protected override void SetLocus(DM.IDescriptor value)
         {
-            if (((Inf.SweepMode)this.pwi.Mode).Locus.Equals(value))
+            if (this.pwi.Mode.Locus.Equals(value))
             {
                 return;
             }
-            this.pwi.Mode = ((Inf.SweepMode)Inf.LinearSweepMode.Double).Locus.Equals(value)
+            this.pwi.Mode = Inf.LinearSweepMode.Double.Locus.Equals(value)
                       ? Inf.LinearSweepMode.Double : Inf.LinearSweepMode.Single;
         }
 
@@ -204,7 +204,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override void SetPrimStart(DM.IQualifiedDouble value)
         {
-            this.wsi.Start = this.VerifyPrimSource(value == null ? 0
+            this.wsi.Start = this.VerifyPrimSource(value == null ? Default.Start
                                                                  : value.Value);
         }
 
@@ -215,7 +215,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override void SetPrimStop(DM.IQualifiedDouble value)
         {
-            this.wsi.Stop = this.VerifyPrimSource(value == null ? 1.0E-4
+            this.wsi.Stop = this.VerifyPrimSource(value == null ? Default.Stop
                                                                 : value.Value);
         }
         protected override DM.IQualifiedDouble GetPrimCompliance()
@@ -227,7 +227,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override void SetPrimCompliance(DM.IQualifiedDouble value)
         {
-            this.wsi.Compliance = this.VerifyPrimCompliance(value == null ? 1
+            this.wsi.Compliance = this.VerifyPrimCompliance(value == null ? Default.Compliance
                                                                           : value.Value);
         }
 
@@ -238,7 +238,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override void SetPrimPowerCompliance(DM.IQualifiedDouble value)
         {
-            this.wsi.PowerCompliance = this.VerifyPrimPowerCompliance(value == null ? 0d
+            this.wsi.PowerCompliance = this.VerifyPrimPowerCompliance(value == null ? Default.PowerCompliance
                                                                                     : value.Value);
         }
 
@@ -298,7 +298,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         protected override void SetSyncCompliance(DM.IQualifiedDouble value)
         {
-            this.pwi.Compliance = this.VerifySyncCompliance(value == null ? 1
+            this.pwi.Compliance = this.VerifySyncCompliance(value == null ? Default.Compliance
                                                                           : value.Value);
         }
 
@@ -314,13 +314,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetSyncStart(DM.IQualifiedDouble value)
         {
-            this.pwi.PulsePeakStart = value == null ? 0
+            this.pwi.PulsePeakStart = value == null ? Default.Start
                                                     : value.Value;
         }
 
         private void SetSyncStop(DM.IQualifiedDouble value)
         {
-            this.pwi.PulsePeakStop = value == null ? 1.0E-4
+            this.pwi.PulsePeakStop = value == null ? Default.Stop
                                                    : value.Value;
         }
 
@@ -344,7 +344,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetPulseBase(DM.IQualifiedDouble value)
         {
-            this.pwi.PulseBase = this.VerifySyncSource(value == null ? 0
+            this.pwi.PulseBase = this.VerifySyncSource(value == null ? Default.PulseBase
                                                                      : value.Value);
         }
 

@@ -99,9 +99,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             mv = new Mv();
             mv.Ranging = Default.Ranging;
-            mv.StepBase = 0;
-            mv.StepPeak = 0;
-            mv.Compliance = 0.1;
+            mv.StepBase = Default.Base;
+            mv.StepPeak = Default.Source;
+            mv.Compliance = Default.Compliance;
         }
 
         /// <summary>
@@ -115,9 +115,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             mv = new Mv();
             try { SetRanging(x.Ranging); } catch { mv.Ranging = Default.Ranging; }
-            mv.StepBase = 0;
-            try { SetSource(x.Source); } catch { mv.StepPeak = 0; }
-            try { SetCompliance(x.Compliance); } catch { mv.Compliance = 0.1; }
+            mv.StepBase = Default.Base;
+            try { SetSource(x.Source); } catch { mv.StepPeak = Default.Source; }
+            try { SetCompliance(x.Compliance); } catch { mv.Compliance = Default.Compliance; }
         }
 
         /// <summary> 
@@ -244,7 +244,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The source instance. </param>
         protected override void SetSource(DataModels.IQualifiedDouble value)
         {
-            mv.StepPeak = VerifySource(value == null ? 0 : value.Value);
+            mv.StepPeak = VerifySource(value == null ? Default.Source : value.Value);
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The compliance instance. </param>
         protected override void SetCompliance(DataModels.IQualifiedDouble value)
         {
-            mv.Compliance = VerifyCompliance(value == null ? 0.1 : value.Value);
+            mv.Compliance = VerifyCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         #endregion
@@ -277,7 +277,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetBase(DataModels.IQualifiedDouble value)
         {
-            mv.StepBase = VerifySource(value == null ? 0 : value.Value);
+            mv.StepBase = VerifySource(value == null ? Default.Base : value.Value);
         }
 
         private SmuVsRange GetSourceRange()

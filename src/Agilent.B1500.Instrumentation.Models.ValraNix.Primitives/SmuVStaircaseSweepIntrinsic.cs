@@ -58,7 +58,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// is associated with this one-argument type constructor.
         /// </summary>
         public SmuVStaircaseSweepIntrinsic()
-            : this(new VirtualSmu(), (Smu)null)
+            : this(new VirtualSmu(), null)
         {
         }
 
@@ -96,12 +96,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             wv = new Wv();
             wsv = new Wsv();
             wv.Mode = Default.Mode;
-            wv.Step = 101;
+            wv.Step = Default.Step;
             wv.Ranging = wsv.Ranging = Default.Ranging;
-            wv.Start = wsv.Start = 0;
-            wv.Stop = wsv.Stop = 1;
-            wv.Compliance = wsv.Compliance = 0.1;
-            wv.PowerCompliance = wsv.PowerCompliance = 0.0;
+            wv.Start = wsv.Start = Default.Start;
+            wv.Stop = wsv.Stop = Default.Stop;
+            wv.Compliance = wsv.Compliance = Default.Compliance;
+            wv.PowerCompliance = wsv.PowerCompliance = Default.PowerCompliance;
             scale = Default.Scale;
         }
 
@@ -121,17 +121,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
             ISmuPrimVSweepIntrinsic p = x;
             try { SetPrimRanging(p.Ranging); } catch { wv.Ranging = Default.Ranging; }
-            try { SetPrimStart(p.Start); } catch { wv.Start = 0; }
-            try { SetPrimStop(p.Stop); } catch { wv.Stop = 1; }
-            try { SetPrimCompliance(p.Compliance); } catch { wv.Compliance = 0.1; }
-            try { SetPrimPowerCompliance(p.PowerCompliance); } catch { wv.PowerCompliance = 0; }
+            try { SetPrimStart(p.Start); } catch { wv.Start = Default.Start; }
+            try { SetPrimStop(p.Stop); } catch { wv.Stop = Default.Stop; }
+            try { SetPrimCompliance(p.Compliance); } catch { wv.Compliance = Default.Compliance; }
+            try { SetPrimPowerCompliance(p.PowerCompliance); } catch { wv.PowerCompliance = Default.PowerCompliance; }
 
             ISmuSyncVSweepIntrinsic s = x;
             try { SetSyncRanging(s.Ranging); } catch { wsv.Ranging = Default.Ranging; }
-            try { SetSyncStart(s.Start); } catch { wsv.Start = 0;}
-            try { SetSyncStop(s.Stop); } catch { wsv.Stop = 1;}
-            try { SetSyncCompliance(s.Compliance); } catch { wsv.Compliance = 0.1;}
-            try { SetSyncPowerCompliance(s.PowerCompliance); } catch { wsv.PowerCompliance = 0; }
+            try { SetSyncStart(s.Start); } catch { wsv.Start = Default.Start;}
+            try { SetSyncStop(s.Stop); } catch { wsv.Stop = Default.Stop;}
+            try { SetSyncCompliance(s.Compliance); } catch { wsv.Compliance = Default.Compliance;}
+            try { SetSyncPowerCompliance(s.PowerCompliance); } catch { wsv.PowerCompliance = Default.PowerCompliance; }
 
             scale = x.Scale;
         }
@@ -257,10 +257,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 return;
 
             if(wv.Mode is LinearSweepMode)
-                wv.Mode = (SweepMode)(((SweepMode)LinearSweepMode.Double).Locus.Equals(
+                wv.Mode = (LinearSweepMode.Double.Locus.Equals(
                     value) ? LinearSweepMode.Double : LinearSweepMode.Single);
             else if(wv.Mode is LogSweepMode)
-                wv.Mode = (SweepMode)(((SweepMode)LogSweepMode.Double).Locus.Equals(
+                wv.Mode = (LogSweepMode.Double.Locus.Equals(
                     value) ? LogSweepMode.Double : LogSweepMode.Single);
         }
 
@@ -281,13 +281,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             if(value is LinearSeries)
             {
-                wv.Mode = (SweepMode)(((SweepMode)LinearSweepMode.Double).Locus.Equals(
+                wv.Mode = (LinearSweepMode.Double.Locus.Equals(
                     wv.Mode.Locus) ? LinearSweepMode.Double : LinearSweepMode.Single);
                 scale = value;
             }
             else if(value is ExponentialSeries)
             {
-                wv.Mode = (SweepMode)(((SweepMode)LogSweepMode.Double).Locus.Equals( 
+                wv.Mode = (LogSweepMode.Double.Locus.Equals( 
                     wv.Mode.Locus) ? LogSweepMode.Double : LogSweepMode.Single);
                 scale = value;
             }
@@ -372,7 +372,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The start instance. </param>
         protected override void SetPrimStart(DataModels.IQualifiedDouble value)
         {
-            wv.Start = VerifyPrimSource(value == null ? 0 : value.Value);
+            wv.Start = VerifyPrimSource(value == null ? Default.Start : value.Value);
             RecalcStep();
         }
 
@@ -393,7 +393,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The stop value. </param>
         protected override void SetPrimStop(DataModels.IQualifiedDouble value)
         {
-            wv.Stop = VerifyPrimSource(value == null ? 1 : value.Value);
+            wv.Stop = VerifyPrimSource(value == null ? Default.Stop : value.Value);
             RecalcStep();
         }
 
@@ -414,7 +414,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The compliance instance. </param>
         protected override void SetPrimCompliance(DataModels.IQualifiedDouble value)
         {
-            wv.Compliance = VerifyPrimCompliance(value == null ? 0.1 : value.Value);
+            wv.Compliance = VerifyPrimCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         /// <summary>
@@ -432,7 +432,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The power compliance instance. </param>
         protected override void SetPrimPowerCompliance(DataModels.IQualifiedDouble value)
         {
-            wv.PowerCompliance = VerifyPrimPowerCompliance(value == null ? 0 : value.Value);
+            wv.PowerCompliance = VerifyPrimPowerCompliance(value == null ? Default.PowerCompliance : value.Value);
         }
 
         /// <summary>
@@ -527,7 +527,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The compliance instance. </param>
         protected override void SetSyncCompliance(DataModels.IQualifiedDouble value)
         {
-            wsv.Compliance = VerifySyncCompliance(value == null ? 0.1 : value.Value);
+            wsv.Compliance = VerifySyncCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value"> The power compliance instance. </param>
         protected override void SetSyncPowerCompliance(DataModels.IQualifiedDouble value)
         {
-            wsv.PowerCompliance = VerifySyncPowerCompliance(value == null ? 0 : value.Value);
+            wsv.PowerCompliance = VerifySyncPowerCompliance(value == null ? Default.PowerCompliance : value.Value);
         }
         #endregion
 
@@ -553,12 +553,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetSyncStart(DataModels.IQualifiedDouble value)
         {
-            wsv.Start = value == null ? 0 : value.Value;
+            wsv.Start = value == null ? Default.Start : value.Value;
         }
 
         private void SetSyncStop(DataModels.IQualifiedDouble value)
         {
-            wsv.Stop = value == null ? 1 : value.Value;
+            wsv.Stop = value == null ? Default.Stop : value.Value;
         }
 
         private SmuVsRange GetPrimSourceRange()

@@ -78,8 +78,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				Throw.ForNull(primSmu);
 				this.primSmu = primSmu;
 				this.syncSmu = syncSmu ?? new VirtualSmu();
-				offset = 0;
-				ratio = 1;
+				offset = Default.Offset;
+				ratio = Default.Ratio;
 			}
 
 			protected SmuVSweepIntrinsic(SmuVSweepIntrinsic x) : base(x)
