@@ -2,15 +2,13 @@ using System;
 using ValraNix = Agilent.B1500.Instrumentation.Models.ValraNix;
 using IQd = Agilent.B1500.DataModels.IQualifiedDouble;
 using IDsc = Agilent.B1500.DataModels.IDescriptor;
-using App = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Ss = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Se = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Gse = Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Si = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.SetupIntrinsic;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-  public class SmuPrimVPulseSweepIntrinsic : SmuVSweepIntrinsic, App.ISmuVPulseIntrinsic
+  public class SmuPrimVPulseSweepIntrinsic : SmuVSweepIntrinsic, ISmuVPulseIntrinsic
   {
     /// <summary />
     public class Default : SmuVSweepIntrinsic.Default
@@ -27,26 +25,26 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
     }
 
-    public SmuPrimVPulseSweepIntrinsic(App.Smu primSmu)
+    public SmuPrimVPulseSweepIntrinsic(Smu primSmu)
       : this(primSmu, null)
     {
     }
 
-    public SmuPrimVPulseSweepIntrinsic(App.Smu primSmu, App.Smu syncSmu)
+    public SmuPrimVPulseSweepIntrinsic(Smu primSmu, Smu syncSmu)
       : base(primSmu, syncSmu)
     {
       this.pwv = new ValraNix.Intrinsics.Pwv();
       this.wsv = new ValraNix.Intrinsics.Wsv();
       this.pwv.Mode = SmuPrimVPulseSweepIntrinsic.Default.Mode;
-      this.pwv.Step = 101;
+      this.pwv.Step = Default.Step;
       this.pwv.Ranging = this.wsv.Ranging = SmuPrimVPulseSweepIntrinsic.Default.Ranging;
-      this.pwv.PulsePeakStart = this.wsv.Start = 0.0;
-      this.pwv.PulsePeakStop = this.wsv.Stop = 1.0;
-      this.pwv.Compliance = this.wsv.Compliance = 0.1;
-      this.wsv.PowerCompliance = 0.0;
+      this.pwv.PulsePeakStart = this.wsv.Start = Default.Start;
+      this.pwv.PulsePeakStop = this.wsv.Stop = Default.Stop;
+      this.pwv.Compliance = this.wsv.Compliance = Default.Compliance;
+      this.wsv.PowerCompliance = Default.PowerCompliance;
     }
 
-    public SmuPrimVPulseSweepIntrinsic(App.SmuVSweepIntrinsic x)
+    public SmuPrimVPulseSweepIntrinsic(SmuVSweepIntrinsic x)
       : base(x)
     {
       this.pwv = new ValraNix.Intrinsics.Pwv();
@@ -57,7 +55,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       this.pwv.Step = x.Step;
 
-      App.ISmuPrimVSweepIntrinsic pv = x;
+      ISmuPrimVSweepIntrinsic pv = x;
 
       try
       {
@@ -74,7 +72,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.pwv.PulsePeakStart = 0.0;
+        this.pwv.PulsePeakStart = Default.Start;
       }
 
       try
@@ -83,7 +81,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.pwv.PulsePeakStop = 1.0;
+        this.pwv.PulsePeakStop = Default.Stop;
       }
 
       try
@@ -92,10 +90,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.pwv.Compliance = 0.1;
+        this.pwv.Compliance = Default.Compliance;
       }
 
-      App.ISmuSyncVSweepIntrinsic sv = x;
+      ISmuSyncVSweepIntrinsic sv = x;
 
       try
       {
@@ -112,7 +110,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.wsv.Start = 0.0;
+        this.wsv.Start = Default.Start;
       }
 
       try
@@ -121,7 +119,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.wsv.Stop = 1.0;
+        this.wsv.Stop = Default.Stop;
       }
 
       try
@@ -130,7 +128,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.wsv.Compliance = 0.1;
+        this.wsv.Compliance = Default.Compliance;
       }
 
       try
@@ -139,7 +137,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       }
       catch
       {
-        this.wsv.PowerCompliance = 0.0;
+        this.wsv.PowerCompliance = Default.PowerCompliance;
       }
     }
 
@@ -227,15 +225,15 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override IDsc GetLocus()
     {
-      return ((ValraNix.Intrinsics.SweepMode)(this.pwv.Mode)).Locus;
+      return this.pwv.Mode.Locus;
     }
 
     /// <summary />
     protected override void SetLocus(IDsc value)
     {
-      if (((ValraNix.Intrinsics.SweepMode)(this.pwv.Mode)).Locus.Equals(value)) return;
+      if (this.pwv.Mode.Locus.Equals(value)) return;
 
-      this.pwv.Mode = (((ValraNix.Intrinsics.SweepMode)ValraNix.Intrinsics.LinearSweepMode.Double).
+      this.pwv.Mode = (ValraNix.Intrinsics.LinearSweepMode.Double.
                       Locus.Equals(value))
         ? ValraNix.Intrinsics.LinearSweepMode.Double : ValraNix.Intrinsics.LinearSweepMode.Single;
     }
@@ -297,7 +295,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override void SetPrimStart(IQd value)
     {
-      double r = (value == null) ? 0.0 : value.Value;
+      double r = (value == null) ? Default.Start : value.Value;
 
       this.pwv.PulsePeakStart = this.VerifyPrimSource(r);
     }
@@ -311,7 +309,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override void SetPrimStop(IQd value)
     {
-      double r = (value == null) ? 1.0 : value.Value;
+      double r = (value == null) ? Default.Stop : value.Value;
 
       this.pwv.PulsePeakStop = this.VerifyPrimSource(r);
     }
@@ -325,7 +323,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override void SetPrimCompliance(IQd value)
     {
-      double i = (value == null) ? 0.1 : value.Value;
+      double i = (value == null) ? Default.Compliance : value.Value;
 
       this.pwv.Compliance = this.VerifyPrimCompliance(i);
     }
@@ -428,7 +426,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override void SetSyncCompliance(IQd value)
     {
-      double d = (value == null) ? 0.1 : value.Value;
+      double d = (value == null) ? Default.Compliance : value.Value;
 
       this.wsv.Compliance = this.VerifySyncCompliance(d);
     }
@@ -442,7 +440,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     protected override void SetSyncPowerCompliance(IQd value)
     {
-      double d = (value == null) ? 0.0 : value.Value;
+      double d = (value == null) ? Default.PowerCompliance : value.Value;
 
       this.wsv.PowerCompliance = this.VerifySyncPowerCompliance(d);
     }
@@ -450,13 +448,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     private void SetSyncStart(IQd value)
     {
-      this.wsv.Start = (value == null) ? 0.0 : value.Value;
+      this.wsv.Start = (value == null) ? Default.Start : value.Value;
     }
 
     /// <summary />
     private void SetSyncStop(IQd value)
     {
-      this.wsv.Stop = (value == null) ? 1.0 : value.Value;
+      this.wsv.Stop = (value == null) ? Default.Stop : value.Value;
     }
 
     /// <summary />
@@ -468,7 +466,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary />
     private void SetPulseBase(IQd value)
     {
-      double vb = (value == null) ? 0.0 : value.Value;
+      double vb = (value == null) ? Default.PulseBase : value.Value;
 
       this.pwv.PulseBase = this.VerifyPrimSource(vb);
     }
@@ -480,7 +478,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(value) <= m) return value;
 
-      string n = ((Gse.ResourceQualifier)this.PrimSmu.Traits.Qualifier).Name;
+      string n = this.PrimSmu.Traits.Qualifier.Name;
       throw new Se.SmuVSrcOutOfRangeException(n, m);
     }
 
@@ -491,7 +489,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(value) <= i) return value;
 
-      string n = ((Gse.ResourceQualifier)this.PrimSmu.Traits.Qualifier).Name;
+      string n = this.PrimSmu.Traits.Qualifier.Name;
       throw new Se.SmuICmpOutOfRangeException(n, i);
     }
 
@@ -502,7 +500,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(value) <= m) return value;
 
-      string n = ((Gse.ResourceQualifier)this.SyncSmu.Traits.Qualifier).Name;
+      string n = this.SyncSmu.Traits.Qualifier.Name;
       throw new Se.SmuVSrcOutOfRangeException(n, m);
     }
 
@@ -513,7 +511,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(value) <= i) return value;
 
-      string n = ((Gse.ResourceQualifier)this.SyncSmu.Traits.Qualifier).Name;
+      string n = this.SyncSmu.Traits.Qualifier.Name;
       throw new Se.SmuICmpOutOfRangeException(n, i);
     }
 
@@ -524,7 +522,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(value) <= p) return value;
 
-      string n = ((Gse.ResourceQualifier)this.SyncSmu.Traits.Qualifier).Name;
+      string n = this.SyncSmu.Traits.Qualifier.Name;
       throw new Se.SmuPwrCmpOutOfRangeException(n, p);
     }
 
@@ -540,7 +538,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(this.pwv.Compliance) <= magnitude) return;
 
-      string name = ((Gse.ResourceQualifier)this.PrimSmu.Traits.Qualifier).Name;
+      string name = this.PrimSmu.Traits.Qualifier.Name;
       throw new Se.SmuICmpOutOfPowerRangeException(name, magnitude);
     }
 
@@ -555,7 +553,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
       if (Math.Abs(this.wsv.Compliance) <= magnitude) return;
 
-      string name = ((Gse.ResourceQualifier)this.SyncSmu.Traits.Qualifier).Name;
+      string name = this.SyncSmu.Traits.Qualifier.Name;
       throw new Se.SmuICmpOutOfPowerRangeException(name, magnitude);
     }
 

@@ -5,7 +5,6 @@ using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Math = System.Math;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
@@ -244,15 +243,15 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			Throw.ForNull(setup);
 
-			var intrinsic = this.intrinsic as ISmuIPulseIntrinsic;
-			if (intrinsic == null)
+			var pulsed = this.intrinsic as ISmuIPulseIntrinsic;
+			if (pulsed == null)
 				return false;
 
-			var smuDscr = setup.SmuDscr;
-			if (!smuDscr.Equals(this.smuDscr) && !smuDscr.Equals(this.synchronous.SmuDscr))
+			var setupDscr = setup.SmuDscr;
+			if (!setupDscr.Equals(this.smuDscr) && !setupDscr.Equals(this.synchronous.SmuDscr))
 				return false;
 
-			setup.Associate(intrinsic);
+			setup.Associate(pulsed);
 			return true;
 		}
 

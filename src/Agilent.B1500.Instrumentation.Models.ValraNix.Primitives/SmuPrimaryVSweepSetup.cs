@@ -251,19 +251,19 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
       {
         ISmuPrimVSweepIntrinsic pri = this.intrinsic;
 
-        double pritop = Math.Abs(pri.Start.Value);
-        double bottom = Math.Abs(pri.Stop.Value);
+        double primStart = Math.Abs(pri.Start.Value);
+        double primStop = Math.Abs(pri.Stop.Value);
 
-        this.intrinsic.PrimSmu.ConfineVsRange(pri.Ranging, Math.Max(pritop, bottom));
+        this.intrinsic.PrimSmu.ConfineVsRange(pri.Ranging, Math.Max(primStart, primStop));
 
         if (this.synchronous.Enabled)
           {
             ISmuSyncVSweepIntrinsic sync = this.intrinsic;
 
-            double synctop = Math.Abs(sync.Start.Value);
-            double bottom2 = Math.Abs(sync.Stop.Value);
+            double syncStart = Math.Abs(sync.Start.Value);
+            double syncStop = Math.Abs(sync.Stop.Value);
 
-            this.intrinsic.SyncSmu.ConfineVsRange(sync.Ranging, Math.Max(synctop, bottom2));
+            this.intrinsic.SyncSmu.ConfineVsRange(sync.Ranging, Math.Max(syncStart, syncStop));
           }
       }
 
@@ -548,7 +548,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         range.MinValue.Value = -1.0 * abs;
         range.MaxValue.Value = abs;
 
-        return new DatumDescriptor(((SpaSmuDescriptor)this.SmuDscr).IName, null, PhysicalUnit.Current, range);
+        return new DatumDescriptor(this.SmuDscr.IName, null, PhysicalUnit.Current, range);
       }
 
       private SmuSourceDataGenerator CreateDataGenerator(DatumDescriptor datum)

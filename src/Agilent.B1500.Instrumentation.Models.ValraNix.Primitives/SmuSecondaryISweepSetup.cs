@@ -4,7 +4,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
     using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
     using Agilent.B1500.DataModels;
     using Spa = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-    using Command = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics.ICommand;
 
     /// <summary>
     /// The Secondary sweep setup class sweeping the current of the SMU with internal bias.
@@ -74,7 +73,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             this.smuDscr = Verify.NotNull(smuDscr);
             this.start = Default.Start;
             this.stepWidth = Default.StepWidth;
-            this.count = 5;
+            this.count = Default.Count;
             this.compliance = Default.Compliance;
             this.powerCompliance = Default.PowerCompliance;
             this.intrinsic = new SmuIStepBiasIntrinsic();
@@ -287,7 +286,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             intrinsic.Source = source;
             AdjustIntrinsicCompliance();
 
-            Command[] commands = intrinsic.ToCommands();
+            ICommand[] commands = intrinsic.ToCommands();
             foreach (ICommand c in commands) {
                 Context.Cuio.Enqueue(c);
             }

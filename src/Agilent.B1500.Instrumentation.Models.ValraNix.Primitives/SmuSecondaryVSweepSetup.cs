@@ -31,23 +31,23 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <summary>
         /// Start value of the sweep.
         /// </summary>
-        private double start = 0.0;
+        private double start = Default.Start;
         /// <summary>
         /// StepWidth
         /// </summary>
-        private double stepWidth = 0.5;
+        private double stepWidth = Default.StepWidth;
         /// <summary>
         /// Number of steps.
         /// </summary>
-        private int count = 5;
+        private int count = Default.Count;
         /// <summary>
         /// Compliance.
         /// </summary>
-        private double compliance = 100e-6;
+        private double compliance = Default.Compliance;
         /// <summary>
         /// Power compliance.
         /// </summary>
-        private double powerCompliance = 0.0;
+        private double powerCompliance = Default.PowerCompliance;
         /// <summary>
         /// SMU bias intrinsic.
         /// </summary>
@@ -97,10 +97,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             this.smuDscr = Verify.NotNull(smuDscr);
 
             intrinsic.Smu = SecureSmu(this.smuDscr);
-            VsuSmuTraits iSmuTraits = intrinsic.Smu.Traits as VsuSmuTraits;
-            if (iSmuTraits != null)
+            VsuSmuTraits vsuTraits = intrinsic.Smu.Traits as VsuSmuTraits;
+            if (vsuTraits != null)
             {
-                compliance = iSmuTraits.GetAbsICompliance();
+                compliance = vsuTraits.GetAbsICompliance();
             }
         }
 
@@ -109,7 +109,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         /// <param name="x">The source to be copied from.</param>    
         protected SmuSecondaryVSweepSetup(SmuSecondaryVSweepSetup x)
-            : base((SmuSecondarySweepSetup)x)
+            : base(x)
         {
             smuDscr = x.smuDscr.Clone();
             start = x.start;
@@ -395,13 +395,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="count">The number of steps.</param>
         protected void SetStep(IQualifiedDouble width, IQualifiedDouble count)
         {
-            double objStepWidth = width.Value;
-            int objCount = ClipCount((int)Math.Round(count.Value));
+            double w = width.Value;
+            int c = ClipCount((int)Math.Round(count.Value));
             IQualifiedDouble objSource = (IQualifiedDouble)intrinsic.Source.Clone();
-            objSource.Value = CalcStop(start, objStepWidth, objCount);
+            objSource.Value = CalcStop(start, w, c);
             intrinsic.Source = objSource;
-            stepWidth = objStepWidth;
-            this.count = objCount;
+            stepWidth = w;
+            this.count = c;
             MaximizeIntrinsicSource();
         }
 
@@ -432,9 +432,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             try
             {
-                double stopVValue = CalcStop();
+                double stop = CalcStop();
                 IQualifiedDouble objValue = (IQualifiedDouble)intrinsic.Source.Clone();
-                objValue.Value = (Math.Abs(start) > Math.Abs(stopVValue)) ? start : stopVValue;
+                objValue.Value = (Math.Abs(start) > Math.Abs(stop)) ? start : stop;
                 intrinsic.Source = objValue;
             }
             catch (SetupException)
@@ -470,7 +470,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private void SetStart(IQualifiedDouble value)
         {
             IQualifiedDouble objValue = (IQualifiedDouble)intrinsic.Source.Clone();
-            objValue.Value = (value == null) ? 0.0 : value.Value;
+            objValue.Value = (value == null) ? Default.Start : value.Value;
             intrinsic.Source = objValue;
 
             start = intrinsic.Source.Value;
@@ -499,12 +499,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private void SetStepWidth(IQualifiedDouble value)
         {
-            double objStepWidth = (value == null) ? 500e-3 : value.Value;
+            double width = (value == null) ? Default.StepWidth : value.Value;
             IQualifiedDouble objValue = (IQualifiedDouble)intrinsic.Source.Clone();
-            objValue.Value = CalcStop(start, objStepWidth, count);
+            objValue.Value = CalcStop(start, width, count);
             intrinsic.Source = objValue;
             objValue.Value = Math.Max(Math.Abs(start), Math.Abs(objValue.Value));
-            stepWidth = new QualifiedDouble(objStepWidth, objValue.SignificantDigits, objValue.Resolution,
+            stepWidth = new QualifiedDouble(width, objValue.SignificantDigits, objValue.Resolution,
                         new ValidValidityQualifier()).Value;
             MaximizeIntrinsicSource();
         }
@@ -541,7 +541,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             if (value == null || Double.IsNaN(value.Value))
             {
-                powerCompliance = 0.0;
+                powerCompliance = Default.PowerCompliance;
                 return;
             }
 
@@ -549,21 +549,21 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
             SmuTraits smuTraits = intrinsic.Smu.Traits;
             double maxPowerCompliance = smuTraits.MaxPower;
-            double objPwrCmp = Math.Abs(value.Value);
-            if (objPwrCmp > maxPowerCompliance)
+            double unsignedValue = Math.Abs(value.Value);
+            if (unsignedValue > maxPowerCompliance)
             {
                 throw new SmuPwrCmpOutOfRangeException(smuTraits.Qualifier.Name, maxPowerCompliance);
             }
 
-            powerCompliance = objPwrCmp;
+            powerCompliance = unsignedValue;
         }
 
         private void VerifyPowerComplianceForVsu(IQualifiedDouble value)
         {
-            VsuSmu iFixedVSmu = intrinsic.Smu as VsuSmu;
-            if (iFixedVSmu != null)
+            VsuSmu vsu = intrinsic.Smu as VsuSmu;
+            if (vsu != null)
             {
-                iFixedVSmu.VerifyPowerCompliance(value.Value);
+                vsu.VerifyPowerCompliance(value.Value);
             }
         }
 
@@ -578,9 +578,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private DatumDescriptor CreateICmpDatum()
         {
             QualifiedDoubleRange range = new QualifiedDoubleRange();
-            double objValue = Math.Abs(compliance);
-            range.MinValue.Value = -1 * objValue;
-            range.MaxValue.Value = objValue;
+            double magnitude = Math.Abs(compliance);
+            range.MinValue.Value = -1 * magnitude;
+            range.MaxValue.Value = magnitude;
 
             return new DatumDescriptor(SmuDscr.IName, null, PhysicalUnit.Current, range);
         }

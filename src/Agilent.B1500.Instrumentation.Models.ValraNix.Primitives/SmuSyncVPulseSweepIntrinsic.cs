@@ -10,7 +10,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         private Pwv pwv;
         private Wsv wsv;
 
-        public SmuSyncVPulseSweepIntrinsic() : this((Smu)new VirtualSmu(), null) {
+        public SmuSyncVPulseSweepIntrinsic() : this(new VirtualSmu(), null) {
         }
 
         public SmuSyncVPulseSweepIntrinsic(Smu primSmu) : this(primSmu, null) {
@@ -21,12 +21,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             this.wsv = new Wsv();
 
             this.pwv.Mode = Default.Mode;
-            this.pwv.Step = 101;
+            this.pwv.Step = Default.Step;
             this.pwv.Ranging = this.wsv.Ranging = Default.Ranging;
-            this.pwv.PulsePeakStart = this.wsv.Start = 0;
-            this.pwv.PulsePeakStop = this.wsv.Stop = 1;
-            this.pwv.Compliance = this.wsv.Compliance = 0.1;
-            this.wsv.PowerCompliance = 0;
+            this.pwv.PulsePeakStart = this.wsv.Start = Default.Start;
+            this.pwv.PulsePeakStop = this.wsv.Stop = Default.Stop;
+            this.pwv.Compliance = this.wsv.Compliance = Default.Compliance;
+            this.wsv.PowerCompliance = Default.PowerCompliance;
         }
 
         public SmuSyncVPulseSweepIntrinsic(SmuVSweepIntrinsic x) : base(x) {
@@ -45,22 +45,22 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             try {
                 this.SetPrimStart(xasPrimVSweep.Start);
             } catch {
-                this.wsv.Start = 0;
+                this.wsv.Start = Default.Start;
             }
             try {
                 this.SetPrimStop(xasPrimVSweep.Stop);
             } catch {
-                this.wsv.Stop = 1;
+                this.wsv.Stop = Default.Stop;
             }
             try {
                 this.SetPrimCompliance(xasPrimVSweep.Compliance);
             } catch {
-                this.wsv.Compliance = 0.1;
+                this.wsv.Compliance = Default.Compliance;
             }
             try {
                 this.SetPrimPowerCompliance(xasPrimVSweep.PowerCompliance);
             } catch {
-                this.wsv.PowerCompliance = 0;
+                this.wsv.PowerCompliance = Default.PowerCompliance;
             }
 
             ISmuSyncVSweepIntrinsic xasSyncVSweep = x;
@@ -72,17 +72,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             try {
                 this.SetSyncStart(xasSyncVSweep.Start);
             } catch {
-                this.pwv.PulsePeakStart = 0;
+                this.pwv.PulsePeakStart = Default.Start;
             }
             try {
                 this.SetSyncStop(xasSyncVSweep.Stop);
             } catch {
-                this.pwv.PulsePeakStop = 1;
+                this.pwv.PulsePeakStop = Default.Stop;
             }
             try {
                 this.SetSyncCompliance(xasSyncVSweep.Compliance);
             } catch {
-                this.pwv.Compliance = 0.1;
+                this.pwv.Compliance = Default.Compliance;
             }
         }
 
@@ -123,7 +123,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             if (this.pwv.Channel.Equals(Channel.Null) || this.wsv.Channel.Equals(this.pwv.Channel)) {
                 Wv wv = new Wv();
                 wv.Channel = this.wsv.Channel;
-                wv.Mode = (SweepMode) this.pwv.Mode;
+                wv.Mode = this.pwv.Mode;
                 wv.Ranging = this.wsv.Ranging;
                 wv.Start = this.wsv.Start;
                 wv.Stop = this.wsv.Stop;
@@ -148,14 +148,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override IDescriptor GetLocus() {
-            return ((SweepMode) this.pwv.Mode).Locus;
+            return this.pwv.Mode.Locus;
         }
 
         protected override void SetLocus(IDescriptor value) {
-            if (((SweepMode) this.pwv.Mode).Locus.Equals(value))
+            if (this.pwv.Mode.Locus.Equals(value))
                 return;
 
-            this.pwv.Mode = ((SweepMode) LinearSweepMode.Double).Locus.Equals(value)
+            this.pwv.Mode = LinearSweepMode.Double.Locus.Equals(value)
                 ? LinearSweepMode.Double
                 : LinearSweepMode.Single;
         }
@@ -198,7 +198,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override void SetPrimStart(IQualifiedDouble value) {
-            this.wsv.Start = this.VerifyPrimSource(value == null ? 0 : value.Value);
+            this.wsv.Start = this.VerifyPrimSource(value == null ? Default.Start : value.Value);
         }
 
         protected override IQualifiedDouble GetPrimStop() {
@@ -207,7 +207,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override void SetPrimStop(IQualifiedDouble value) {
-            this.wsv.Stop = this.VerifyPrimSource(value == null ? 1 : value.Value);
+            this.wsv.Stop = this.VerifyPrimSource(value == null ? Default.Stop : value.Value);
         }
 
         protected override IQualifiedDouble GetPrimCompliance() {
@@ -218,7 +218,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override void SetPrimCompliance(IQualifiedDouble value) {
-            this.wsv.Compliance = this.VerifyPrimCompliance(value == null ? 0.1 : value.Value);
+            this.wsv.Compliance = this.VerifyPrimCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         protected override IQualifiedDouble GetPrimPowerCompliance() {
@@ -226,7 +226,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override void SetPrimPowerCompliance(IQualifiedDouble value) {
-            this.wsv.PowerCompliance = this.VerifyPrimPowerCompliance(value == null ? 0 : value.Value);
+            this.wsv.PowerCompliance = this.VerifyPrimPowerCompliance(value == null ? Default.PowerCompliance : value.Value);
         }
 
         protected override SmuVsRanging GetSyncRanging() {
@@ -270,7 +270,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         protected override void SetSyncCompliance(IQualifiedDouble value) {
-            this.pwv.Compliance = this.VerifySyncCompliance(value == null ? 0.1 : value.Value);
+            this.pwv.Compliance = this.VerifySyncCompliance(value == null ? Default.Compliance : value.Value);
         }
 
         protected override IQualifiedDouble GetSyncPowerCompliance() {
@@ -282,11 +282,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         private void SetSyncStart(IQualifiedDouble value) {
-            this.pwv.PulsePeakStart = value == null ? 0 : value.Value;
+            this.pwv.PulsePeakStart = value == null ? Default.Start : value.Value;
         }
 
         private void SetSyncStop(IQualifiedDouble value) {
-            this.pwv.PulsePeakStop = value == null ? 1 : value.Value;
+            this.pwv.PulsePeakStop = value == null ? Default.Stop : value.Value;
         }
 
         private SmuVsRange GetPrimSourceRange() {
@@ -304,7 +304,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         private void SetPulseBase(IQualifiedDouble value) {
-            this.pwv.PulseBase = this.VerifySyncSource(value == null ? 0 : value.Value);
+            this.pwv.PulseBase = this.VerifySyncSource(value == null ? Default.PulseBase : value.Value);
         }
 
         private Double VerifyPrimSource(Double value) {

@@ -112,72 +112,72 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			return ((ISmuSyncISweepIntrinsic)intrinsic).Start;
 		}
 		private IQualifiedDouble GetOffset() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Offset;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.Offset;
 		}
 		private void SetOffset(IQualifiedDouble value) {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Offset = value;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			sync.Offset = value;
 		}
 		private IQualifiedDouble GetRatio() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Ratio;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.Ratio;
 		}
 		private void SetRatio(IQualifiedDouble value) {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Ratio = value;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			sync.Ratio = value;
 		}
 		private IQualifiedDouble GetCompliance() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Compliance;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.Compliance;
 		}
 		private void SetCompliance(IQualifiedDouble value) {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Compliance = value;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			sync.Compliance = value;
 		}
 		private IQualifiedDouble GetPowerCompliance() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.PowerCompliance;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.PowerCompliance;
 		}
 		private void SetPowerCompliance(IQualifiedDouble value) {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.PowerCompliance = value;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			sync.PowerCompliance = value;
 		}
 		private IQualifiedDouble GetStart() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Start;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.Start;
 		}
 		private IQualifiedDouble GetStop() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Stop;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
+			return sync.Stop;
 		}
 
 		private DatumDescriptor CreateISrcDatum() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
 			QualifiedDoubleRange range = new QualifiedDoubleRange();
-			range.MinValue.Value = intrinsic.Start.Value;
-			range.MaxValue.Value = intrinsic.Stop.Value;
+			range.MinValue.Value = sync.Start.Value;
+			range.MaxValue.Value = sync.Stop.Value;
 			return new DatumDescriptor(this.DatumName, null, PhysicalUnit.Current, range);
 		}
 		private DatumDescriptor CreateVCmpDatum() {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
 			QualifiedDoubleRange range = new QualifiedDoubleRange();
-			double compliance = Math.Abs(intrinsic.Compliance.Value);
+			double compliance = Math.Abs(sync.Compliance.Value);
 			range.MinValue.Value = -1.0 * compliance;
 			range.MaxValue.Value = compliance;
 			return new DatumDescriptor(this.SmuDscr.VName, null, PhysicalUnit.Voltage, range);
 		}
 		private SmuSourceDataGenerator CreateDataGenerator(DatumDescriptor datum) {
-			ISmuSyncISweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncISweepIntrinsic sync = this.intrinsic;
 
 			if (this.intrinsic.Step < 2) {
 				return new SmuIBiasDataGenerator(datum, this.intrinsic.SyncSmu.Traits,
-					intrinsic.Ranging, intrinsic.Start.Value);
+					sync.Ranging, sync.Start.Value);
 			} else {
 				bool logarithmic = this.intrinsic.Mode is LogSweepMode;
 				bool doubled = this.intrinsic.Mode is LinearDoubleSweepMode || this.intrinsic.Mode is LogDoubleSweepMode;
 				return new SmuISweepDataGenerator(datum, this.intrinsic.SyncSmu.Traits,
-					intrinsic.Ranging, logarithmic, doubled, intrinsic.Start.Value, intrinsic.Stop.Value, this.intrinsic.Step);
+					sync.Ranging, logarithmic, doubled, sync.Start.Value, sync.Stop.Value, this.intrinsic.Step);
 			}
 		}
 	}

@@ -112,72 +112,72 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			return ((ISmuSyncVSweepIntrinsic)intrinsic).Start;
 		}
 		private IQualifiedDouble GetOffset() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Offset;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.Offset;
 		}
 		private void SetOffset(IQualifiedDouble value) {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Offset = value;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			sync.Offset = value;
 		}
 		private IQualifiedDouble GetRatio() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Ratio;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.Ratio;
 		}
 		private void SetRatio(IQualifiedDouble value) {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Ratio = value;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			sync.Ratio = value;
 		}
 		private IQualifiedDouble GetCompliance() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Compliance;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.Compliance;
 		}
 		private void SetCompliance(IQualifiedDouble value) {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.Compliance = value;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			sync.Compliance = value;
 		}
 		private IQualifiedDouble GetPowerCompliance() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.PowerCompliance;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.PowerCompliance;
 		}
 		private void SetPowerCompliance(IQualifiedDouble value) {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			intrinsic.PowerCompliance = value;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			sync.PowerCompliance = value;
 		}
 		private IQualifiedDouble GetStart() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Start;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.Start;
 		}
 		private IQualifiedDouble GetStop() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
-			return intrinsic.Stop;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
+			return sync.Stop;
 		}
 
 		private DatumDescriptor CreateVSrcDatum() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
 			QualifiedDoubleRange range = new QualifiedDoubleRange();
-			range.MinValue.Value = intrinsic.Start.Value;
-			range.MaxValue.Value = intrinsic.Stop.Value;
+			range.MinValue.Value = sync.Start.Value;
+			range.MaxValue.Value = sync.Stop.Value;
 			return new DatumDescriptor(this.DatumName, null, PhysicalUnit.Voltage, range);
 		}
 		private DatumDescriptor CreateICmpDatum() {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
 			QualifiedDoubleRange range = new QualifiedDoubleRange();
-			double compliance = Math.Abs(intrinsic.Compliance.Value);
+			double compliance = Math.Abs(sync.Compliance.Value);
 			range.MinValue.Value = -1.0 * compliance;
 			range.MaxValue.Value = compliance;
 			return new DatumDescriptor(this.SmuDscr.IName, null, PhysicalUnit.Current, range);
 		}
 		private SmuSourceDataGenerator CreateDataGenerator(DatumDescriptor datum) {
-			ISmuSyncVSweepIntrinsic intrinsic = this.intrinsic;
+			ISmuSyncVSweepIntrinsic sync = this.intrinsic;
 
 			if (this.intrinsic.Step < 2) {
 				return new SmuVBiasDataGenerator(datum, this.intrinsic.SyncSmu.Traits,
-					intrinsic.Ranging, intrinsic.Start.Value);
+					sync.Ranging, sync.Start.Value);
 			} else {
 				bool logarithmic = this.intrinsic.Mode is LogSweepMode;
 				bool doubled = this.intrinsic.Mode is LinearDoubleSweepMode || this.intrinsic.Mode is LogDoubleSweepMode;
 				return new SmuVSweepDataGenerator(datum, this.intrinsic.SyncSmu.Traits,
-					intrinsic.Ranging, logarithmic, doubled, intrinsic.Start.Value, intrinsic.Stop.Value, this.intrinsic.Step);
+					sync.Ranging, logarithmic, doubled, sync.Start.Value, sync.Stop.Value, this.intrinsic.Step);
 			}
 		}
 	}

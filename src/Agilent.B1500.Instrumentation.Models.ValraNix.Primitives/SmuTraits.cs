@@ -94,15 +94,15 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		
 		public SmuImRanging ClipImRanging(SmuImRanging ranging, SmuIsRange iCmpRange)
 		{
-			var r = ranging as SmuImLimitedAutoRanging;
-			if (r != null)
+			var limitedAuto = ranging as SmuImLimitedAutoRanging;
+			if (limitedAuto != null)
 			{
-				return SmuImLimitedAutoRanging.Clip(r, iCmpRange, ImRangings);
+				return SmuImLimitedAutoRanging.Clip(limitedAuto, iCmpRange, ImRangings);
 			}
-			var r_ = ranging as SmuImFixedRanging;
-			if (r_ != null)
+			var fixedRanging = ranging as SmuImFixedRanging;
+			if (fixedRanging != null)
 			{
-				return SmuImFixedRanging.Clip(r_, iCmpRange, ImRangings);
+				return SmuImFixedRanging.Clip(fixedRanging, iCmpRange, ImRangings);
 			}
 			return ranging;
 		}

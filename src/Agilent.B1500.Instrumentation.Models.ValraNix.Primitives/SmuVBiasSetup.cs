@@ -174,10 +174,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		public bool Associate( SmuVPulseSetup setup )
 		{
 			Throw.ForNull( setup );
-			var itrns = this.intrinsic as ISmuVPulseIntrinsic;
-			if( ( itrns == null ) || !setup.SmuDscr.Equals( this.SmuDscr ) )
+			var pulse = this.intrinsic as ISmuVPulseIntrinsic;
+			if( ( pulse == null ) || !setup.SmuDscr.Equals( this.SmuDscr ) )
 				return false;
-			setup.Associate( itrns );
+			setup.Associate( pulse );
 			return true;
 		}
 
@@ -185,13 +185,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			if( this.intrinsic is SmuVPulseBiasIntrinsic )
 			{
-				var itrns = this.intrinsic as SmuVPulseBiasIntrinsic;
-				this.intrinsic.Smu.ConfineVsRange( itrns.Ranging, Math.Max( Math.Abs( itrns.PulseBase.Value ), Math.Abs( itrns.Source.Value ) ) );
+				var pulse = this.intrinsic as SmuVPulseBiasIntrinsic;
+				this.intrinsic.Smu.ConfineVsRange( pulse.Ranging, Math.Max( Math.Abs( pulse.PulseBase.Value ), Math.Abs( pulse.Source.Value ) ) );
 			}
 			else if( this.intrinsic is SmuVSamplingBiasIntrinsic )
 			{
-				var itrns = this.intrinsic as SmuVSamplingBiasIntrinsic;
-				this.intrinsic.Smu.ConfineVsRange( itrns.Ranging, Math.Max( Math.Abs( itrns.Base.Value ), Math.Abs( itrns.Source.Value ) ) );
+				var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+				this.intrinsic.Smu.ConfineVsRange( sampling.Ranging, Math.Max( Math.Abs( sampling.Base.Value ), Math.Abs( sampling.Source.Value ) ) );
 			}
 			else
 				this.intrinsic.Smu.ConfineVsRange( this.intrinsic.Ranging, Math.Abs( this.intrinsic.Source.Value ) );
@@ -334,12 +334,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			if( this.intrinsic.Smu is VirtualSmu )
 				return;
 
-			var stepping = this.intrinsic as SmuVSamplingBiasIntrinsic;
-			if( stepping != null )
+			var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+			if( sampling != null )
 			{
-				stepping.Base = new FullScaleQualifiedDouble( CommonModeVoltage );
-				stepping.Source = new FullScaleQualifiedDouble( CommonModeVoltage );
-				stepping.Compliance = new FullScaleQualifiedDouble( this.intrinsic.Smu.Traits.GetMaxIsFor( CommonModeVoltage ) );
+				sampling.Base = new FullScaleQualifiedDouble( CommonModeVoltage );
+				sampling.Source = new FullScaleQualifiedDouble( CommonModeVoltage );
+				sampling.Compliance = new FullScaleQualifiedDouble( this.intrinsic.Smu.Traits.GetMaxIsFor( CommonModeVoltage ) );
 			}
 			else
 			{
@@ -350,33 +350,33 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		private SmuSourceDataGenerator CreateDataGenerator( DatumDescriptor datum )
 		{
-			var stepping = this.intrinsic as SmuVSamplingBiasIntrinsic;
-			if( stepping == null )
+			var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+			if( sampling == null )
 				return new SmuVBiasDataGenerator( datum, this.intrinsic.Smu.Traits, this.intrinsic.Ranging, this.intrinsic.Source.Value );
 			else
-				return new SmuVStepBiasDataGenerator( datum, stepping.Smu.Traits, stepping.Ranging, stepping.Base.Value, stepping.Source.Value, this.stepIndexQuery );
+				return new SmuVStepBiasDataGenerator( datum, sampling.Smu.Traits, sampling.Ranging, sampling.Base.Value, sampling.Source.Value, this.stepIndexQuery );
 		}
 
 		private IQualifiedDouble GetBase()
 		{
-			var stepping = this.intrinsic as SmuVSamplingBiasIntrinsic;
-			if( stepping != null )
-				return stepping.Base;
+			var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+			if( sampling != null )
+				return sampling.Base;
 			return CreateInvalidBaseValue();
 		}
 
 		private void SetBase( IQualifiedDouble value )
 		{
-			var stepping = this.intrinsic as SmuVSamplingBiasIntrinsic;
-			if( stepping != null )
-				stepping.Base = value;
+			var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+			if( sampling != null )
+				sampling.Base = value;
 		}
 
 		private IQualifiedDouble[] GetBases()
 		{
-			var stepping = this.intrinsic as SmuVSamplingBiasIntrinsic;
-			if( stepping != null )
-				return stepping.Smu.Traits.GetTypicalVSources();
+			var sampling = this.intrinsic as SmuVSamplingBiasIntrinsic;
+			if( sampling != null )
+				return sampling.Smu.Traits.GetTypicalVSources();
 			return new IQualifiedDouble[0];
 		}
 	}

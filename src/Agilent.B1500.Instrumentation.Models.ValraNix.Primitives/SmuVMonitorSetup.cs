@@ -5,9 +5,9 @@ using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using SpaSV = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.SmuRanging;
-using SpaVmRanging = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface.ISmuVmRanging;
-using SpaVmRangingSet = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface.ISmuVmRangingSet;
+using SmuRanging = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.SmuRanging;
+using ISmuVmRanging = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface.ISmuVmRanging;
+using ISmuVmRangingSet = Agilent.B1500.Instrumentation.Models.Spa.Intrinsics.ServiceInterface.ISmuVmRangingSet;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
@@ -37,7 +37,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			}
 		}
 
-		SpaVmRanging ISmuVMonitorSetup.Ranging
+		ISmuVmRanging ISmuVMonitorSetup.Ranging
 		{
 			get
 			{
@@ -61,7 +61,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			}
 		}
 
-		SpaVmRangingSet ISmuVMonitorSetup.Rangings
+		ISmuVmRangingSet ISmuVMonitorSetup.Rangings
 		{
 			get
 			{
@@ -77,8 +77,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			}
 			set
 			{
-				if( SpaSV.Mode.Set.IndexOf( value ) < 0 )
-					throw new SmuVmRangingModeOutOfOptionsException( this.SmuDscr.ToString(), value, SpaSV.Mode.Set );
+				if( SmuRanging.Mode.Set.IndexOf( value ) < 0 )
+					throw new SmuVmRangingModeOutOfOptionsException( this.SmuDscr.ToString(), value, SmuRanging.Mode.Set );
 
 				this.SetRanging( SmuVmRanging.Resolve( value, this.Ranging.Boundary ) );
 			}
@@ -88,7 +88,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			get
 			{
-				return SpaSV.Mode.Set;
+				return SmuRanging.Mode.Set;
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			set
 			{
 				var set = this.RangeBoundaries;
-				if( ( set.IndexOf( value ) < 0 ) && !SpaSV.VBoundary.None.Equals( value ) )
+				if( ( set.IndexOf( value ) < 0 ) && !SmuRanging.VBoundary.None.Equals( value ) )
 					throw new SmuVmRangeOutOfOptionsException( this.GetSmu().Traits.Qualifier.ToString(), value, set );
 
 				this.SetRanging( SmuVmRanging.Resolve( this.Ranging.Mode, value ) );
@@ -164,7 +164,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		private Rv rv;
 
-		private void SetRanging( SpaVmRanging value )
+		private void SetRanging( ISmuVmRanging value )
 		{
 			var rangings = this.GetSmu().Traits.VmRangings;
 			this.rv.Ranging = rangings[ Verify.ContainedIn( rangings, value ) ];
@@ -174,7 +174,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		{
 			var boundary = this.RangeBoundary;
 			var boundaries = this.RangeBoundaries;
-			if( ( boundaries.IndexOf( boundary ) < 0 ) && !SpaSV.VBoundary.None.Equals( boundary ) )
+			if( ( boundaries.IndexOf( boundary ) < 0 ) && !SmuRanging.VBoundary.None.Equals( boundary ) )
 				throw new SmuVmRangeOutOfOptionsException( this.SmuDscr.ToString(), boundary, boundaries );
 		}
 	}

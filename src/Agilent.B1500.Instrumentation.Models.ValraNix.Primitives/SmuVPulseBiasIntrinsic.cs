@@ -92,11 +92,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 			this.pv.Channel = base.Smu.Channel;
 
-			var Off = new Fl( Switch.Off );
-			Off.Channels = new ChannelCollection( new[] {
+			var filterOff = new Fl( Switch.Off );
+			filterOff.Channels = new ChannelCollection( new[] {
 				this.pv.Channel
 			} );
-			return new ICommand[] {this.pv, Off};
+			return new ICommand[] {this.pv, filterOff};
 		}
 
 		private Pv pv;
