@@ -105,37 +105,37 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
 			ChannelDataGeneratorSet generators = new ChannelDataGeneratorSet();
 
-			ChannelDataGenerator primaryVmGenerator = primary.Sweep.SelectDatum(selection);
+			ChannelDataGenerator primaryGenerator = primary.Sweep.SelectDatum(selection);
 
-			if (primaryVmGenerator != null)
+			if (primaryGenerator != null)
 				try {
-					generators.Add(primaryVmGenerator);
+					generators.Add(primaryGenerator);
 				}
 				catch (ArgumentException) {
-					throw new DuplicateDataNameException(primaryVmGenerator.DatumDscr.Name);
+					throw new DuplicateDataNameException(primaryGenerator.DatumDscr.Name);
 				}
 
 			if (primary.Sweep.Synchronous.Enabled) {
-				ChannelDataGenerator primarySmuGenerator = primary.Sweep.Synchronous.SelectDatum(selection);
+				ChannelDataGenerator synchronousGenerator = primary.Sweep.Synchronous.SelectDatum(selection);
 
-				if (primarySmuGenerator != null)
+				if (synchronousGenerator != null)
 					try {
-						generators.Add(primarySmuGenerator);
+						generators.Add(synchronousGenerator);
 					}
 					catch (ArgumentException) {
-						throw new DuplicateDataNameException(primarySmuGenerator.DatumDscr.Name);
+						throw new DuplicateDataNameException(synchronousGenerator.DatumDscr.Name);
 					}
 			}
 
 			if (secondary.Sweep.Enabled) {
-				ChannelDataGenerator secondaryVmGenerator = secondary.Sweep.SelectDatum(selection, primary.Sweep.SampleCount);
+				ChannelDataGenerator secondaryGenerator = secondary.Sweep.SelectDatum(selection, primary.Sweep.SampleCount);
 
-				if (secondaryVmGenerator != null)
+				if (secondaryGenerator != null)
 					try {
-						generators.Add(secondaryVmGenerator);
+						generators.Add(secondaryGenerator);
 					}
 					catch (ArgumentException) {
-						throw new DuplicateDataNameException(secondaryVmGenerator.DatumDscr.Name);
+						throw new DuplicateDataNameException(secondaryGenerator.DatumDscr.Name);
 					}
 			}
 

@@ -5,12 +5,11 @@ using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using IBias = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.IMultiChannelBiasSetup;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-public class MultiChannelBiasSetup : Setup, IBias
+public class MultiChannelBiasSetup : Setup, IMultiChannelBiasSetup
 {
 
 
@@ -63,7 +62,7 @@ public class MultiChannelBiasSetup : Setup, IBias
     #region IMultiChannelBiasSetup Members
 
 
-    IBiasSetupSequence IBias.Sequence
+    IBiasSetupSequence IMultiChannelBiasSetup.Sequence
     {
         get { return sequence; }
     }
@@ -136,26 +135,26 @@ public class MultiChannelBiasSetup : Setup, IBias
     {
         Throw.ForNull(selection);
 
-        var readers = new ChannelDataGeneratorSet();
+        var generators = new ChannelDataGeneratorSet();
 
         for (int i = 0; i < sequence.Count; i++) {
 
             if (!sequence[i].Dependent) {
 
-                var reader = sequence[i].SelectDatum(selection);
+                var generator = sequence[i].SelectDatum(selection);
 
-                if (reader != null) {
+                if (generator != null) {
                     try {
-                        readers.Add(reader);
+                        generators.Add(generator);
                     }
                     catch (ArgumentException) {
-                        throw new DuplicateDataNameException(reader.DatumDscr.Name);
+                        throw new DuplicateDataNameException(generator.DatumDscr.Name);
                     }
                 }
             }
         }
 
-        return readers;
+        return generators;
     }
 
 
@@ -191,31 +190,31 @@ public class MultiChannelBiasSetup : Setup, IBias
     {
         Preset();
 
-        ArrayList subsequence = new ArrayList();
+        ArrayList sourcing = new ArrayList();
         for (int i = 0; i < sequence.Count; i++) {
             if (!(sequence[i].ChannelUnit is GnduSmu) &&
                 !(sequence[i].ChannelUnit is VmuSmu)) {
-                subsequence.Add(sequence[i]);
+                sourcing.Add(sequence[i]);
             }
         }
 
-        BiasSetupSequence sequence2 = new BiasSetupSequence(
-                (ChannelUnitBiasSetup[]) subsequence.ToArray(typeof(ChannelUnitBiasSetup)));
+        BiasSetupSequence sourcingSequence = new BiasSetupSequence(
+                (ChannelUnitBiasSetup[]) sourcing.ToArray(typeof(ChannelUnitBiasSetup)));
 
-        int end = sequence2.Count - 1;
+        int end = sourcingSequence.Count - 1;
         if (end >= 0) {
             
             int i;
             ChannelUnitBiasSetup setup;
             for (i = 0; i < end; i++) {
-                setup = sequence2[i];
+                setup = sourcingSequence[i];
                 setup.SetUp();
                 setup.ThrowOnError();
             }
 
             ResetTimeStamp();
 
-            setup = sequence2[end];
+            setup = sourcingSequence[end];
             setup.WrapUp();
             setup.ThrowOnError();
         }
@@ -224,9 +223,7 @@ public class MultiChannelBiasSetup : Setup, IBias
 
     public override void ThrowOnError()
     {
-        const int COMMAND_DELAY = 10000;
-
-        ThrowOnError(COMMAND_DELAY * (sequence.Count == 0 ? 1 : sequence.Count));
+        ThrowOnError(DefaultErrorQueryTimeout * (sequence.Count == 0 ? 1 : sequence.Count));
     }
 
 

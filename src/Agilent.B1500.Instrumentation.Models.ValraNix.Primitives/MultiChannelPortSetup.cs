@@ -4,12 +4,11 @@ using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using IPort = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.IMultiChannelPortSetup;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-public class MultiChannelPortSetup : Setup, IPort
+public class MultiChannelPortSetup : Setup, IMultiChannelPortSetup
 {
 
 
@@ -65,7 +64,7 @@ public class MultiChannelPortSetup : Setup, IPort
     #region IMultiChannelPortSetup Members
 
 
-    IPortSetupSequence IPort.Sequence
+    IPortSetupSequence IMultiChannelPortSetup.Sequence
     {
         get { return sequence; }
     }
@@ -167,15 +166,15 @@ public class MultiChannelPortSetup : Setup, IPort
     {
         Preset();
 
-        ChannelUnitPortCollection urgentPorts = GetPortSequence();
-        ChannelUnitPortCollection idlePorts = GetIdleSequence(urgentPorts);
+        ChannelUnitPortCollection sequencePorts = GetPortSequence();
+        ChannelUnitPortCollection idlePorts = GetIdleSequence(sequencePorts);
         ChannelUnitPortCollection relaxPorts = new ChannelUnitPortCollection();
 
         if (Context.Retention.Count > 0) {
 
             Context.Cuio.OpenQueue();
             try {
-                int activePorts = 0;
+                int dampedCount = 0;
                 int i = Context.Retention.Count;
 
                 while (i > 0) {
@@ -184,7 +183,7 @@ public class MultiChannelPortSetup : Setup, IPort
 
                     if (idlePorts.Contains(port)) {
                         port.Damp(Context.Cuio);
-                        activePorts++;
+                        dampedCount++;
                     }
                     else {
                         relaxPorts.Add(port);
@@ -192,7 +191,7 @@ public class MultiChannelPortSetup : Setup, IPort
                 }
 
                 Context.Cuio.FlushQueue();
-                if (activePorts > 0) {
+                if (dampedCount > 0) {
                     ThrowOnError();
                 }
 
@@ -220,8 +219,8 @@ public class MultiChannelPortSetup : Setup, IPort
             
             Context.Cuio.OpenQueue();
             try {
-                for (int i = 0; i < urgentPorts.Count; i++) {
-                    urgentPorts[i].Activate(Context.Cuio);
+                for (int i = 0; i < sequencePorts.Count; i++) {
+                    sequencePorts[i].Activate(Context.Cuio);
                 }
                 Context.Cuio.FlushQueue();
                 ThrowOnError();
@@ -351,35 +350,35 @@ public class MultiChannelPortSetup : Setup, IPort
     private ChannelUnitPortCollection GetPortSequence()
     {
         ChannelUnitPortMap ports = Context.Configuration.Ports;
-        ChannelUnitPortCollection ports2 = new ChannelUnitPortCollection();
+        ChannelUnitPortCollection sequencePorts = new ChannelUnitPortCollection();
 
         for (int i = 0; i < sequence.Count; i++) {
             
             ChannelUnit channelUnit = GetChannelUnit(sequence[i].ResDscr);
             ChannelUnitPort port = ports[channelUnit.Channel];
 
-            ports2.Add(port == null ? new ChannelUnitPort(channelUnit) : port);
+            sequencePorts.Add(port == null ? new ChannelUnitPort(channelUnit) : port);
         }
 
-        return ports2;
+        return sequencePorts;
     }
 
 
     private ChannelUnitPortCollection GetIdleSequence(ChannelUnitPortCollection ports)
     {
-        ChannelUnitPortCollection ports2 =
+        ChannelUnitPortCollection idlePorts =
             new ChannelUnitPortCollection(Context.Retention.Count > 0 ? Context.Retention.ToArray()
                                                                       : Context.Configuration.Ports.ToArray());
 
         for (int i = 0; i < ports.Count; i++) {
 
-            int j = ports2.IndexOf(ports[i]);
+            int j = idlePorts.IndexOf(ports[i]);
             if (j >= 0) {
-                ports2.RemoveAt(j);
+                idlePorts.RemoveAt(j);
             }
         }
 
-        return ports2;
+        return idlePorts;
     }
 
 

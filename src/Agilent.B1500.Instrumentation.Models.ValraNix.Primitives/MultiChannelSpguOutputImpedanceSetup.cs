@@ -5,14 +5,13 @@ using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using IOutputImpedance = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.IMultiChannelSpguOutputImpedanceSetup;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
 
 
-public class MultiChannelSpguOutputImpedanceSetup : Setup, IOutputImpedance
+public class MultiChannelSpguOutputImpedanceSetup : Setup, IMultiChannelSpguOutputImpedanceSetup
 {
 
 
@@ -65,7 +64,7 @@ public class MultiChannelSpguOutputImpedanceSetup : Setup, IOutputImpedance
     #region IMultiChannelSpguOutputImpedanceSetup Members
 
 
-    ISpguOutputImpedanceSetupSequence IOutputImpedance.Sequence
+    ISpguOutputImpedanceSetupSequence IMultiChannelSpguOutputImpedanceSetup.Sequence
     {
         get { return sequence; }
     }
@@ -108,20 +107,20 @@ public class MultiChannelSpguOutputImpedanceSetup : Setup, IOutputImpedance
 
         for (int i = 0; i < biasSequence.Count; i++) {
 
-            SpguVBiasSetup bs = biasSequence[i] as SpguVBiasSetup;
-            if (bs != null) {
+            SpguVBiasSetup spguBias = biasSequence[i] as SpguVBiasSetup;
+            if (spguBias != null) {
 
-                int j = sequence.IndexOf(bs.SpguDscr);
+                int j = sequence.IndexOf(spguBias.SpguDscr);
 
                 if (j < 0) {
-                    sequence.Insert(index, bs.SpguDscr.Clone());
+                    sequence.Insert(index, spguBias.SpguDscr.Clone());
                 }
                 else if (j != index) {
                     sequence.Move(j, index);                                        
-                    sequence[index].SpguDscr = bs.SpguDscr.Clone();
+                    sequence[index].SpguDscr = spguBias.SpguDscr.Clone();
                 }
                 else {
-                    sequence[j].SpguDscr = bs.SpguDscr.Clone();
+                    sequence[j].SpguDscr = spguBias.SpguDscr.Clone();
                 }
 
                 index++;

@@ -6,14 +6,13 @@ using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using IPulse = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.IMultiChannelSpguPulseSetup;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
 
 
-public class MultiChannelSpguPulseSetup : Setup, IPulse
+public class MultiChannelSpguPulseSetup : Setup, IMultiChannelSpguPulseSetup
 {
 
 
@@ -29,7 +28,7 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
     };
 
     private SpguPulseSetupSequence  sequence;
-    private Intrinsics.Spg          period;
+    private Intrinsics.Spg          spg;
     private MultiChannelBiasSetup   bias;
 
 
@@ -58,7 +57,7 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
     {
         (this.sequence = sequence).Preset(context);
 
-        period = new Intrinsics.Spg();
+        spg = new Intrinsics.Spg();
         bias = null;
     }
 
@@ -68,7 +67,7 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
         base(x)
     {
         sequence = (SpguPulseSetupSequence) x.sequence.Clone();
-        period = (Intrinsics.Spg) x.period.Clone();
+        spg = (Intrinsics.Spg) x.spg.Clone();
 
         bias = null;
     }
@@ -83,13 +82,13 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
     #region IMultiChannelSpguPulseSetup Members
 
 
-    ISpguPulseSetupSequence IPulse.Sequence
+    ISpguPulseSetupSequence IMultiChannelSpguPulseSetup.Sequence
     {
         get { return sequence; }
     }
 
 
-    bool IPulse.PulseSwitchCapable 
+    bool IMultiChannelSpguPulseSetup.PulseSwitchCapable 
     {
         get { return false; }
     }
@@ -98,9 +97,9 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
     #endregion
     public virtual IQualifiedDouble Period
     {
-        get { return period.Period; }
+        get { return spg.Period; }
 
-        set { period.Period = value; }
+        set { spg.Period = value; }
     }
 
 
@@ -154,20 +153,20 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
 
         for (int i = 0; i < biasSequence.Count; i++) {
 
-            SpguVBiasSetup bs = biasSequence[i] as SpguVBiasSetup;
-            if (bs != null && bs.Bias == bs.PulseBias) {
+            SpguVBiasSetup spguBias = biasSequence[i] as SpguVBiasSetup;
+            if (spguBias != null && spguBias.Bias == spguBias.PulseBias) {
 
-                int j = sequence.IndexOf(bs.SpguDscr);
+                int j = sequence.IndexOf(spguBias.SpguDscr);
 
                 if (j < 0) {
-                    sequence.Insert(index, bs.SpguDscr.Clone());
+                    sequence.Insert(index, spguBias.SpguDscr.Clone());
                 }
                 else if (j != index) {
                     sequence.Move(j, index);                                        
-                    sequence[index].SpguDscr = bs.SpguDscr.Clone();
+                    sequence[index].SpguDscr = spguBias.SpguDscr.Clone();
                 }
                 else {
-                    sequence[j].SpguDscr = bs.SpguDscr.Clone();
+                    sequence[j].SpguDscr = spguBias.SpguDscr.Clone();
                 }
 
                 index++;
@@ -225,10 +224,10 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
 
             // This granularity of distinction is NECESSARY.
             if (bias.Sampling) {
-                setup.SetUpForSampling(period.Period, pulseCount);
+                setup.SetUpForSampling(spg.Period, pulseCount);
             }
             else {
-                setup.SetUp(period.Period, pulseCount);
+                setup.SetUp(spg.Period, pulseCount);
             }
         }
     }
@@ -237,7 +236,7 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
     #endregion
     protected void SetPeriod(IQualifiedDouble value)
     {
-        period.Period = InspectPeriod(value);
+        spg.Period = InspectPeriod(value);
     }
     
 
@@ -300,7 +299,7 @@ public class MultiChannelSpguPulseSetup : Setup, IPulse
             source.Width.Value +
             source.Trailing.Value * 1.25;
 
-        if (transient - period.Period.Value  >
+        if (transient - spg.Period.Value  >
             Math.Min(1.0E-9, 
                      Math.Min(
                         1.0E-7, 

@@ -4,12 +4,11 @@ using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using IMultiChannelSpgu = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.IMultiChannelSpguSetup;
 
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-public class MultiChannelSpguSetup : Setup, IMultiChannelSpgu
+public class MultiChannelSpguSetup : Setup, IMultiChannelSpguSetup
 {
 
 
@@ -73,7 +72,7 @@ public class MultiChannelSpguSetup : Setup, IMultiChannelSpgu
     #region IMultiChannelSpguSetup Members
 
 
-    ISpguRunControlSetup IMultiChannelSpgu.RunControl
+    ISpguRunControlSetup IMultiChannelSpguSetup.RunControl
     {
         get { return runControl; }
     }
@@ -85,13 +84,13 @@ public class MultiChannelSpguSetup : Setup, IMultiChannelSpgu
     }
 
 
-    IMultiChannelSpguLoadSetup IMultiChannelSpgu.Load 
+    IMultiChannelSpguLoadSetup IMultiChannelSpguSetup.Load 
     {
         get { return null; }
     }
 
 
-    IMultiChannelSpguPulseSetup IMultiChannelSpgu.Pulse 
+    IMultiChannelSpguPulseSetup IMultiChannelSpguSetup.Pulse 
     {
         get { return pulses; }
     }
@@ -103,13 +102,13 @@ public class MultiChannelSpguSetup : Setup, IMultiChannelSpgu
     }
 
 
-    IMultiChannelSpguAlwgSetup IMultiChannelSpgu.Alwg 
+    IMultiChannelSpguAlwgSetup IMultiChannelSpguSetup.Alwg 
     {
         get { return null; }
     }
 
 
-    IMultiChannelSpguOutputImpedanceSetup IMultiChannelSpgu.OutputImpedance
+    IMultiChannelSpguOutputImpedanceSetup IMultiChannelSpguSetup.OutputImpedance
     {
         get { return outputImpedance; }
     }

@@ -19,8 +19,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 			/// <param name="x">オブジェクト コンストラクタに渡されたキーを等値であると仮定して比較され検査される対象</param>
 			/// <returns>一致する場合は true。それ以外の場合は false</returns>
 			public bool Test(Setup x) {
-				ChannelUnitPortSetup i = x as ChannelUnitPortSetup;
-				return i != null && i.ResDscr.Equals(this.key);
+				ChannelUnitPortSetup setup = x as ChannelUnitPortSetup;
+				return setup != null && setup.ResDscr.Equals(this.key);
 			}
 		}
 

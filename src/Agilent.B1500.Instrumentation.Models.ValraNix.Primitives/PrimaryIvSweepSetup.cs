@@ -2,7 +2,6 @@ using System;
 using Ag = Agilent.B1500;
 using Agp = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agsp = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agir = Agilent.B1500.Instrumentation.Models.Generic.Intrinsics;
 using Agi = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agpi = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 
@@ -35,9 +34,9 @@ public class PrimaryIvSweepSetup :
             set.Add(StopAnyAbnormal   = Agsp.SweepStopCriterion.StopAnyAbnormal  );
             Set                       = set;
 
-            Ag::DataModels.DescriptorSet plSet = new Ag::DataModels.DescriptorSet();
-            plSet.Add(StopAnyAbnormal);
-            PowerCompliantSet = plSet;
+            Ag::DataModels.DescriptorSet powerCompliantSet = new Ag::DataModels.DescriptorSet();
+            powerCompliantSet.Add(StopAnyAbnormal);
+            PowerCompliantSet = powerCompliantSet;
         }
 
         public static Ag::DataModels.IDescriptor FindInSet(string value)
@@ -219,16 +218,16 @@ public class PrimaryIvSweepSetup :
 
     public void CollectCurrentCompliance(CurrentComplianceTable table)
     {
-        SmuPrimaryVSweepSetup vSweep
+        SmuPrimaryVSweepSetup effectiveVSweep
             = GetEffectiveSweep() as SmuPrimaryVSweepSetup;
 
-        if (vSweep != null) {
-            table.Add(SecureSmu(vSweep.SmuDscr), vSweep.Compliance.Value);
+        if (effectiveVSweep != null) {
+            table.Add(SecureSmu(effectiveVSweep.SmuDscr), effectiveVSweep.Compliance.Value);
 
-            if (vSweep.Synchronous.Enabled)
+            if (effectiveVSweep.Synchronous.Enabled)
                 table.Add(
-                    SecureSmu(vSweep.Synchronous.SmuDscr),
-                    vSweep.Synchronous.Compliance.Value);
+                    SecureSmu(effectiveVSweep.Synchronous.SmuDscr),
+                    effectiveVSweep.Synchronous.Compliance.Value);
         }
     }
 
@@ -349,12 +348,11 @@ public class PrimaryIvSweepSetup :
 
     private void SetPostOutput(Ag.DataModels.IDescriptor value)
     {
-        int index = (
-            (Agir::MbrDescriptorSet)Agi.PostSweepOutput.Set).IndexOf(value);
+        int index = Agi.PostSweepOutput.Set.IndexOf(value);
 
         if (index < 0)
             throw new Agp.PostOutputOutOfOptionsException(
-                value, (Ag::DataModels.IDescriptorSet)Agi.PostSweepOutput.Set);
+                value, Agi.PostSweepOutput.Set);
 
         wm.PostSweepOutput = Agi.PostSweepOutput.Set[index];
     }
@@ -364,12 +362,11 @@ public class PrimaryIvSweepSetup :
 
     private void SetBiasRetention(Ag.DataModels.IDescriptor value)
     {
-        int index = (
-            (Agir::MbrDescriptorSet)Agi.Switch.Set).IndexOf(value);
+        int index = Agi.Switch.Set.IndexOf(value);
 
         if (index < 0)
             throw new Agp.BiasRetentionOutOfOptionsException(
-                value, (Ag::DataModels.IDescriptorSet)Agi.Switch.Set);
+                value, Agi.Switch.Set);
 
         biasRetention = Agi.Switch.Set[index];
     }

@@ -143,7 +143,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ArrayList list=new ArrayList();
             for (int i=0;i<units.Count;i++) {
                 ChannelUnit unit=units[i];
-                if (Array.IndexOf(mask,(Slot)unit.Slot)<0) {
+                if (Array.IndexOf(mask,unit.Slot)<0) {
                     Smu smu=(Smu)unit;
                     list.Add(smu);
                     SmuDescriptor dscr=smu.CreateDescriptor(i+1);
@@ -161,7 +161,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ArrayList list=new ArrayList();
             for (int i=0;i<units.Count;i++) {
                 ChannelUnit unit=units[i];
-                if (Array.IndexOf(mask,(Slot)unit.Slot)<0) {
+                if (Array.IndexOf(mask,unit.Slot)<0) {
                     VsuSmu smu=(VsuSmu)unit;
                     list.Add(smu);
                     SmuDescriptor dscr=smu.CreateDescriptor(i+1);
@@ -179,7 +179,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ArrayList list=new ArrayList();
             for (int i=0;i<units.Count;i++) {
                 ChannelUnit unit=units[i];
-                if (Array.IndexOf(mask,(Slot)unit.Slot)<0) {
+                if (Array.IndexOf(mask,unit.Slot)<0) {
                     VmuSmu smu=(VmuSmu)unit;
                     list.Add(smu);
                     SmuDescriptor dscr=smu.CreateDescriptor(i+1);
@@ -201,7 +201,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ArrayList list=new ArrayList();
             for (int i=0;i<units.Count;i++) {
                 ChannelUnit unit=units[i];
-                if (Array.IndexOf(mask,(Slot)unit.Slot)<0) {
+                if (Array.IndexOf(mask,unit.Slot)<0) {
                     GnduSmu smu=(GnduSmu)unit;
                     list.Add(smu);
                     SmuDescriptor dscr=smu.CreateDescriptor(i+1);
@@ -220,7 +220,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             ArrayList list=new ArrayList();
             for (int i=0;i<units.Count;i++) {
                 ChannelUnit unit=units[i];
-                if (Array.IndexOf(mask,(Slot)unit.Slot)<0) {
+                if (Array.IndexOf(mask,unit.Slot)<0) {
                     Spgu spgu=(Spgu)unit;
                     list.Add(spgu);
                     SpguDescriptor dscr=spgu.CreateDescriptor(i+1);

@@ -132,11 +132,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         }
 
         private void SetEffectiveSweep(SmuSecondarySweepSetup x) {
-            if ((object)x==(object)iSweep) {
+            if (x==iSweep) {
                 effective=SetupSwitch.ISweep;
                 return;
             }
-            if ((object)x==(object)vSweep) {
+            if (x==vSweep) {
                 effective=SetupSwitch.VSweep;
                 return;
             }

@@ -171,12 +171,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             }
 
             double width = Math.Abs(stop.Value - start.Value);
-            double stepWidth = width / (double)(step - 1);
-            double adjustedWidth = Math.Max(start.Resolution, stop.Resolution);
+            double stepWidth = width / (step - 1);
+            double resolution = Math.Max(start.Resolution, stop.Resolution);
 
             // 単位以内の測定間隔の場合は、単位で等分した計測点数を返す。
-            if (stepWidth < adjustedWidth) {
-                return (int)Math.Round(width / adjustedWidth) + 1;
+            if (stepWidth < resolution) {
+                return (int)Math.Round(width / resolution) + 1;
             }
 
             // 単位以上の測定間隔の場合は、指定された計測点数を返す。
@@ -271,7 +271,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 
                 // 検査対象判定
                 if (0D < Math.Abs(pulse) &&
-                        Math.Abs(pulse) <= ((SmuIsRange)SmuIsRange.Is10uA).AbsMaxValue &&
+                        Math.Abs(pulse) <= SmuIsRange.Is10uA.AbsMaxValue &&
                         compliance > 2D) {
 
                     throw new SmuVCmpOutOfRangeForIPulseException();

@@ -38,7 +38,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private const double maxPeriod = 1.0;
         private const double minDuration = 0.0005;
         private const double maxDuration = 0.1;
-        private const double minDuty = 0.004;
+        private const double minOffTime = 0.004;
 
         private static readonly IQualifiedDouble[] typicalPeriods = new IQualifiedDouble[]
         {
@@ -289,14 +289,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">pulse period, in Seconds.</param>
         private void SetPeriod(IQualifiedDouble value)
         {
-            IQualifiedDouble wk = this.pt.Period;
-            wk.Value = (value == null) ? Default.Period : value.Value;
-            if (wk.Value < minPeriod ||
-                wk.Value > maxPeriod)
+            IQualifiedDouble period = this.pt.Period;
+            period.Value = (value == null) ? Default.Period : value.Value;
+            if (period.Value < minPeriod ||
+                period.Value > maxPeriod)
             {
                 throw new SmuPulsePeriodOutOfRangeException(minPeriod, maxPeriod);
             }
-            this.pt.Period = wk;
+            this.pt.Period = period;
         }
 
         /// <summary>
@@ -306,14 +306,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <param name="value">pulse width, in Seconds.</param>
         private void SetDuration(IQualifiedDouble value)
         {
-            IQualifiedDouble wk = this.pt.Duration;
-            wk.Value = (value == null) ? Default.Duration : value.Value;
-            if (wk.Value < minDuration ||
-                wk.Value > maxDuration)
+            IQualifiedDouble duration = this.pt.Duration;
+            duration.Value = (value == null) ? Default.Duration : value.Value;
+            if (duration.Value < minDuration ||
+                duration.Value > maxDuration)
             {
                 throw new SmuPulseWidthOutOfRangeException(minDuration, maxDuration);
             }
-            this.pt.Duration = wk;
+            this.pt.Duration = duration;
         }
 
         #endregion [Set method]
@@ -334,11 +334,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         private void InspectDutyCycle()
         {
-            IQualifiedDouble wk = this.pt.Period;
-            wk.Value = this.pt.Period.Value - this.pt.Duration.Value;
-            if (wk.Value < minDuty)
+            IQualifiedDouble offTime = this.pt.Period;
+            offTime.Value = this.pt.Period.Value - this.pt.Duration.Value;
+            if (offTime.Value < minOffTime)
             {
-                throw new SmuPulseDutyCycleOutOfRangeException(minDuty);
+                throw new SmuPulseDutyCycleOutOfRangeException(minOffTime);
             }
         }
 

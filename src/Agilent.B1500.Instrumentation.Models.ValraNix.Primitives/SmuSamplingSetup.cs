@@ -436,12 +436,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		private void SetInterval(IQualifiedDouble value)
 		{
 			double val = (null == value)? 2e-3: value.Value;
-			IQualifiedDouble v1 = Mt.IntervalTraits.CreateValue(val);
-			IQualifiedDouble v2 = Mt.IntervalTraits.CreateValue(6e-5);
-			IQualifiedDouble v3 = Mt.IntervalTraits.CreateValue(65.534);
-			if (SmuSamplingSetup.InRange(v1, v2, v3))
+			IQualifiedDouble interval = Mt.IntervalTraits.CreateValue(val);
+			IQualifiedDouble min = Mt.IntervalTraits.CreateValue(6e-5);
+			IQualifiedDouble max = Mt.IntervalTraits.CreateValue(65.534);
+			if (SmuSamplingSetup.InRange(interval, min, max))
 			{
-				this.mt.Interval = v1;
+				this.mt.Interval = interval;
 			}
 			else
 			{
@@ -496,12 +496,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		private void SetBiasHoldTime(IQualifiedDouble value)
 		{
 			double val = (null == value)? 0.0: value.Value;
-			IQualifiedDouble v1 = Mt.BiasHoldTimeTraits.CreateValue(val);
-			IQualifiedDouble v2 = Mt.BiasHoldTimeTraits.CreateValue(-0.03);
-			IQualifiedDouble v3 = Mt.BiasHoldTimeTraits.CreateValue(655.35);
-			if (SmuSamplingSetup.InRange(v1, v2, v3))
+			IQualifiedDouble holdTime = Mt.BiasHoldTimeTraits.CreateValue(val);
+			IQualifiedDouble min = Mt.BiasHoldTimeTraits.CreateValue(-0.03);
+			IQualifiedDouble max = Mt.BiasHoldTimeTraits.CreateValue(655.35);
+			if (SmuSamplingSetup.InRange(holdTime, min, max))
 			{
-				this.mt.BiasHoldTime = v1;
+				this.mt.BiasHoldTime = holdTime;
 			}
 			else
 			{
@@ -549,11 +549,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 			if (object.ReferenceEquals(this.stepping, SamplingStepMode.Simultaneous))
 			{
-				SwitchToSimultaneousStepping(bias.Sequence, new ChannelDataGenerator.IndexQuery(this.PredicateStepIndex));
+				SwitchToSimultaneousStepping(bias.Sequence, new ChannelDataGenerator.IndexQuery(this.QueryStepIndex));
 			}
 			else
 			{
-				SwitchToSequentialStepping(bias.Sequence, new ChannelDataGenerator.IndexQuery(this.PredicateStepIndex));
+				SwitchToSequentialStepping(bias.Sequence, new ChannelDataGenerator.IndexQuery(this.QueryStepIndex));
 			}
 		}
 
@@ -582,7 +582,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		private void InspectHoldTime()
 		{
-			if (2e-3 > this.mt.IntervalValue)
+			if (this.mt.IsHighSpeedSampling)
 			{
 				const double min = -0.03;
 				const double max = 655.35;
@@ -602,7 +602,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			}
 		}
 
-		private int PredicateStepIndex()
+		private int QueryStepIndex()
 		{
 			Mt now = (Mt) this.mt.Clone();
 			if (!(this.mt.BiasHoldTime.Value < 0.0))
@@ -618,7 +618,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			return ((!double.IsNaN(grids)) && (grids <= int.MaxValue))? ((int) grids) + 1: 0;
 		}
 
-		private static void SwitchToSimultaneousStepping(BiasSetupSequence setups, ChannelDataGenerator.IndexQuery stepIndexPredicate)
+		private static void SwitchToSimultaneousStepping(BiasSetupSequence setups, ChannelDataGenerator.IndexQuery stepIndexQuery)
 		{
 			for (int i = 0; i < setups.Count; ++i)
 			{
@@ -627,7 +627,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 				if (null != smu)
 				{
 					smu.Bias.Sampling = true;
-					smu.Bias.SetStepIndexQuery(stepIndexPredicate);
+					smu.Bias.SetStepIndexQuery(stepIndexQuery);
 				}
 				else
 				{
@@ -641,7 +641,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			}
 		}
 
-		private static void SwitchToSequentialStepping(BiasSetupSequence setups, ChannelDataGenerator.IndexQuery stepIndexPredicate)
+		private static void SwitchToSequentialStepping(BiasSetupSequence setups, ChannelDataGenerator.IndexQuery stepIndexQuery)
 		{
 			// SMU
 			int i = setups.Count;
@@ -650,7 +650,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 			if (null != last)
 			{
 				last.Bias.Sampling = true;
-				last.Bias.SetStepIndexQuery(stepIndexPredicate);
+				last.Bias.SetStepIndexQuery(stepIndexQuery);
 			}
 			while (0 < i)
 			{

@@ -50,14 +50,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
         /// <param name="count">測定点数</param>
         /// <returns>生成すべき測信号の index 数表現の値</returns>
         protected static int OscillateIndex(int index, int count) {
-            int result1 = index % count;
-            int result2 = index % (2 * count);
+            int inPass = index % count;
+            int inRoundTrip = index % (2 * count);
 
-            if (result1 != result2) {
-                return count - 1 - result1; // 反転した順番で再計算
+            if (inPass != inRoundTrip) {
+                return count - 1 - inPass; // 反転した順番で再計算
             }
 
-            return result1;
+            return inPass;
         }
 
         /// <summary>

@@ -311,8 +311,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
     private static UntQR [] GetUntQRs(IControlUnitIO cuio)
     {
-      var query = new UntQ();
-      cuio.Write(query);
+      cuio.Write(new UntQ());
       return UntQR.Parse(cuio.ReadSsvAsStringArray());
     }
 
