@@ -1,9 +1,5 @@
 using System;
-using Oopl = Agilent.B1500.ObjectModels;
 using Spps = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Spps2 = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using ValraNixpps = Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using ValraNixitt = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
@@ -74,7 +70,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		#endregion
 
-		#region Instance methodologies
+		#region Instance methods
 
 		public override void Preset(ISetupContext context)
 		{
@@ -93,7 +89,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		#endregion
 
 		//--------------------
-		// private methodologies.
+		// private methods.
 
 		/// <summary>
 		/// 保持する <see cref="HrAdc"/> を <see cref="Context"/> でプリセットします。

@@ -15,7 +15,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 	public abstract class ChannelUnitBiasSetup : Setup, Spps.IChannelUnitBiasSetup
 	{
 
-		#region Instance methodologies
+		#region Instance methods
 
 		/// <summary>
 		/// このチャンネルユニット由来のデータの名刺をコレクションに格納します。

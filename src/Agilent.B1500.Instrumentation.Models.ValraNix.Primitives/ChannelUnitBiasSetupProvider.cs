@@ -14,7 +14,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 	public abstract class ChannelUnitBiasSetupProvider
 	{
 
-		#region Instance methodologies
+		#region Instance methods
 
 		/// <summary>
 		/// 指定したリソース名刺を、保持する供給ハンドラが発行可能か判定します。
@@ -59,7 +59,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 	public class ChannelUnitBiasSetupProviderSet
 	{
 
-		#region Instance methodologies
+		#region Instance methods
 
 		/// <summary>
 		/// 指定した名刺とセットアップ構成情報に適合するセットアップを作成します。

@@ -149,7 +149,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		#endregion
 
-		#region Instance methodologies
+		#region Instance methods
 
 		/// <summary>
 		/// 単純な待機状態になるようにコマンドを送信します。

@@ -39,7 +39,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		#endregion
 
-		#region Setup methodology
+		#region Setup methods
 
 		/// <summary>
 		/// セットアップを行います。
@@ -49,7 +49,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		#endregion
 
-		#region Global context and context reservation methodology
+		#region Global context and context reservation methods
 
 		/// <summary>
 		/// グローバルコンテキスト。
@@ -75,7 +75,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
 		#endregion
 
-		#region Translator determining methodology
+		#region Translator determining methods
 
 		/// <summary>
 		/// 指定したモデルに対応するパラメータ翻訳セットを取得します。
@@ -413,7 +413,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		#endregion
 
 		//-------------------
-		// private methodologies.
+		// private methods.
 
 		/// <summary>
 		/// 機器依存の、デフォルトの翻訳テーブルを取得する。

@@ -225,7 +225,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         #endregion
 
-        #region Hide Thus Obsoleted.
+        #region Private methods
 
         /// <summary>
         /// Do not call this method. Use AdcType instead.

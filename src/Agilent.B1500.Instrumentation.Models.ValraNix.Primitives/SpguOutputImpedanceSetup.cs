@@ -54,7 +54,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		}
 
 		public SpguOutputImpedanceSetup(SpguOutputImpedanceSetup x) : base(x) {
-			this.spguDscr = (SpguDescriptor) x.spguDscr.Clone();
+			this.spguDscr = x.spguDscr.Clone();
 			this.spgu = x.spgu;
 			this.por = (Por) x.por.Clone();
 		}
@@ -79,7 +79,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
 		public virtual DataModels.IDescriptor Impedance {
 			get {return this.GetImpedance();}
 			set {
-				this.SetImpedance(value == null? (DataModels.IDescriptor)OutputImpedanceMode.R50ohm : value);
+				this.SetImpedance(value == null? OutputImpedanceMode.R50ohm : value);
 			}
 		}
 

@@ -1,5 +1,3 @@
-using Cu = Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
     public class SpguPort : ChannelUnitPort
@@ -15,7 +13,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             base.IdleChannel(cuio);
 
             // In spite that manual says output imp. is not settable, load impedance is determined by command POR.
-            cuio.Write(new Cu.Por(Cu.SpguOutputImpedance.R50ohm) { Channel = channel });
+            cuio.Write(new Intrinsics.Por(Intrinsics.SpguOutputImpedance.R50ohm) { Channel = channel });
         }
     }
 }

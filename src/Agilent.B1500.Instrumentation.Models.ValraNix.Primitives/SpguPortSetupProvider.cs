@@ -9,7 +9,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		public override bool
 		Test(IResourceDescriptor dscr)
 		{
-			return dscr as SpguDescriptor != null;
+			return dscr is SpguDescriptor;
 		}
 
 		public override

@@ -239,14 +239,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         void 
         SetEffectivePulseType(IDescriptor value)
         {
-            var _value = SpguPulseType.FindInSet(value);
-            if(_value == null)
+            var found = SpguPulseType.FindInSet(value);
+            if(found == null)
             {
             throw new SpguPulseTypeOutOfOptionsException(
                 value, SpguPulseType.Set, VName);
             }
 
-            if(_value.Equals(SpguPulseType.TwoLevel))
+            if(found.Equals(SpguPulseType.TwoLevel))
             {
                 primary.Enabled = true;
                 return;
@@ -317,14 +317,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             Throw.ForNull(spguDscr);
 
-            var _spguDscr = spguDscr as SpguDescriptor;
+            var dscr = spguDscr as SpguDescriptor;
 
-            if(_spguDscr == null)
+            if(dscr == null)
             {
                 throw new ArgumentException();
             }
 
-            var setup = Create(Context, _spguDscr);
+            var setup = Create(Context, dscr);
 
             base.Insert(index, setup);
             return setup;
@@ -335,14 +335,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             Throw.ForNull(spguDscr);
 
-            var _spguDscr = spguDscr as SpguDescriptor;
+            var dscr = spguDscr as SpguDescriptor;
 
-            if(_spguDscr == null)
+            if(dscr == null)
             {
                 throw new ArgumentException();
             }
 
-            var setup = Create(Context, _spguDscr);
+            var setup = Create(Context, dscr);
 
             base.Add(setup);
             return setup;

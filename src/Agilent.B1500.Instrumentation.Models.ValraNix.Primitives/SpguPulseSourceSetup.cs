@@ -167,28 +167,28 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		public void SetUp(IQualifiedDouble period, int count)
 		{
 			Inspect();
-			Spg preset = (Spg) spg.Clone();
-			preset.Channel = GetSpgu().Channel;
-			preset.Period = period;
-			preset.RelaxedPulseCount = count;
-			Context.Cuio.Write(preset);
+			Spg command = (Spg) spg.Clone();
+			command.Channel = GetSpgu().Channel;
+			command.Period = period;
+			command.RelaxedPulseCount = count;
+			Context.Cuio.Write(command);
 		}
 
 		public void SetUpForSampling(IQualifiedDouble period, int count)
 		{
 			Inspect();
-			Mp preset = new Mp();
-			preset.Channel = GetSpgu().Channel;
-			preset.Mode = SpguSimultaneousSource.Pulse;
-			preset.PulseBase = spg.PulseBase;
-			preset.PulsePeak = spg.PulsePeak;
-			preset.Delay = spg.Delay;
-			preset.Width = spg.Width;
-			preset.Leading = spg.Leading;
-			preset.Trailing = spg.Trailing;
-			preset.Period = period;
-			preset.RelaxedPulseCount = count;
-			Context.Cuio.Write(preset);
+			Mp command = new Mp();
+			command.Channel = GetSpgu().Channel;
+			command.Mode = SpguSimultaneousSource.Pulse;
+			command.PulseBase = spg.PulseBase;
+			command.PulsePeak = spg.PulsePeak;
+			command.Delay = spg.Delay;
+			command.Width = spg.Width;
+			command.Leading = spg.Leading;
+			command.Trailing = spg.Trailing;
+			command.Period = period;
+			command.RelaxedPulseCount = count;
+			Context.Cuio.Write(command);
 		}
 
 		protected void SetBase(IQualifiedDouble value)

@@ -96,7 +96,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 		protected override void SetResDscr(ResourceDescriptor value)
 		{
 			Throw.ForNull(value);
-			if (!((value as SpguDescriptor) is SpguDescriptor)) throw new ArgumentException();
+			if (!(value is SpguDescriptor)) throw new ArgumentException();
 			SpguDscr = (SpguDescriptor) value;
 		}
 

@@ -89,11 +89,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
       if (!simultaneous)
       {
-        var setvPulseBase = new Dv();
-        setvPulseBase.Channel = GetSpgu().Channel;
-        setvPulseBase.Ranging = SmuVsRanging.VsAuto;
-        setvPulseBase.Source = pulseBase.Value;
-        Context.Cuio.Enqueue(setvPulseBase);
+        var dv = new Dv();
+        dv.Channel = GetSpgu().Channel;
+        dv.Ranging = SmuVsRanging.VsAuto;
+        dv.Source = pulseBase.Value;
+        Context.Cuio.Enqueue(dv);
       }
     }
 

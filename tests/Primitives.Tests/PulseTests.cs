@@ -57,7 +57,7 @@ namespace Primitives.Tests
 				pulse.Pulse.Duration = new QualifiedDouble(0.002);
 				if (current)
 				{
-					// Not the last bias: SetUp leads with a DC bias at the pulse base (the last one takes WrapUp, G25).
+					// Not the last bias: SetUp leads with a DC bias at the pulse base (the last one takes WrapUp).
 					bias.Sequence.Add(bench.Smu(2));
 				}
 				bias.SetUp();

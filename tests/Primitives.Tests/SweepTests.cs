@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Primitives.Tests
 {
-	// Staircase sweeps (J10 primary, J11 synchronous, J12 secondary, J13 timing) on the 4156C's 1 kOhm loads:
+	// Staircase sweeps (primary, synchronous, secondary, timing) on the 4156C's 1 kOhm loads:
 	// SMU1 sweeps, SMU2 follows, SMU3 steps.
 	public class SweepTests
 	{
