@@ -3,13 +3,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
     using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
     using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
     using Agilent.B1500.DataModels;
-    using Spa = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
+    using Spps = Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 
     /// <summary>
     /// The Secondary sweep setup class sweeping the current of the SMU with internal bias.
     /// </summary>
     public class SmuSecondaryISweepSetup : SmuSecondarySweepSetup,
-        Spa::ISmuSecondaryISweepSetup {
+        Spps::ISmuSecondaryISweepSetup {
         /// <summary>
         /// The default object for the SmuSecondaryISweepSetup class
         /// </summary>
@@ -227,14 +227,14 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             // registers the sweeping SMU current.
             DatumDescriptor iSrc = CreateISrcDatum();
             if (collection.IndexOf(iSrc) >= 0) {
-                throw new Spa::DuplicateDataNameException(iSrc.Name);
+                throw new Spps::DuplicateDataNameException(iSrc.Name);
             }
             collection.Add(iSrc);
 
             // registers the actual compliance status of the SMU.
             DatumDescriptor vCmp = CreateVCmpDatum();
             if (collection.IndexOf(vCmp) >= 0) {
-                throw new Spa::DuplicateDataNameException(vCmp.Name);
+                throw new Spps::DuplicateDataNameException(vCmp.Name);
             }
             collection.Add(vCmp);
         }
@@ -355,7 +355,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
                 IQualifiedDouble source = (IQualifiedDouble)(intrinsic.Source.Clone());
                 source.Value = (Math.Abs(start) > Math.Abs(stop)) ? start : stop;
                 intrinsic.Source = source;
-            } catch (Spa::SetupException) {
+            } catch (Spps::SetupException) {
             }
         }
 
@@ -449,7 +449,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives {
             double max = traits.MaxPower;
             double unsignedValue = Math.Abs(value.Value);
             if (unsignedValue > max) {
-                throw new Spa::SmuPwrCmpOutOfRangeException(traits.Qualifier.Name, max);
+                throw new Spps::SmuPwrCmpOutOfRangeException(traits.Qualifier.Name, max);
             }
             this.powerCompliance = unsignedValue;
         }

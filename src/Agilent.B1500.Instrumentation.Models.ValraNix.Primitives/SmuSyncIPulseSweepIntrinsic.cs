@@ -5,7 +5,7 @@ using System;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    using Spa = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
+    using Spp = Agilent.B1500.Instrumentation.Models.Spa.Primitives;
     
     public class SmuSyncIPulseSweepIntrinsic : SmuISweepIntrinsic, ISmuIPulseIntrinsic
     {
@@ -159,18 +159,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                       ? Inf.LinearSweepMode.Double : Inf.LinearSweepMode.Single;
         }
 
-        protected override Spa.Series GetScale()
+        protected override Spp.Series GetScale()
         {
-            return Spa.SweepScale.Linear;
+            return Spp.SweepScale.Linear;
         }
 
-        protected override void SetScale(Spa.Series value)
+        protected override void SetScale(Spp.Series value)
         {
         }
 
-        protected override Spa.SeriesSet GetScales()
+        protected override Spp.SeriesSet GetScales()
         {
-            return Spa.SweepScale.LinearSet;
+            return Spp.SweepScale.LinearSet;
         }
 
         protected override int GetStep()
@@ -354,7 +354,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             var maxValue = this.PrimSmu.Traits.GetMaxIsFor(0.0);
             if (Math.Abs(value) > maxValue)
-                throw new Spa.ServiceInterface.SmuISrcOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
+                throw new Spp.ServiceInterface.SmuISrcOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
             return value;
         }
 
@@ -362,7 +362,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             var maxValue = this.PrimSmu.Traits.GetMaxVsFor(0.0);
             if (Math.Abs(value) > maxValue)
-                throw new Spa.ServiceInterface.SmuVCmpOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
+                throw new Spp.ServiceInterface.SmuVCmpOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
             return value;
         }
 
@@ -370,7 +370,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             var maxValue = this.PrimSmu.Traits.MaxPower;
             if (Math.Abs(value) > maxValue)
-                throw new Spa.ServiceInterface.SmuPwrCmpOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
+                throw new Spp.ServiceInterface.SmuPwrCmpOutOfRangeException(this.PrimSmu.Traits.Qualifier.Name, maxValue);
             return value;
         }
 
@@ -378,7 +378,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             var maxValue = this.SyncSmu.Traits.GetMaxIsFor(0.0);
             if (Math.Abs(value) > maxValue)
-                throw new Spa.ServiceInterface.SmuISrcOutOfRangeException(this.SyncSmu.Traits.Qualifier.Name, maxValue);
+                throw new Spp.ServiceInterface.SmuISrcOutOfRangeException(this.SyncSmu.Traits.Qualifier.Name, maxValue);
             return value;
         }
 
@@ -386,7 +386,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             var maxValue = this.SyncSmu.Traits.GetMaxVsFor(0.0);
             if (Math.Abs(value) > maxValue)
-                throw new Spa.ServiceInterface.SmuVCmpOutOfRangeException(this.SyncSmu.Traits.Qualifier.Name, maxValue);
+                throw new Spp.ServiceInterface.SmuVCmpOutOfRangeException(this.SyncSmu.Traits.Qualifier.Name, maxValue);
             return value;
         }
 
@@ -404,7 +404,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                                  this.PrimSmu.Traits.GetMaxVsFor(this.wsi.Stop));
             if (Math.Abs(this.wsi.Compliance) > range)
             {
-                throw new Spa.ServiceInterface.SmuVCmpOutOfPowerRangeException(this.PrimSmu.Traits.Qualifier.Name, range);
+                throw new Spp.ServiceInterface.SmuVCmpOutOfPowerRangeException(this.PrimSmu.Traits.Qualifier.Name, range);
             }
         }
 
@@ -412,7 +412,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             if (this.pwi.PulseBase * this.pwi.PulsePeakStart < 0 || this.pwi.PulseBase * this.pwi.PulsePeakStop < 0 ||
                 this.pwi.PulsePeakStart * this.pwi.PulsePeakStop < 0)
-                throw new Spa.ServiceInterface.SmuPulsedISrcPolarityException();
+                throw new Spp.ServiceInterface.SmuPulsedISrcPolarityException();
         }
 
         private void AssertSyncPowerInRange()
@@ -422,7 +422,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             range = Math.Min(range, this.SyncSmu.Traits.GetMaxVsFor(this.pwi.PulseBase));
             if (Math.Abs(this.pwi.Compliance) > range)
             {
-                throw new Spa.ServiceInterface.SmuVCmpOutOfPowerRangeException(this.SyncSmu.Traits.Qualifier.Name, range);
+                throw new Spp.ServiceInterface.SmuVCmpOutOfPowerRangeException(this.SyncSmu.Traits.Qualifier.Name, range);
             }
         }
 #endregion
